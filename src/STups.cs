@@ -1,0 +1,160 @@
+using System;
+using System.Windows.Forms;
+using System.Threading;
+using System.IO.Ports;
+
+//********************************************************************************
+// Class for serial port 
+//********************************************************************************
+
+public partial class STups: IDisposable
+{
+    public SerialPort com2SerialPort;
+    public int com2_read = 0;
+    public int com2_blips = 0;
+    public int iTotal_sec = 0;
+    
+    public bool bRead_Com2 = false;
+    public bool blButton = false;
+
+    public string readStr;
+    public string readStr_1;
+ 
+    public STups() { }
+
+    public bool Init_Com2() 
+    {
+        com2SerialPort = new SerialPort();
+        com2SerialPort.PortName = "COM2";
+        com2SerialPort.BaudRate = 115200; 	// 115200
+        com2SerialPort.Parity = Parity.None;
+        com2SerialPort.StopBits = StopBits.One; // One
+        com2SerialPort.DataBits = 8;
+        com2SerialPort.Handshake = Handshake.None;
+
+        // Open throws if COM2 is missing or in use, so the false branch below only covers a port
+        // that opened and then reports closed.
+        com2SerialPort.Open();
+        if (com2SerialPort.IsOpen)
+            return true;
+        else
+            return false;
+    }
+
+    /// <summary>
+    /// Sends "Ping" up to 5 times and stops early only when the whole reply equals "$ping OK" plus
+    /// CR. After the 5th try it returns false; earlier it returns true even if no reply was read.
+    /// </summary>
+    public bool  send_Ping()
+    {
+        int i;
+        bool  bit;
+        bool flag = true;
+        bit = true;
+        i = 0;
+        string pcmd = ("$ping OK" + '\r');
+        Thread.Sleep(100);
+        do
+        {
+            com2SerialPort.Write("Ping" + '\r');
+            Thread.Sleep(50);
+            i++;                                                              
+            if (read_Com2())
+            {
+                bit = true;
+                // Exact compare, so a reply with extra text around the OK still counts as a miss
+                // and a ping is sent again.
+                if (String.Compare(readStr_1, pcmd) != 0)
+                    flag = true;
+                else
+                    flag = false;
+            }
+            Thread.Sleep(100);
+            if (i >= 5)
+            {
+                bit = false;
+                break;
+            }
+        }
+        while (flag);
+        bRead_Com2 = false;
+        return (bit);
+    }
+
+    public bool send_getstatus(string str)
+    {
+        bool bit;
+        bool flag = true;
+        bit = true;
+        
+        com2SerialPort.Write(str);
+        string pcmd = ("$getstatus OK");
+        // This loop has no retry limit. It ends only once a reply containing "$getstatus OK" is
+        // read, so a silent device blocks the caller's thread.
+        do
+        {
+            if (read_Com2())
+            {
+                if (readStr_1.IndexOf(pcmd)>= 0) 
+                {
+                    bit = true;
+                    flag = false;
+                }
+                else 
+                {
+                    // A non-matching reply sets the result false and clears bRead_Com2, but the
+                    // loop goes on waiting. A later OK reply turns the result back to true.
+                    bit = false;
+                    bRead_Com2 = false;
+                }
+            }
+            Thread.Sleep(50);
+        }
+        while (flag);
+        bRead_Com2 = false;
+        return (bit);
+    }
+
+    public void send_poweroff(string str)
+    {
+        bool flag = true;
+
+        com2SerialPort.Write(str);
+        string pcmd = ("$poweroff OK");
+        // The loop has no timeout. It returns only after a reply containing "$poweroff OK" is
+        // read.
+        do
+        {
+            if (read_Com2())
+            {
+                if (readStr_1.IndexOf(pcmd) < 0)
+                    flag = true;
+                else
+                    flag = false;
+            }
+            Thread.Sleep(50);
+        }
+        while (flag);
+        bRead_Com2 = false;
+    }
+
+    public bool isButtonPush()
+    {
+        return blButton;
+    }
+
+    protected virtual void Dispose(bool disposing)
+    {
+        if (disposing)
+        {
+            if (com2SerialPort != null) ((IDisposable)com2SerialPort).Dispose();
+            if (com2_read != 0) com2_read = 0;
+        }
+    }
+
+    public void Dispose()
+    {
+        Dispose(true);
+        GC.SuppressFinalize(this);
+    }
+}

@@ -1,0 +1,947 @@
+using System;
+using System.Drawing;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace ZendaRio
+{
+	public partial class Form1 : System.Windows.Forms.Form
+	{
+		private void tbIDinput_KeyPress(object sender, System.Windows.Forms.KeyPressEventArgs e)
+		{
+			bool done = true;
+			char keyChar = e.KeyChar;
+			try
+			{
+				if (keyChar == '\r')
+				{
+					// iDone true means no count is running, so this Enter is a source or first
+					// code; otherwise it is taken as a packet code for the count in progress.
+					if (this.iDone == done)
+					{
+						int n = 0;
+						int num = 0;
+
+						// The counter is zeroed before any mode handling; a failure is reported
+						// but does not stop the scan from being processed.
+						if (!this.mySerialCom.SetCount(0))
+						{
+							new Messageframe("Clear counting number failed !").ShowDialog();
+						}
+
+						switch (fCountMode)
+						{
+							case CountMode.SingleMode:
+								if (!this.cpData.checkbarcodeFormat((sbyte)this.fCountMode, 0, this.tbIDinput.Text))
+								{
+									throw new Exception("BarCode format does not match !");
+								}
+								this.subItem = this.lstvList.Items.Add((this.iTotal + 1).ToString());
+								this.lstvList.EnsureVisible(this.iTotal);
+								// The first byte of SourceBarcode selects how many descriptive
+								// columns are filled; every branch adds five sub-items so later
+								// code can index SubItems[4] the same way.
+								switch ((int)this.cpData.SourceBarcode[0])
+								{
+									case 1:
+										{
+											this.subItem.SubItems.Add(this.cpData.SourceID);
+
+											string[] array = this.cpData.cropParam[this.cpData.iSelected];
+
+											this.subItem.SubItems.Add(array[0]);
+											this.subItem.SubItems.Add("");
+											this.subItem.SubItems.Add("");
+											this.subItem.SubItems.Add("");
+											break;
+										}
+									case 2:
+										this.subItem.SubItems.Add(this.cpData.SourceID);
+										this.subItem.SubItems.Add(this.cpData.Cropname);
+										this.subItem.SubItems.Add("");
+										this.subItem.SubItems.Add("");
+										this.subItem.SubItems.Add("");
+										break;
+									case 3:
+										this.subItem.SubItems.Add(this.cpData.SourceID);
+										this.subItem.SubItems.Add(this.cpData.Cropname);
+										this.subItem.SubItems.Add(this.cpData.Location);
+										this.subItem.SubItems.Add("");
+										this.subItem.SubItems.Add("");
+										break;
+									case 4:
+										this.subItem.SubItems.Add(this.cpData.SourceID);
+										this.subItem.SubItems.Add(this.cpData.Cropname);
+										this.subItem.SubItems.Add(this.cpData.Location);
+										this.subItem.SubItems.Add("");
+										this.subItem.SubItems.Add(this.cpData.Remark);
+										break;
+								}
+								this.subItem.EnsureVisible();
+								this.lblBarcodeTotal.Text = "";
+								this.tbIDinput.Enabled = false;
+								this.iDone = false;
+								int n2 = this.mySerialCom.SetSpeed(this.cpData.feedSpeed_h);
+								// int.Parse throws on a non-numeric feedSpeed_h; the outer catch
+								// then reports it and refocuses the ID box.
+								n = (int.Parse(this.cpData.feedSpeed_h) - 1);
+								num = (int.Parse(this.cpData.feedSpeed_h) + 1);
+								// Accept the start only if the speed echoed by SetSpeed is within
+								// one of the requested value; with feedSpeed_h "40" any echo from
+								// 39 to 41 counts as started.
+								if (n2 <= num && n2 >= n)
+								{
+									this.subItem.BackColor = Color.Red;
+									// iTotal is only advanced once the feeder has confirmed the
+									// speed, because the row label was computed as iTotal + 1
+									// before the check.
+									this.iTotal++;
+									this.iCurrentNo = 1;
+									this.iBatchNo = 0;
+									this.setSampleState("Counting...", Color.Green);
+									this.setDone(true);
+									this.iFile_Save = false;
+									this.setDump(false);
+									this.iFile_Save = false;
+									if (this.btStart.Text == "Start")
+									{
+										this.btStart.Text = "Pause";
+									}
+									this.btStart.Show();
+									this.lblID.Hide();
+									if (this.tbFeedSpeed.Text == "0")
+									{
+										this.tbFeedSpeed.Text = this.cpData.feedSpeed_h;
+									}
+								}
+								else
+								{
+									new Messageframe("Start failed! Try again !").ShowDialog();
+									// The row added above is removed again so a failed start
+									// leaves no phantom entry, and iTotal was not yet incremented,
+									// so numbering stays aligned.
+									this.lstvList.Items.Remove(this.subItem);
+									this.tbIDinput.Enabled = true;
+								}
+								break;
+							case CountMode.SampleMode:
+							case CountMode.GrainMode:
+								if (!this.cpData.checkbarcodeFormat((sbyte)this.fCountMode, 0, this.tbIDinput.Text))
+								{
+									throw new Exception("BarCode format does not match !");
+								}
+								this.subItem = this.lstvList.Items.Add((this.iTotal + 1).ToString());
+								this.lstvList.EnsureVisible(this.iTotal);
+								this.lblBatchNo.Text = "1";
+								this.lblPacketNo.Text = "1";
+								this.subItem.SubItems.Add(this.cpData.SourceID);
+								switch (this.cpData.cMode)
+								{
+									case '0':
+									case '1':
+										{
+											this.cpData.PacketID = this.tbIDinput.Text;
+
+											SingleBatch singleBatch = new SingleBatch();
+											this.singleBatch1 = singleBatch;
+											singleBatch.Controls.Add(singleBatch.btnNext);
+											this.singleBatch1.passPt(this.cpData);
+											this.singleBatch1.SourceID = this.cpData.SourceID;
+											this.batchCount();
+
+											if (this.singleBatch1 != null)
+											{
+												this.singleBatch1.Dispose();
+											}
+											break;
+										}
+									default:
+										{
+											this.iCodeinput_Flag = 1;
+											this.preArrangeID(this.fCountMode);
+											this.lstvList.EnsureVisible(this.iTotal - this.iBatchNo);
+											this.setIDLabel("Packet Code:");
+											this.startCount_Batch(this.iBatchNo);
+											this.FocuseID();
+											break;
+										}
+								}
+								break;
+							case CountMode.BatchMode:
+								// iCodeinput_Flag 0 means the source code has not yet been
+								// accepted in batch mode; after it is set to 1 the next Enter goes
+								// to the packet-code branch below.
+								if (this.iCodeinput_Flag == 0)
+								{
+									if (!this.cpData.checkbarcodeFormat((sbyte)this.fCountMode, 0, this.tbIDinput.Text))
+									{
+										throw new Exception("BarCode format does not match !");
+									}
+									int num5 = this.getsubBatchNo(this.tbIDinput.Text);
+									this.subBatchNo = num5;
+									// getsubBatchNo returns 0 when the source code maps to no
+									// batch, which is treated the same as a format mismatch.
+									if (num5 == 0)
+									{
+										throw new Exception("BarCode format does not match !");
+									}
+									switch (this.cpData.cMode)
+									{
+										case '0':
+										case '1':
+											{
+												this.getNextItem(this.iCurbatch[0]);
+												this.iCurrentNo = 1;
+												this.subItemFirst.EnsureVisible();
+												this.subItemFirst.BackColor = Color.Red;
+												this.tbIDinput.Enabled = false;
+												this.setSampleState("Counting...", Color.Green);
+												this.lblBatchNo.Text = "1";
+												this.lblPacketNo.Text = "1";
+												this.oldCount = 0;
+												this.iDone = false;
+												this.setDone(true);
+												this.setDump(false);
+												this.iFile_Save = false;
+												Thread.Sleep(50);
+												this.mySerialCom.SetCount(0);
+												this.setCounter("0");
+												this.setFeedSpeed(this.cpData.feedSpeed_h);
+												int n3 = this.mySerialCom.SetSpeed(this.cpData.feedSpeed_h);
+												n = (int.Parse(this.cpData.feedSpeed_h) - 1);
+												num = (int.Parse(this.cpData.feedSpeed_h) + 1);
+												if (n3 > num || n3 < n)
+												{
+													new Messageframe("Start failed! Try again !").ShowDialog();
+												}
+												break;
+											}
+										default:
+											this.iCodeinput_Flag = 1;
+											this.setIDLabel("Packet Code:");
+											this.FocuseID();
+											break;
+									}
+									break;
+								}
+								if (!this.cpData.checkbarcodeFormat((sbyte)this.fCountMode, 1, this.tbIDinput.Text))
+								{
+									throw new Exception("BarCode format does not match !");
+								}
+								// FindpID returning 0 means the packet code is not in the current
+								// batch; the box is refocused so the operator can rescan without
+								// leaving the mode.
+								if (this.FindpID(this.subBatchNo) == 0)
+								{
+									new Messageframe("Barcode not match! Try again !").ShowDialog();
+									this.FocuseID();
+									break;
+								}
+								this.bIDFlag = true;
+								this.subItemFirst.BackColor = Color.Red;
+								this.subItemFirst.EnsureVisible();
+								this.tbIDinput.Enabled = false;
+								this.setSampleState("Counting...", Color.Green);
+								this.setBatchNo(this.iBatch.ToString());
+								this.lblPacketNo.Text = "1";
+								// Columns 3 and 4 of the located row hold the packet count and
+								// seeds per packet; int.Parse throws if either cell is not a whole
+								// number.
+								this.itPacketNo = int.Parse(this.subItemFirst.SubItems[3].Text);
+								int num6 = int.Parse(this.subItemFirst.SubItems[4].Text);
+								this.itNoperPacket = num6;
+								// The per-packet target is sent to the machine so the valve closes
+								// at that count and the counter restarts from zero for the next
+								// packet.
+								if (!this.mySerialCom.CloseValveAtCountAndZeroCounter(num6))
+								{
+									new Messageframe("Send Close valve at Zero failed !").ShowDialog();
+								}
+								this.oldCount = 0;
+								this.iDone = false;
+								this.setDone(true);
+								this.setDump(false);
+								this.iFile_Save = false;
+								// Short pause before zeroing the display and sending the speed, so
+								// the machine has handled the preceding command.
+								Thread.Sleep(50);
+								this.setCounter("0");
+								// Batch packets are always run at feed speed 50, overwriting the
+								// operator's feedSpeed_h for the rest of the session.
+								this.cpData.feedSpeed_h = "50";
+								this.setFeedSpeed(this.cpData.feedSpeed_h);
+								int num7 = this.mySerialCom.SetSpeed(this.cpData.feedSpeed_h);
+								n = (int.Parse(this.cpData.feedSpeed_h) - 1);
+								num = (int.Parse(this.cpData.feedSpeed_h) + 1);
+								if (num7 <= num && num7 >= n)
+								{
+									this.iFile_Save = false;
+									break;
+								}
+								new Messageframe("Start failed! Try again !").ShowDialog();
+								break;
+						}
+					}
+					else if (!this.iDone)
+					{
+						if (!this.cpData.checkbarcodeFormat((sbyte)this.fCountMode, 1, this.tbIDinput.Text))
+						{
+							throw new Exception("BarCode format does not match !");
+						}
+						switch (this.fCountMode)
+						{
+							case CountMode.SampleMode:
+								// PacketSID is compared with the source ID so a packet barcode
+								// from another source cannot be recorded against this count.
+								if (this.cpData.SourceID != this.cpData.PacketSID)
+								{
+									this.bIDFlag = false;
+									throw new Exception("ID does not Match!");
+								}
+								this.bIDFlag = true;
+								if (this.iPacket <= this.itPacketNo)
+								{
+									// ValveState 4 is the state in which the message asks the
+									// operator to discharge the sample; other states only confirm
+									// the barcode.
+									if (this.mySerialCom.ValveState == 4)
+									{
+										if (this.sprd != null)
+										{
+											object[] args = new object[]
+											{
+												"Barcode Ok,Discharge Sample !"
+											};
+											this.sprd.Invoke(this.sprd.setInf, args);
+										}
+										else
+										{
+											this.setSampleState("Barcode Ok,Discharge Sample !", Color.Red);
+										}
+									}
+									else
+									{
+										this.setSampleState("Barcode Ok", Color.Red);
+									}
+									this.setPacketID(this.cpData.PacketID);
+									this.setRemark("");
+								}
+								else
+								{
+									if (this.mySerialCom.ValveState == 4)
+									{
+										this.setSampleState("Barcode Ok,Samply Ready", Color.Red);
+									}
+									else
+									{
+										this.setSampleState("Barcode Ok", Color.Red);
+									}
+									this.setPacketID(this.cpData.PacketID);
+									this.setRemark("");
+								}
+								this.tbIDinput.Enabled = false;
+								break;
+							case CountMode.GrainMode:
+								if (this.cpData.SourceID != this.cpData.PacketSID)
+								{
+									this.bIDFlag = false;
+									throw new Exception("ID does not Match!");
+								}
+								this.bIDFlag = true;
+								// Until the last packet is reached only the barcode is confirmed;
+								// at the last packet with the valve in state 4 the list moves back
+								// to the previous batch row.
+								if (this.iPacket < this.itPacketNo)
+								{
+									this.setSampleState("Barcode Ok", Color.Red);
+									this.setPacketID(this.cpData.PacketID);
+									this.setRemark("");
+								}
+								else if (this.mySerialCom.ValveState == 4 && this.iCurrentNo <= this.iBatchNo)
+								{
+									this.subItem = this.subItemFirst;
+									// iCurrentNo is 1-based while iCurbatch is indexed from 0,
+									// hence the minus one.
+									this.getPreviousItem(this.iCurbatch[this.iCurrentNo - 1]);
+									this.setSampleState("Barcode Ok,Sample Ready", Color.Red);
+									this.setPacketID(this.cpData.PacketID);
+									this.setRemark("");
+									this.subItemFirst = this.subItem;
+									this.subItemFirst.EnsureVisible();
+								}
+								else
+								{
+									if (this.iCurrentNo > this.iBatchNo)
+									{
+										this.setSampleState("Barcode Ok,Samply Ready", Color.Red);
+									}
+									else
+									{
+										this.setSampleState("Barcode Ok", Color.Red);
+									}
+									this.setPacketID(this.cpData.PacketID);
+									this.setRemark("");
+								}
+								this.tbIDinput.Enabled = false;
+								break;
+							case CountMode.BatchMode:
+								{
+									if (this.FindpID(this.subBatchNo) == 0)
+									{
+										new Messageframe("Barcode not match! Try again !").ShowDialog();
+										this.FocuseID();
+										break;
+									}
+									this.bIDFlag = true;
+									this.subItemFirst.BackColor = Color.Red;
+									this.subItemFirst.EnsureVisible();
+									this.tbIDinput.Enabled = false;
+									this.setSampleState("Counting...", Color.Green);
+									this.setBatchNo(this.iBatch.ToString());
+									this.lblPacketNo.Text = "1";
+									this.itPacketNo = int.Parse(this.subItemFirst.SubItems[3].Text);
+									int num8 = int.Parse(this.subItemFirst.SubItems[4].Text);
+									this.itNoperPacket = num8;
+									if (!this.mySerialCom.CloseValveAtCountAndZeroCounter(num8))
+									{
+										new Messageframe("Send Close valve at Zero failed !").ShowDialog();
+									}
+									this.oldCount = 0;
+									this.iDone = false;
+									this.btDone.Enabled = true;
+									this.iFile_Save = false;
+									Thread.Sleep(50);
+									if (this.tbFeedSpeed.Text == "0")
+									{
+										this.tbFeedSpeed.Text = this.cpData.feedSpeed_h;
+									}
+									// Here speed "50" is sent but the echo is checked against
+									// tbFeedSpeed, so the start is accepted only when that box is
+									// within one of 50.
+									int n4 = this.mySerialCom.SetSpeed("50");
+									int n = (int.Parse(this.tbFeedSpeed.Text) - 1);
+									int num = (int.Parse(this.tbFeedSpeed.Text) + 1);
+									if (n4 <= num && n4 >= n)
+									{
+										this.iFile_Save = false;
+										break;
+									}
+									new Messageframe("Start failed! Try again !").ShowDialog();
+									break;
+								}
+						}
+					}
+				}
+			}
+			catch (System.Exception ex)
+			{
+				// Every format or ID mismatch thrown above ends here; the input box is refocused
+				// so scanning can continue.
+				new Messageframe(ex.Message + " Please Exit Program !").ShowDialog();
+				this.FocuseID();
+			}
+		}
+		private void btnLoadfile_Click(object sender, System.EventArgs e)
+		{
+			Croplist croplist = null;
+
+			// The loop repeats sign-in and crop selection until a session starts or the operator
+			// backs out of the keyboard dialog.
+			while (true)
+			{
+				if (this.btSignInOut.Text == "Log In")
+				{
+					Keyboard keyboard = new Keyboard();
+					this.keyboardDial = keyboard;
+					keyboard.lblEntry.Text = "Operator:";
+					if (this.keyboardDial.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+					{
+						cropData.Operator_Name = this.keyboardDial.textBoxNum;
+						if (cropData.Operator_Name.Length > 0)
+						{
+							this.operatorIDToolStripMenuItem.Text = "Operator: " + cropData.Operator_Name;
+							this.operatorIDToolStripMenuItem.Visible = true;
+						}
+						else
+						{
+							// An empty operator entry is replaced by "001" so records always carry
+							// an operator name.
+							cropData.Operator_Name = "001";
+							this.operatorIDToolStripMenuItem.Text = "Operator: " + cropData.Operator_Name;
+							this.operatorIDToolStripMenuItem.Visible = true;
+						}
+					}
+					else
+					{
+						if (this.keyboardDial != null)
+						{
+							this.keyboardDial.Dispose();
+						}
+						break;
+					}
+				}
+				croplist = new Croplist(1);
+				croplist.setCropPara(this.cpData);
+				croplist.ShowDialog();
+				if (croplist.iFlag != "Back")
+				{
+					bool start = false;
+					do
+					{
+						// "storePrm" from the crop list skips the feed settings dialog and starts
+						// with the stored parameters.
+						if (croplist.iFlag == "storePrm")
+						{
+							start = true;
+							break;
+						}
+						this.totalizeDialog1 = new TOTATLIZEDIAL1();
+						this.totalizeDialog1.setCropPara(this.cpData, 1);
+						if (this.totalizeDialog1.ShowDialog(this) != System.Windows.Forms.DialogResult.Cancel)
+						{
+							this.cpData.feedSpeed_h = this.totalizeDialog1.FeedValue_h;
+							this.cpData.feedSpeed_l = this.totalizeDialog1.FeedValue_l;
+							this.cpData.Sensi = this.totalizeDialog1.SenValue;
+							if (this.totalizeDialog1 != null)
+							{
+								this.totalizeDialog1.Dispose();
+							}
+							start = true;
+							break;
+						}
+						if (croplist != null)
+						{
+							croplist.Dispose();
+						}
+						if (this.totalizeDialog1 != null)
+						{
+							this.totalizeDialog1.Dispose();
+						}
+						croplist = new Croplist(1);
+						croplist.setCropPara(this.cpData);
+						croplist.ShowDialog();
+					}
+					while (croplist.iFlag != "Back");
+
+					if (start)
+					{
+						this.btSignInOut.Text = "Log Out";
+						this.btSignInOut.Visible = false;
+						Thread thread = new Thread(new ParameterizedThreadStart(this.sendRoutine));
+						this.sendThread = thread;
+						thread.IsBackground = true;
+						this.sendThread.Name = "Send Thread";
+						Thread.Sleep(100);
+						this.sendThread.Start();
+						try
+						{
+							this.fCountMode = CountMode.BatchMode;
+							this.lblCountMode.Text = "Batch Mode";
+							this.setSampleState("Waiting...", this.origColor);
+							this.newCount = 0;
+							this.oldCount = 0;
+							// totalizeDialog1 is read again here, so the session start depends on
+							// that dialog having been created in the loop above.
+							this.cpData.feedSpeed_h = this.totalizeDialog1.FeedValue_h;
+							this.cpData.feedSpeed_l = this.totalizeDialog1.FeedValue_l;
+							this.listControl();
+							this.hideFirstItems();
+							this.disablemenuItem();
+							this.btNext.Enabled = false;
+							this.btNext.Visible = true;
+							this.setIDLabel("Source Code:");
+							if (!this.openEFile("Sheet1"))
+							{
+								throw new Exception("Open File failed");
+							}
+							this.iFile_Save = false;
+							this.newCount = 0;
+							this.oldCount = 0;
+							// Row label of the first item of the current batch: with iTotal 10 and
+							// iBatchNo 3 this is row 8.
+							this.lstvList.EnsureVisible((1 - this.iBatchNo) + this.iTotal);
+							if (this.cpData.cMode == '0')
+							{
+								if (this.mySerialCom.ValveState == 4)
+								{
+									this.mySerialCom.OpenValve();
+								}
+								this.lblBatchNo.Text = "1";
+								this.lblPacketNo.Text = "1";
+								this.setCounter("0");
+								int n = (1 - this.iBatchNo) + this.iTotal;
+								this.subItem = this.lstvList.FindItemWithText(n.ToString());
+								this.subBatchNo = this.getsubBatchNo(this.subItem.SubItems[1].Text);
+								int num = 0;
+								// Every row from 1 up to subBatchNo is marked BlueViolet;
+								// FindItemWithText matches by prefix, so label "1" can also hit
+								// "10" if no exact earlier match exists.
+								while (num < this.subBatchNo)
+								{
+									int n2 = num + 1;
+									int k = n2;
+									this.subItemFirst = this.lstvList.FindItemWithText(k.ToString());
+									this.subItemFirst.BackColor = Color.BlueViolet;
+									num = n2;
+								}
+								this.getNextItem(1);
+								this.setSampleState("Counting...", Color.Green);
+								Color bColor = Color.Red;
+								this.setlstvColor(bColor);
+								this.iCurrentNo = 1;
+								this.iDone = false;
+								this.mySerialCom.SetSpeed(this.cpData.feedSpeed_h);
+								this.setDone(true);
+								this.setDump(false);
+							}
+							else
+							{
+								if (this.iTotal == 1)
+								{
+									this.lblCountMode.Text = "SingleBatch Mode";
+								}
+								else
+								{
+									this.lblCountMode.Text = "MultipleBatch Mode";
+								}
+								this.setNextVH(false);
+								this.setlblIDVH(true);
+								if (this.mySerialCom.ValveState == 4)
+								{
+									this.mySerialCom.OpenValve();
+								}
+								this.lblBatchNo.Text = "";
+								this.lblPacketNo.Text = "";
+								this.setCounter("0");
+								this.setSampleState("Waiting...", this.origColor);
+								this.FocuseID();
+							}
+							this.tbFeedSpeed.Text = this.cpData.feedSpeed_h;
+						}
+						catch (Exception ex)
+						{
+							new Messageframe("Error Message", ex.Message, " Please Exit Program !").ShowDialog();
+							this.backtoMainform();
+						}
+						break;
+					}
+				}
+				if (croplist != null)
+				{
+					croplist.Dispose();
+				}
+				if (this.keyboardDial != null)
+				{
+					this.keyboardDial.Dispose();
+				}
+				// Still "Log In" means no session was started, so the operator name is cleared and
+				// sign-in is offered again.
+				if (this.btSignInOut.Text != "Log In")
+				{
+					break;
+				}
+				this.operatorIDToolStripMenuItem.Text = "Operator: ";
+				this.operatorIDToolStripMenuItem.Visible = false;
+				cropData.Operator_Name = "";
+			}
+		}
+
+		private void loadFileToolStripMenuItem_Click(object sender, System.EventArgs e)
+		{
+			OpenFileDialog openFileDialog = null;
+			Microsoft.Office.Interop.Excel.Workbook workbook = null;
+			Microsoft.Office.Interop.Excel.Worksheet worksheet = null;
+			try
+			{
+				openFileDialog = new OpenFileDialog();
+				openFileDialog.InitialDirectory = "c:\\Touch Screen Seed Counter\\Counter Data";
+				if (openFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+				{
+					string fileName = openFileDialog.FileName;
+					Microsoft.Office.Interop.Excel.Application application = new Microsoft.Office.Interop.Excel.ApplicationClass();
+					// The workbook is opened read-only; changes are written back only through
+					// SaveAs further down.
+					workbook = application.Workbooks.Open(fileName, Type.Missing, true, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
+					worksheet = (Microsoft.Office.Interop.Excel.Worksheet)application.ActiveSheet;
+					string name = worksheet.Name;
+					// Only sheets named "esc2" are accepted; any other active sheet raises the
+					// open-file error.
+					if (name == "esc2")
+					{
+						Microsoft.Office.Interop.Excel.Range usedRange = worksheet.UsedRange;
+						int columns = usedRange.Columns.Count;
+						int rows = usedRange.Rows.Count;
+						openSampledfile openSampledfile = new openSampledfile(columns, this.cpData);
+						openSampledfile.setEditFlag(workbook.ReadOnly);
+						// Row 1 holds headers, so data is read from row 2 and the dialog rows are
+						// numbered from 1.
+						int num = 2;
+						while (num <= rows)
+						{
+							openSampledfile.itemListRow(num - 1);
+							int num2 = 1;
+							while (num2 <= columns)
+							{
+								string text = null;
+								Microsoft.Office.Interop.Excel.Range cell = (Microsoft.Office.Interop.Excel.Range)worksheet.Cells[num, num2];
+								if (cell.Value2 == null)
+								{
+									text = "";
+								}
+								else
+								{
+									text = cell.Value2.ToString();
+								}
+								openSampledfile.itemListCol(text);
+								num2++;
+							}
+							num++;
+						}
+						if (openSampledfile.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+						{
+							int i = openSampledfile.iSum;
+							// With no rows left, row 2 is blanked so the file keeps its header but
+							// no records.
+							if (i == 0)
+							{
+								int num3 = 1;
+								while (num3 <= columns)
+								{
+									worksheet.Cells[2, num3] = "";
+									num3++;
+								}
+							}
+							else
+							{
+								if (openSampledfile.bModified)
+								{
+									int j = 1;
+									while (j <= i)
+									{
+										int num6 = 1;
+										while (num6 <= columns)
+										{
+											string list = openSampledfile.getList(j, num6);
+											worksheet.Cells[j + 1, num6] = list;
+											num6++;
+										}
+										j++;
+									}
+								}
+								// Rows beyond the edited count are blanked because deleted records
+								// would otherwise remain in the sheet after saving.
+								if (rows - i > 0)
+								{
+									int k = i + 1;
+									while (k <= rows)
+									{
+										int num9 = 1;
+										while (num9 <= columns)
+										{
+											worksheet.Cells[k + 1, num9] = "";
+											num9++;
+										}
+										k++;
+									}
+								}
+							}
+							// Format 51 is the Excel workbook (.xlsx) format.
+							worksheet.SaveAs(fileName, 51, Type.Missing, Type.Missing, true, true, true, Type.Missing, Type.Missing, false);
+						}
+						// The workbook is closed without saving and Excel is quit so no hidden
+						// Excel process is left running.
+						workbook.Close(false, fileName, Type.Missing);
+						application.Quit();
+						IDisposable disposable = application as IDisposable;
+						if (disposable != null)
+						{
+							disposable.Dispose();
+						}
+						if (openFileDialog != null)
+						{
+							openFileDialog.Dispose();
+						}
+						return;
+					}
+					throw new Exception("Failed open file!");
+				}
+				if (openFileDialog != null)
+				{
+					openFileDialog.Dispose();
+				}
+			}
+			catch (Exception ex)
+			{
+				new Messageframe("Warning !", ex.Message + " Please Exit Program !").ShowDialog();
+				if (openFileDialog != null)
+				{
+					openFileDialog.Dispose();
+				}
+			}
+		}
+		private void btDone_Click(object sender, System.EventArgs e)
+		{
+			this.mySerialCom.GetSpeed();
+			// A non-zero echo means the stepper did not stop, and nothing is recorded in that
+			// case.
+			if (this.mySerialCom.SetSpeed("0") != 0)
+			{
+				new Messageframe("Stepper motor stop failed !").ShowDialog();
+			}
+			else
+			{
+				switch (this.fCountMode)
+				{
+					case CountMode.SingleMode:
+					{
+						// A count of "0" means nothing was counted, so the row is removed and
+						// iTotal rolled back to keep numbering continuous.
+						if (!(this.lblCountNo.Text != "0"))
+						{
+							this.subItem.Remove();
+							this.iTotal--;
+						}
+						else
+						{
+							this.subItem.SubItems[4].Text = this.lblCountNo.Text;
+							this.subItem.BackColor = Color.Green;
+							this.subItem.Checked = true;
+						}
+						this.setFeedSpeed("0");
+						this.tbFeedSpeed.Text = this.cpData.feedSpeed_h;
+						this.cpData.Inventory = this.lblCountNo.Text;
+						System.DateTime endTime = System.DateTime.Now;
+						// The remainder is stored under the row's source ID with the finishing
+						// time.
+						this.cpData.storeRemainder(this.subItem.SubItems[1].Text, endTime);
+						this.mySerialCom.SetCount(0);
+						this.setCounter("0");
+						this.lstvList.Update();
+						if (this.cpData.cMode == '0')
+						{
+							this.btGoNext.Visible = false;
+							this.btStart.Text = "Start";
+							this.btStart.Focus();
+						}
+						else
+						{
+							this.lblID.Show();
+							this.btStart.Hide();
+							this.FocuseID();
+						}
+						this.setSampleState("Waiting", this.origColor);
+						this.iCurrentNo = 0;
+						this.setDump(true);
+						this.setDone(false);
+						this.iDone = true;
+						this.newCount = 0;
+						this.oldCount = 0;
+						break;
+					}
+					case CountMode.BatchMode:
+					case CountMode.SampleMode:
+					case CountMode.GrainMode:
+					{
+						// cMode '1' offers finishing the batch with substitute seed; other modes
+						// end it directly.
+						if (this.cpData.cMode == '1')
+						{
+							Messageframe messageframe = new Messageframe("Substitute ?", "Use another seed to finish this batch count");
+							if (System.Windows.Forms.DialogResult.Yes == messageframe.ShowDialog())
+							{
+								this.b_substituteFlag = true;
+								Messageframe messageframe2 = new Messageframe("Lift Discharge Bar", "to clear bottom chamber", "before going to next step");
+								this.messFrame = messageframe2;
+								messageframe2.ShowDialog();
+								if (this.messFrame != null)
+								{
+									this.messFrame.Dispose();
+								}
+								this.messFrame = null;
+								SubstituteD substituteD = new SubstituteD();
+								substituteD.passPoint(this.cpData);
+								substituteD.listSubID();
+								// The packet number and current count are appended to the row so
+								// the point where substitution began stays visible.
+								this.subItemFirst.SubItems[3].Text += "| " + this.lblPacketNo.Text;
+								int count = this.mySerialCom.GetCount();
+								this.subItemFirst.SubItems[6].Text = this.lblPacketNo.Text + "p" + " |" + count.ToString();
+								if (System.Windows.Forms.DialogResult.OK == substituteD.ShowDialog())
+								{
+									this.cpData.sSubsti = substituteD.subID;
+									this.subItem = this.subItemFirst;
+									// Only the remaining unchecked rows of the batch are marked
+									// with the substitute ID and whether it matched.
+									if (0 < this.subBatchNo - this.iCurrentNo)
+									{
+										int num = 0;
+										do
+										{
+											int n = this.iCurbatch[this.iCurrentNo + num];
+											this.subItemFirst = this.lstvList.FindItemWithText(n.ToString());
+											string text;
+											if (substituteD.bFlag)
+											{
+												text = "Matched. " + this.cpData.sSubsti;
+											}
+											else
+											{
+												text = "not Matched ! " + this.cpData.sSubsti;
+											}
+											if (!this.subItemFirst.Checked)
+											{
+												this.subItemFirst.SubItems[7].Text = text;
+											}
+											num++;
+										}
+										while (num < this.subBatchNo - this.iCurrentNo);
+									}
+									this.mySerialCom.SetCount(0);
+									this.setCounter("0");
+									this.oldCount = 0;
+									this.newCount = 0;
+									// subItemFirst was reused in the loop and is restored to the
+									// row saved before it.
+									this.subItemFirst = this.subItem;
+									this.setDone(false);
+									this.setFeedSpeed(this.cpData.feedSpeed_h);
+									this.b_substituteFlag = false;
+								}
+								else
+								{
+									this.noSubstitute();
+									this.b_substituteFlag = false;
+								}
+							}
+							else
+							{
+								this.noSubstitute();
+							}
+						}
+						else
+						{
+							this.noSubstitute();
+							this.tbFeedSpeed.Enabled = true;
+						}
+						break;
+					}
+					default:
+					{
+						break;
+					}
+				}
+			}
+			// Finishing a count enables saving if it was not already allowed.
+			if (!this.saveToolStripMenuItem.Enabled)
+			{
+				this.setSaveas(true);
+			}
+		}
+		private void btDump_Click(object sender, System.EventArgs e)
+		{
+			this.idumpFlag = true;
+			this.setMore(false);
+			this.Dump("Dumping and Clean...");
+		}
+	}
+}

@@ -1,0 +1,194 @@
+using System;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using System.Drawing;
+using System.ComponentModel;
+
+namespace ZendaRio
+{
+    /// <summary>
+    /// Code-entry dialog; OK stays disabled until a non-empty code comes back from the keypad.
+    /// </summary>
+    public class authoDialog : Form
+    {
+        private Label label1;
+        private Button btauthoOK;
+        private Button btauthoCancel;
+        public string authoCode;
+        public string Counter_Ser;
+        public bool bDelimit;
+        private Label lblWarning2;
+        private Label lblWarning1;
+        public Label lblnauthoBox;
+        public string sLabel;
+        private Container components;
+
+        public authoDialog()
+        {
+            bool flag = false;
+            try
+            {
+                this.InitializeComponent();
+                // Prompt shown on the keypad; callers may replace it before the dialog opens.
+                this.sLabel = "Authorized Code :";
+                flag = true;
+            }
+            finally
+            {
+                if (!flag)
+                {
+                    base.Dispose(true);
+                }
+            }
+        }
+
+        private void disposeComponents()
+        {
+            Container container = this.components;
+            if (container != null)
+            {
+                container.Dispose();
+            }
+        }
+
+        private void InitializeComponent()
+        {
+            ComponentResourceManager resources = new ComponentResourceManager(typeof(authoDialog));
+            this.label1 = new Label();
+            this.btauthoOK = new Button();
+            this.btauthoCancel = new Button();
+            this.lblWarning2 = new Label();
+            this.lblWarning1 = new Label();
+            this.lblnauthoBox = new Label();
+            base.SuspendLayout();
+            this.label1.AutoSize = true;
+            this.label1.Location = new Point(0x37, 60);
+            this.label1.Name = "label1";
+            this.label1.Size = new Size(0xb2, 0x19);
+            this.label1.TabIndex = 0;
+            this.label1.Text = "Authorized Code:";
+            this.btauthoOK.DialogResult = DialogResult.OK;
+            this.btauthoOK.Enabled = false;
+            this.btauthoOK.Location = new Point(0x55, 0x84);
+            this.btauthoOK.Name = "btauthoOK";
+            this.btauthoOK.Size = new Size(0x4b, 0x23);
+            this.btauthoOK.TabIndex = 2;
+            this.btauthoOK.Text = "Ok";
+            this.btauthoOK.UseVisualStyleBackColor = true;
+            this.btauthoOK.Click += new EventHandler(this.btauthoOK_Click);
+            this.btauthoCancel.DialogResult = DialogResult.Cancel;
+            this.btauthoCancel.Location = new Point(0x11d, 0x84);
+            this.btauthoCancel.Name = "btauthoCancel";
+            this.btauthoCancel.Size = new Size(0x5f, 0x23);
+            this.btauthoCancel.TabIndex = 3;
+            this.btauthoCancel.Text = "Cancel";
+            this.btauthoCancel.UseVisualStyleBackColor = true;
+            this.lblWarning2.Location = new Point(0, 0);
+            this.lblWarning2.Name = "lblWarning2";
+            this.lblWarning2.Size = new Size(100, 0x17);
+            this.lblWarning2.TabIndex = 0;
+            this.lblWarning2.Visible = false;
+            this.lblWarning1.Location = new Point(0, 0);
+            this.lblWarning1.Name = "lblWarning1";
+            this.lblWarning1.Size = new Size(100, 0x17);
+            this.lblWarning1.TabIndex = 1;
+            this.lblWarning1.Visible = false;
+            this.lblnauthoBox.BackColor = SystemColors.Highlight;
+            this.lblnauthoBox.Location = new Point(0x10d, 0x37);
+            this.lblnauthoBox.Name = "lblnauthoBox";
+            this.lblnauthoBox.Size = new Size(160, 30);
+            this.lblnauthoBox.TabIndex = 4;
+            this.lblnauthoBox.Click += new EventHandler(this.lblnAuthobx_Click);
+            base.AcceptButton = this.btauthoOK;
+            base.AutoScaleDimensions = new SizeF(96f, 96f);
+            base.AutoScaleMode = AutoScaleMode.Dpi;
+            base.BackgroundImage = (Image)resources.GetObject("$this.BackgroundImage");
+            base.CancelButton = this.btauthoCancel;
+            base.ClientSize = new Size(0x1d8, 0xc4);
+            base.ControlBox = false;
+            base.Controls.Add(this.lblnauthoBox);
+            base.Controls.Add(this.lblWarning2);
+            base.Controls.Add(this.lblWarning1);
+            base.Controls.Add(this.btauthoCancel);
+            base.Controls.Add(this.btauthoOK);
+            base.Controls.Add(this.label1);
+            base.Font = new Font("Microsoft Sans Serif", 15.75f, FontStyle.Regular, GraphicsUnit.Point, 0);
+            base.FormBorderStyle = FormBorderStyle.FixedDialog;
+            base.MaximizeBox = false;
+            base.MinimizeBox = false;
+            base.Name = "authoDialog";
+            base.StartPosition = FormStartPosition.CenterScreen;
+            this.Text = "Authorize Code";
+            base.TopMost = true;
+            base.Load += new EventHandler(this.authoDialog_Load);
+            base.ResumeLayout(false);
+            base.PerformLayout();
+        }
+
+        private void btauthoOK_Click(object sender, EventArgs e)
+        {
+        }
+
+        private void lblnAuthobx_Click(object sender, EventArgs e)
+        {
+            Keyboard keyboard = new Keyboard();
+            // Both bAuth and the prompt must be set before ShowDialog, because the keypad runs
+            // modally.
+            keyboard.bAuth = true;
+            keyboard.lblEntry.Text = this.sLabel;
+            if (keyboard.ShowDialog() == DialogResult.OK)
+            {
+                this.authoCode = keyboard.textBoxNum;
+                // An empty entry keeps OK disabled, the same as cancelling.
+                if (this.authoCode == "")
+                {
+                    this.btauthoOK.Enabled = false;
+                }
+                else
+                {
+                    this.btauthoOK.Enabled = true;
+                    int num = 0;
+                    // Adds one asterisk per character to whatever the box already shows; the
+                    // actual code is kept only in authoCode.
+                    do
+                    {
+                        this.lblnauthoBox.Text = this.lblnauthoBox.Text + "*";
+                        num++;
+                    }
+                    while (num < this.authoCode.Length);
+                }
+            }
+            else
+            {
+                // A cancelled keypad clears the mask and disables OK.
+                this.lblnauthoBox.Text = "";
+                this.lblnauthoBox.Focus();
+                this.btauthoOK.Enabled = false;
+            }
+        }
+
+        private void authoDialog_Load(object sender, EventArgs e)
+        {
+        }
+        [HandleProcessCorruptedStateExceptions]
+        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        {
+            if (A_0)
+            {
+                try
+                {
+                    this.disposeComponents();
+                }
+                finally
+                {
+                    base.Dispose(true);
+                }
+            }
+            else
+            {
+                base.Dispose(false);
+            }
+        }
+    }
+}
