@@ -119,6 +119,26 @@ public partial class CounterCard : IDisposable
         return result;
     }
 
+    // Reads one reply frame into buf1. The first byte of a frame is its length; cmdRead is not
+    // used because some commands leave it at the previous command's value.
+    public bool ReadData()
+    {
+        this.mySerialPort.ReadTimeout = 100;
+        try
+        {
+            int n = this.mySerialPort.Read(this.buf1, 0, 1);
+            while (n < this.buf1[0])
+            {
+                n += this.mySerialPort.Read(this.buf1, n, this.buf1[0] - n);
+            }
+            return true;
+        }
+        catch (TimeoutException)
+        {
+            return false;
+        }
+    }
+
     // This function constructs messages according to the card's interface protocol.
     // The commands are listed in a C# switch statement
     public byte[] MsgToBytes(int cmd, int seque, int data)

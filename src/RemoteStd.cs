@@ -80,6 +80,12 @@ public partial class RemoteStd : IDisposable
             return false;
         }
         mySerialPort.DataReceived += new SerialDataReceivedEventHandler(readData);
+        // Mono never raises DataReceived, so a thread polls the port instead.
+        if (Type.GetType("Mono.Runtime") != null)
+        {
+            SerialPort port = this.mySerialPort;
+            new Thread(() => pollData(port)) { IsBackground = true }.Start();
+        }
 
         return true;
     }
@@ -168,6 +174,85 @@ public partial class RemoteStd : IDisposable
             result = result2;
         }
         return result;
+    }
+
+    private void pollData(SerialPort port)
+    {
+        try
+        {
+            while (true)
+            {
+                if (port.BytesToRead > 0)
+                {
+                    readData(port, null);
+                }
+                Thread.Sleep(10);
+            }
+        }
+        catch (Exception)
+        {
+            // The port was closed or disposed.
+        }
+    }
+
+    /// <summary>
+    /// Parses the frame in buf1 (fields separated by ',', ended by 0x03) into eCommand and its
+    /// data: "Start,crop,speed,sensitivity,horigap,vergap,batchNo" followed by "packets,amount"
+    /// for each batch (packets 0 in the first batch is a bulk job), "M,speed", or one of Stop,
+    /// Reset, Zero, Dump, Disconnect. Anything else gives "Error".
+    /// </summary>
+    private void prepareData(int len)
+    {
+        string[] f = new string(this.buf1, 0, len).Split((char)0x03)[0].Trim().Split(',');
+        try
+        {
+            switch (f[0])
+            {
+                case "Start":
+                    this.batchNo = int.Parse(f[6]);
+                    if (this.batchNo < 1 || f.Length != 7 + 2 * this.batchNo)
+                    {
+                        throw new FormatException();
+                    }
+                    this.cropName = f[1];
+                    this.speed = int.Parse(f[2]).ToString();
+                    this.sensitivityStr = f[3];
+                    this.horigapStr = f[4];
+                    this.vergapStr = f[5];
+                    this.packetNo = new int[this.batchNo];
+                    this.Amount = new int[this.batchNo];
+                    for (int i = 0; i < this.batchNo; i++)
+                    {
+                        this.packetNo[i] = int.Parse(f[7 + 2 * i]);
+                        this.Amount[i] = int.Parse(f[8 + 2 * i]);
+                    }
+                    break;
+                case "M":
+                    this.speed = int.Parse(f[1]).ToString();
+                    break;
+                case "Stop":
+                case "Reset":
+                case "Zero":
+                case "Dump":
+                case "Disconnect":
+                    break;
+                default:
+                    throw new FormatException();
+            }
+            this.eCommand = f[0];
+        }
+        catch (Exception)
+        {
+            this.eCommand = "Error";
+        }
+    }
+
+    /// <summary>
+    /// Sends one frame "cmd,data,n" ended by 0x03.
+    /// </summary>
+    public void sendData(string cmd, string data, int n)
+    {
+        this.mySerialPort.Write(cmd + "," + data + "," + n + (char)0x03);
     }
 
     protected virtual void Dispose(bool disposing)

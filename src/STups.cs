@@ -138,6 +138,27 @@ public partial class STups: IDisposable
         bRead_Com2 = false;
     }
 
+    // Takes the first complete line ("...\r") that arrived into readStr_1. A status line
+    // "$status blips=<n> sec=<s> button=<0|1>" also sets com2_blips, iTotal_sec and blButton.
+    public bool read_Com2()
+    {
+        readStr += com2SerialPort.ReadExisting().Replace("\n", "");
+        int i = readStr.IndexOf('\r');
+        if (i < 0)
+            return false;
+        readStr_1 = readStr.Substring(0, i + 1);
+        readStr = readStr.Substring(i + 1);
+        string[] f = readStr_1.TrimEnd('\r').Split(' ', '=');
+        if (f[0] == "$status")
+        {
+            com2_blips = int.Parse(f[2]);
+            iTotal_sec = int.Parse(f[4]);
+            blButton = f[6] == "1";
+        }
+        bRead_Com2 = true;
+        return true;
+    }
+
     public bool isButtonPush()
     {
         return blButton;
