@@ -44,7 +44,7 @@ namespace ZendaRio
                     // fCountMode selects the behaviour. Mode 0 only counts, modes 1 to 3 count and
                     // pack, and mode 4 counts the dump. Mode 4 switches fCountMode back to
                     // oldfCountMode when it finishes.
-                    switch (fCountMode)
+                    switch ((char)fCountMode)
                     {
                         #region 0 Count Only
                         case '0':
@@ -1356,7 +1356,7 @@ namespace ZendaRio
                                                 // counters before enabling Next.
                                                 if (iCountBatch == iBatchNo)
                                                 {
-                                                    switch (fCountMode)
+                                                    switch ((char)fCountMode)
                                                     {
                                                         case '0':
                                                             setStart(true);
@@ -1373,7 +1373,7 @@ namespace ZendaRio
                                                 }
                                                 else
                                                 {
-                                                    switch (fCountMode)
+                                                    switch ((char)fCountMode)
                                                     {
                                                         case '1':
                                                         case '2':
@@ -1387,7 +1387,7 @@ namespace ZendaRio
                                                 break;
 
                                             case '1':
-                                                switch (fCountMode)
+                                                switch ((char)fCountMode)
                                                 {
                                                     case '0':
                                                         FocuseID();
@@ -1431,7 +1431,7 @@ namespace ZendaRio
                                                 break;
 
                                             case '2':
-                                                switch (fCountMode)
+                                                switch ((char)fCountMode)
                                                 {
                                                     case '0':
                                                         FocuseID();

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Threading;
 using Excel = Microsoft.Office.Interop.Excel;
 using System.Drawing.Drawing2D;
-using Draravo.Utilities;
 
 namespace ZendaRio
 {

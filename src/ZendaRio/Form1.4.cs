@@ -192,7 +192,7 @@ namespace ZendaRio
                 }
             // The power unit is asked for a timed power off before Windows gets a forced,
             // immediate shutdown command.
-            bStates = Serialport_com2.send_poweroff("poweroff time 60\r\n");
+            Serialport_com2.send_poweroff("poweroff time 60\r\n");
             Process.Start("shutdown", "/s /f /t 0");
             }
         }

@@ -519,6 +519,80 @@ namespace ZendaRio
 			}
 		}
 
+		/// <summary>
+		/// Writes the titles of the list's columns, then each checked row, leaving out the row
+		/// number column; fields are separated by ",\t" as in writeCount.
+		/// </summary>
+		protected void saveTextF(string path)
+		{
+			try
+			{
+				System.IO.StreamWriter sw = new System.IO.StreamWriter(path);
+				string[] fields = new string[lstvList.Columns.Count - 1];
+				for (int i = 1; i < lstvList.Columns.Count; i++)
+				{
+					fields[i - 1] = lstvList.Columns[i].Text;
+				}
+				sw.WriteLine(string.Join(",\t", fields));
+				foreach (ListViewItem item in lstvList.Items)
+				{
+					if (item.Checked)
+					{
+						for (int i = 1; i < lstvList.Columns.Count; i++)
+						{
+							fields[i - 1] = item.SubItems[i].Text;
+						}
+						sw.WriteLine(string.Join(",\t", fields));
+					}
+				}
+				sw.Close();
+				iFile_Save = true;
+			}
+			catch (Exception ex)
+			{
+				new Messageframe("Warning !", ex.Message, "File is not saved !").ShowDialog();
+			}
+		}
+
+		/// <summary>
+		/// Same records as saveTextF in a workbook whose sheet "esc2" holds the titles in row 1 and
+		/// the checked rows from row 2, the sheet Open Tested Sample reads.
+		/// </summary>
+		protected void saveExcelF(string path)
+		{
+			try
+			{
+				Excel.Application application = new Excel.ApplicationClass();
+				Excel.Workbook workbook = application.Workbooks.Add(Type.Missing);
+				Excel.Worksheet worksheet = (Excel.Worksheet)application.ActiveSheet;
+				worksheet.Name = "esc2";
+				int row = 1;
+				for (int i = 1; i < lstvList.Columns.Count; i++)
+				{
+					worksheet.Cells[row, i] = lstvList.Columns[i].Text;
+				}
+				foreach (ListViewItem item in lstvList.Items)
+				{
+					if (item.Checked)
+					{
+						row++;
+						for (int i = 1; i < lstvList.Columns.Count; i++)
+						{
+							worksheet.Cells[row, i] = item.SubItems[i].Text;
+						}
+					}
+				}
+				worksheet.SaveAs(path, 51, Type.Missing, Type.Missing, false, false, false, Type.Missing, Type.Missing, false);
+				workbook.Close(false, Type.Missing, Type.Missing);
+				application.Quit();
+				iFile_Save = true;
+			}
+			catch (Exception ex)
+			{
+				new Messageframe("Warning !", ex.Message, "File is not saved !").ShowDialog();
+			}
+		}
+
 		protected void setNextVH(bool iF)
 		{
 			if (btNext.InvokeRequired)

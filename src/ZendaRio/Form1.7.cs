@@ -167,7 +167,7 @@ namespace ZendaRio
 										}
 								}
 								break;
-							case CountMode.BatchMode:
+							case CountMode.preArranged:
 								// iCodeinput_Flag 0 means the source code has not yet been
 								// accepted in batch mode; after it is set to 1 the next Enter goes
 								// to the packet-code branch below.
@@ -384,7 +384,7 @@ namespace ZendaRio
 								}
 								this.tbIDinput.Enabled = false;
 								break;
-							case CountMode.BatchMode:
+							case CountMode.preArranged:
 								{
 									if (this.FindpID(this.subBatchNo) == 0)
 									{
@@ -535,7 +535,7 @@ namespace ZendaRio
 						this.sendThread.Start();
 						try
 						{
-							this.fCountMode = CountMode.BatchMode;
+							this.fCountMode = CountMode.preArranged;
 							this.lblCountMode.Text = "Batch Mode";
 							this.setSampleState("Waiting...", this.origColor);
 							this.newCount = 0;
@@ -838,7 +838,7 @@ namespace ZendaRio
 						this.oldCount = 0;
 						break;
 					}
-					case CountMode.BatchMode:
+					case CountMode.preArranged:
 					case CountMode.SampleMode:
 					case CountMode.GrainMode:
 					{

@@ -10,19 +10,12 @@ namespace ZendaRio
     {
         #region settings of Properties
 
-        public delegate void SetSampleStateDelegate(string text, Color ck);
-        public delegate void getnextRowDelegate(int inedx);
-        public delegate void getpreviousRowDelegate(int inedx);
-        public delegate void getcurrentRowDelegate(int inedx);
-        public delegate void SetTextDelegate(string text);
-        public delegate void SetPacketDelegate(string text);
-        public delegate void SetlstvPackNoDelegate(string text);
-        public delegate void SetBatchDelegate(string text);
-        public delegate void SetFeedDelegate(string text);
-        public delegate void SetRemainderDelegate(string text);
-        public delegate void SetFeedenableDelegate(bool iF);
         public delegate void controlRemoveDelegate(int iFlag);
-        public delegate void SetIDinputDelegate();
+        public delegate void setNextVHDelegate(bool iF);
+        public delegate void setClosingDelegate(bool iF);
+        public delegate void setlblIDVHDelegate(bool iF);
+        public delegate void setInputVHDelegate(bool iF);
+        public delegate void setSaveasDelegate(bool iF);
 
         #endregion
     #region Methodenof Events

@@ -3,9 +3,7 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using TSSerialComControl;
 using System.Threading;
-using SerialPortControl;
 using System.IO;
 using System.IO.Ports;
 
