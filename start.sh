@@ -1,18 +1,22 @@
 #!/bin/bash
 # Builds ZendaRio and starts it in run/ with its stand-in devices on COM1, COM2 and COM3.
 # Usage: ./start.sh [remote job script]   (or REMOTE_JOB=file; default stubs/devices/bulk_job.txt)
+# RUN=folder runs elsewhere than run/; ARTIFACTS=folder builds there instead of src/bin.
 set -u
 cd "$(dirname "$0")"
 ROOT=$(pwd)
 JOB=$(realpath "${1:-${REMOTE_JOB:-stubs/devices/bulk_job.txt}}") || exit 1
 
-dotnet build src/ZendaRio.csproj -nologo -v q -clp:ErrorsOnly || exit 1
-gcc -shared -fPIC -O2 -o stubs/pty/libptyfix.so stubs/pty/ptyfix.c -ldl || exit 1
-mkdir -p run
-find src/bin/Debug -mindepth 1 -maxdepth 1 ! -name '*.txt' -exec cp -r {} run/ \;
-cp -n src/data/* run/
+RUN=${RUN:-run}
+OUT=src/bin/Debug
+if [ -n "${ARTIFACTS:-}" ]; then OUT="$ARTIFACTS/bin/ZendaRio/debug"; BUILDARGS="--artifacts-path $ARTIFACTS"; fi
+dotnet build src/ZendaRio.csproj -nologo -v q -clp:ErrorsOnly ${BUILDARGS:-} || exit 1
+[ stubs/pty/libptyfix.so -nt stubs/pty/ptyfix.c ] || gcc -shared -fPIC -O2 -o stubs/pty/libptyfix.so stubs/pty/ptyfix.c -ldl || exit 1
+mkdir -p "$RUN"
+find "$OUT" -mindepth 1 -maxdepth 1 ! -name '*.txt' -exec cp -r {} "$RUN"/ \;
+cp -n src/data/* "$RUN"/
 export PATH="$ROOT/stubs/bin:$PATH"
-cd run
+cd "$RUN"
 
 pids=""
 trap 'kill $pids 2>/dev/null' EXIT

@@ -10,74 +10,8 @@ using Excel = Microsoft.Office.Interop.Excel;
 
 namespace ZendaRio.Tests
 {
-    public class Form1Tests : IDisposable
+    public class Form1Tests : Form1Harness
     {
-        readonly string oldDir = Directory.GetCurrentDirectory(), oldPath = cropData.Path_File;
-        readonly string dir = Path.Combine(Path.GetTempPath(), "zr-form1-" + Guid.NewGuid().ToString("N"));
-        readonly List<string> warnings = new List<string>();
-
-        public Form1Tests()
-        {
-            Directory.CreateDirectory(dir);
-            foreach (string file in Directory.GetFiles(Path.Combine(DeviceRig.Root, "src/data")))
-                File.Copy(file, Path.Combine(dir, Path.GetFileName(file)));
-            Directory.SetCurrentDirectory(dir);
-            cropData.Path_File = cropData.Path_Data = dir;
-            string bin = Path.Combine(DeviceRig.Root, "stubs/bin");
-            if (!Environment.GetEnvironmentVariable("PATH").StartsWith(bin))
-                Environment.SetEnvironmentVariable("PATH", bin + ":" + Environment.GetEnvironmentVariable("PATH"));
-        }
-
-        public void Dispose()
-        {
-            Directory.SetCurrentDirectory(oldDir);
-            cropData.Path_File = cropData.Path_Data = oldPath;
-            Directory.Delete(dir, true);
-        }
-
-        static object Field(Form1 f, string name)
-        {
-            return typeof(Form1).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
-        }
-
-        static object Call(Form1 f, string name, params object[] args)
-        {
-            return typeof(Form1).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, args);
-        }
-
-        // Runs act while a timer answers the dialogs it opens: a Messageframe is closed and its
-        // texts kept in warnings, an authoDialog gets the admin code.
-        T Answering<T>(Func<T> act)
-        {
-            var timer = new System.Windows.Forms.Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
-            {
-                foreach (Form d in Application.OpenForms.Cast<Form>().ToList())
-                {
-                    if (d is Messageframe)
-                    {
-                        warnings.Add(string.Join(" ", d.Controls.OfType<Label>().Select(l => l.Text)));
-                        d.Close();
-                    }
-                    else if (d is authoDialog)
-                    {
-                        ((authoDialog)d).authoCode = cropData.authoAdmin;
-                        d.DialogResult = DialogResult.OK;
-                    }
-                }
-            };
-            timer.Start();
-            try { return act(); }
-            finally { timer.Dispose(); }
-        }
-
-        bool Wait(Func<bool> done)
-        {
-            for (int i = 0; i < 50 && !done(); i++)
-                Thread.Sleep(100);
-            return done();
-        }
-
         [Fact]
         public void StartsWithTheCardTestedAndTheFilesReadAndExitsWithoutShutdown()
         {
@@ -126,7 +60,7 @@ namespace ZendaRio.Tests
             Call(f, "listControl");
             f.lstvList.Items.Add(new ListViewItem(new[] { "1", "S0001", "Wheat", "A1", "120", "first" })).Checked = true;
             f.lstvList.Items.Add(new ListViewItem(new[] { "2", "S0002", "Wheat", "", "", "" }));
-            typeof(Form1).GetField("iFile_Save", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(f, false);
+            SetField(f, "iFile_Save", false);
             return f;
         }
 
