@@ -261,7 +261,7 @@ namespace ZendaRio
         {
             if (this.rdbIDMatchYes.Checked)
             {
-                this.iMode = '1';
+                this.iMode = (this.iMode == '2') ? '2' : '1';
             }
             else
             {

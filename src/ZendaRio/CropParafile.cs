@@ -361,6 +361,7 @@ namespace ZendaRio
 		{
 			// SelectedIndex matches the cropPara row because combo items are added in row order.
 			int temp = cmbSeedName.SelectedIndex;
+			if (temp < 0) return;
 
 			m_iCurrent =  temp;
 

@@ -172,6 +172,7 @@ namespace ZendaRio
                                                 {
                                                     setFeedSpeed("0");
                                                     lastPkg = true;
+                                                    iCurrentNo = iCurrentNo + 1;
                                                 }
                                             }
                                             else
@@ -198,8 +199,8 @@ namespace ZendaRio
                                                 {
                                                     if ((newCount >= (itNoperPacket / 2)) && (mySerialCom.Chamber == 0) && (mySerialCom.ValveState == 4) && (tbFeedSpeed.Text != "0"))
                                                     {
-                                                        setFeedSpeed("0");
                                                         runspd = tbFeedSpeed.Text;
+                                                        setFeedSpeed("0");
                                                         bcountFlag = true;
                                                     }
                                                 }else if ( !bcountFlag )
@@ -354,7 +355,6 @@ namespace ZendaRio
                                             {
                                                 setMore(true);
                                                 iDone = true;
-                                                Dump("Dumping...");
                                             }
                                         }
                                     }
@@ -666,9 +666,7 @@ namespace ZendaRio
                                                         if (mySerialCom.ValveState == 4)
                                                         {
                                                             subItem = subItemFirst;
-                                                            // iCurrentNo - 1 is negative when iCurrentNo is 0,
-                                                            // and then the iCurbatch index is out of range.
-                                                            getPreviousItem(iCurbatch[iCurrentNo - 1]);
+                                                            getPreviousItem(iCurbatch[Math.Max(iCurrentNo - 1, 0)]);
                                                             // An empty column 2 is taken to mean that no code
                                                             // has yet been recorded for that row.
                                                             if (subItemFirst.SubItems[2].Text.Length == 0)
@@ -699,7 +697,7 @@ namespace ZendaRio
                                                     if ((bIDFlag == true) && (newCount > 0))
                                                     {
                                                         subItem = subItemFirst;
-                                                        getPreviousItem(iCurbatch[iCurrentNo - 1]);
+                                                        getPreviousItem(iCurbatch[Math.Max(iCurrentNo - 1, 0)]);
                                                         setPacketID(cpData.PacketID);
                                                         subItemFirst = subItem;
                                                     }
@@ -762,7 +760,6 @@ namespace ZendaRio
                                                 {
                                                     setMore(true);
                                                     iDone = true;
-                                                    Dump("Dumping...");
 
                                                 }
                                             }
@@ -836,7 +833,7 @@ namespace ZendaRio
                                         // Unlike mode 1, the end-of-run sequence runs inside the
                                         // loop here and then breaks. The shared sequence after the
                                         // loop therefore runs a second time: the valve is opened
-                                        // again and Dump is called twice.
+                                        // again.
                                         if (mySerialCom.Chamber == 0 && mySerialCom.ValveState == 4 && lastPkg)
                                         {
                                             System.Threading.Thread.Sleep(150);
@@ -849,7 +846,6 @@ namespace ZendaRio
                                             bIDFlag = false;
                                             setMore(false);
                                             iDone = true;
-                                            Dump("Dumping...");
                                             break;
                                         }
                                     }
@@ -1047,7 +1043,6 @@ namespace ZendaRio
                                                 this.setlstvColor(System.Drawing.Color.Green);
                                                 setlstvState(true);
                                                 iDone = true;
-                                                Dump("Dumping...");
                                                 lastPkg = false;
                                                 this.bEnvelopFlag = false;
                                                 this.iCodeinput_Flag = 0;
@@ -1326,9 +1321,7 @@ namespace ZendaRio
                                         // completed. A true flag instead resets the batch counter.
                                         if (idumpFlag == false)
                                         {
-                                            // Inventory takes newCount as it stands after the time
-                                            // calculation above.
-                                            cpData.Inventory = newCount.ToString();
+                                            cpData.Inventory = oldCount.ToString();
                                             if (iCurrentNo > 0)
                                             {
                                                 DateTime date_now = System.DateTime.Now;

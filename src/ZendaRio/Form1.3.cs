@@ -163,7 +163,7 @@ namespace ZendaRio
 								setCounter("0");
 								Serialport_com1.eCommand = "";
 								lblCountNo.Text = "0";
-								if (connectThread != null)
+								if (remote != null)
 								{
 									remote.Invoke(remote.Fclose);
 									connectThread.Join();
@@ -171,6 +171,7 @@ namespace ZendaRio
 								
 								backtoMainform_remote(0);
 								lbConnect = true;
+								break;
 							}
 							if (Serialport_com1.eCommand == "Dump")
 							{
@@ -399,6 +400,7 @@ namespace ZendaRio
 
 											if (tData == "Zero")
 											{
+												mySerialCom.SetCount(0);
 												setCounter("0");
 												sendMessage("Data","0",1);
 												Serialport_com1.eCommand = "";

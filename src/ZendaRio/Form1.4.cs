@@ -1006,17 +1006,17 @@ namespace ZendaRio
                                     case CountMode.Normalflow://"Normal seed":
                                         cpData.Location = subItem.SubItems[3].Text;
                                         cpData.Remark = "";
-                                        sw.WriteLine("{0},\t{1},\t{2},\t{3},\t{4}", cpData.SourceID, cpData.PacketID, cpData.Location, cpData.Inventory, cpData.Remark);
+                                        sw.WriteLine("{0},\t{1},\t{2},\t{3},\t{4}", cpData.SourceID, cpData.PacketID, cpData.Location, subItem.SubItems[4].Text, cpData.Remark);
                                         break;
                                     case CountMode.Multipack://"Multipack":
                                     case CountMode.Insert://Insert":
                                     case CountMode.Trial://Trial":
                                         cpData.PacketNo = subItem.SubItems[3].Text;
                                         cpData.NoperPacket = subItem.SubItems[4].Text; // send to USB and hex data		
-                                        cpData.Location = subItem.SubItems[4].Text; // Actual Amount
-                                        cpData.Remark = subItem.SubItems[5].Text;
+                                        cpData.Location = subItem.SubItems[5].Text;
+                                        cpData.Remark = subItem.SubItems[6].Text;
                                         cpData.Substitute = subItem.SubItems[7].Text; // This data use S command/not used now                                    
-                                        sw.WriteLine("{0},\t{1},\t{2},\t{3},\t{4},\t{5},\t{6}", cpData.SourceID, cpData.PacketID, cpData.PacketNo, cpData.Location, cpData.Remark, cpData.Inventory, cpData.Substitute);
+                                        sw.WriteLine("{0},\t{1},\t{2},\t{3},\t{4},\t{5},\t{6},\t{7}", cpData.SourceID, cpData.PacketID, cpData.PacketNo, cpData.NoperPacket, cpData.Location, cpData.Remark, subItem.SubItems[8].Text, cpData.Substitute);
                                         break;
                                     default:
                                         break;

@@ -610,7 +610,7 @@ namespace ZendaRio
 
 		protected void setClose(bool iF)
 		{
-			if (lblClosing.InvokeRequired)
+			if (InvokeRequired)
 			{
 				setClosingDelegate method = setClose;
 				object[] args = new object[1] { iF };
@@ -856,7 +856,7 @@ namespace ZendaRio
 			subItemFirst.SubItems[8].Text = "Empty";
 			cpData.Inventory = "Empty";
 			DateTime now = DateTime.Now;
-			cpData.storeRemainder(subItem.SubItems[1].Text, now);
+			cpData.storeRemainder(subItemFirst.SubItems[1].Text, now);
 			Color backColor = (subItemFirst.BackColor = Color.Purple);
 			subItemFirst.Checked = true;
 			// Loops over the remaining packets, starting at the current one. With subBatchNo 4 and
@@ -938,6 +938,7 @@ namespace ZendaRio
 						FocuseID();
 						break;
 				}
+				subBatchNo = 0;
 			}
 			setDone(false);
 			setDump(true);

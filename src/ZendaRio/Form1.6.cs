@@ -345,6 +345,7 @@ namespace ZendaRio
 						digitkeyBoard.labelENTRY.Text = lblFeedSpeed.Text;
 						digitkeyBoard.iupLimit = 250;
 						digitkeyBoard.ilowLimit = 0;
+						digitkeyBoard.isFirstPress = true;
 						if (digitkeyBoard.ShowDialog(this) == DialogResult.OK)
 						{
 							cpData.feedSpeed_h = digitkeyBoard.textBoxNum;  //save the speed setting in right arg
@@ -395,6 +396,7 @@ namespace ZendaRio
 				digitkeyBoard.labelENTRY.Text = lblFeedSpeed.Text;
 				digitkeyBoard.iupLimit = 250;
 				digitkeyBoard.ilowLimit = 0;
+				digitkeyBoard.isFirstPress = true;
 				if (digitkeyBoard.ShowDialog(this) == DialogResult.OK)
 				{
 					if (int.Parse(digitkeyBoard.textBoxNum)>2)
@@ -670,7 +672,6 @@ namespace ZendaRio
 								subItemFirst.Checked=true;
 								cpData.Inventory="Empty";
 							}
-							iTotal = 0;
 						}
 						
 						// A stopped feeder with a ready sample also marks the first row incomplete

@@ -121,7 +121,8 @@ namespace ZendaRio
 									// leaves no phantom entry, and iTotal was not yet incremented,
 									// so numbering stays aligned.
 									this.lstvList.Items.Remove(this.subItem);
-									this.tbIDinput.Enabled = true;
+									this.FocuseID();
+									this.iDone = true;
 								}
 								break;
 							case CountMode.SampleMode:
@@ -492,6 +493,7 @@ namespace ZendaRio
 						// with the stored parameters.
 						if (croplist.iFlag == "storePrm")
 						{
+							this.totalizeDialog1 = null;
 							start = true;
 							break;
 						}
@@ -540,10 +542,6 @@ namespace ZendaRio
 							this.setSampleState("Waiting...", this.origColor);
 							this.newCount = 0;
 							this.oldCount = 0;
-							// totalizeDialog1 is read again here, so the session start depends on
-							// that dialog having been created in the loop above.
-							this.cpData.feedSpeed_h = this.totalizeDialog1.FeedValue_h;
-							this.cpData.feedSpeed_l = this.totalizeDialog1.FeedValue_l;
 							this.listControl();
 							this.hideFirstItems();
 							this.disablemenuItem();

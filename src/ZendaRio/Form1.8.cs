@@ -185,8 +185,11 @@ namespace ZendaRio
                         {
                             // In totalize mode the high and low feed speeds come from the totalize
                             // dialog and replace the stored crop speeds before the file is opened.
-                            cpData.feedSpeed_h = totalizeDialog1.FeedValue_h;
-                            cpData.feedSpeed_l = totalizeDialog1.FeedValue_l;
+                            if (totalizeDialog1 != null)
+                            {
+                                cpData.feedSpeed_h = totalizeDialog1.FeedValue_h;
+                                cpData.feedSpeed_l = totalizeDialog1.FeedValue_l;
+                            }
                             if (!openEFile("Sheet1"))
                             {
                                 throw new Exception("Open File failed!");
@@ -318,8 +321,11 @@ namespace ZendaRio
                 {
                     if (fCountMode == CountMode.Totalize)
                     {
-                        cpData.feedSpeed_h = totalizeDialog1.FeedValue_h;
-                        cpData.feedSpeed_l = totalizeDialog1.FeedValue_l;
+                        if (totalizeDialog1 != null)
+                        {
+                            cpData.feedSpeed_h = totalizeDialog1.FeedValue_h;
+                            cpData.feedSpeed_l = totalizeDialog1.FeedValue_l;
+                        }
                         if (!openEFile("Sheet1"))
                         {
                             throw new Exception("Open File failed!");
@@ -818,8 +824,6 @@ namespace ZendaRio
                          storedData.writeStoredPrm(cropData.Path_File + "\\stored program.txt",1);
                         }
                         
-                        // Confirming a stored program closes the main form.
-                        this.Close();
 
                     }
                     else if((DialogResult.Cancel==dialogResult) && (storedprogramFrm.iFlag))
@@ -855,8 +859,6 @@ namespace ZendaRio
 
         private void remote_Click(object sender, EventArgs e)
         {
-            btSignInOut.Text = "Log Out";
-            btSignInOut.Visible = false;
             mySerialCom.SetCloseDelay(cpData.iDelaytime);
             lblCountMode.Text = "Remote Mode";
 
@@ -871,8 +873,8 @@ namespace ZendaRio
 
             if (!initial_RemoteCounter())
             {
-                // This throws inside a click handler with no catch.
-                throw new Exception("Open serial port com2 failed");
+                setCountmode();
+                return;
             }
 
            
@@ -945,6 +947,7 @@ namespace ZendaRio
 
                         Serialport_com1.eCommand = "";
                         Serialport_com1.eCommand = "";
+                        iDone = true;
 
                         isConnected = true;
                     }
@@ -1139,6 +1142,7 @@ namespace ZendaRio
                         }
                         Serialport_com1.clearData();
                         setPacketNo("1");
+                        iPacket = 1;
                         setBatchNo("1");
                         setCounter("0");
                         setExit(true);
@@ -1170,6 +1174,7 @@ namespace ZendaRio
                     }
                     // After a job is set up, the handler returns with the link and the reader
                     // thread still running, so counting then proceeds in the chosen mode.
+                    iDone = false;
                     return;
                 }
 

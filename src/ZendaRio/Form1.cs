@@ -570,7 +570,7 @@ namespace ZendaRio
             ID_btnRemote.Show(); 
             ID_bnTOTALIZE.Enabled = true ;
             ID_bnBATCH.Enabled = true;
-            ID_bnCOUNTERSTATE.Enabled = true;
+            ID_bnCOUNTERSTATE.Enabled = mySerialCom.mySerialPort.IsOpen;
             ID_btnLoadfile.Enabled = true;
             ID_btnRemote.Enabled = true;
             lblCountMode.Show();

@@ -66,7 +66,7 @@ namespace ZendaRio
                 {
                     for (i = 1; i <= spData.substiIDNo; i++)
                     {
-                        iCommaposit = spData.substiID[i - 1].IndexOf(';');
+                        iCommaposit = spData.substiID[i - 1].IndexOf(spData.Delimited[spData.cDelimited]);
                         if ((iCommaposit != 0) && (iCommaposit < spData.substiID[i - 1].Length))
                         {
                             subItem = lstvSubstitute.Items.Add(i.ToString());

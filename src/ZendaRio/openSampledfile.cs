@@ -31,7 +31,7 @@ namespace ZendaRio
             this.iSum = 0;
             this.bModified = false;
             string[] titles = (columns == 5) ? new string[] { "SourceID", "Seed", "Location", "Number", "Remark" }
-                : new string[] { "SourceID", "PacketID", "PacketNo", "No/Packet", "Location", "Remarks", "Remainder", "Substitute" };
+                : new string[] { "SourceID", "PacketID", "PacketNo", "No/Packet", "Location", "Remarks", "Substitute", "Remainder" };
             this.lstvList.Columns.Add("No", 50);
             for (int i = 0; i < columns; i++)
             {

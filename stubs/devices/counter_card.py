@@ -3,6 +3,8 @@
 # envelope sensor). Usage: counter_card.py <pty>
 # Frames both ways: [length, seq, cmd or status, data..., check]; the check byte makes the
 # frame's bytes add up to 0 modulo 256. Ints are 4 bytes little-endian.
+# At the dump speed (ZendaRio's 200, sent as 500) the hopper runs dry after 1 s; setting
+# another speed refills it.
 import os, select, sys, time
 
 fd = os.open(sys.argv[1], os.O_RDWR | os.O_NOCTTY)
@@ -12,6 +14,7 @@ valve = 2                 # 2 open, 4 closed (CounterCard.OpenValve/CloseValve)
 target = None             # armed by 21/22: close the valve at this count
 zero = False              # 22: zero the counter at that close
 envelope = None           # time the envelope sensor starts reading 1
+dry = None                # time the hopper runs dry during a dump
 last = time.time()
 buf = b''
 
@@ -26,7 +29,7 @@ def int4(v):
 
 
 def handle(f):
-    global speed, delay, outputs, count, valve, target, zero
+    global speed, delay, outputs, count, valve, target, zero, dry
     n, seq, cmd = f[0], f[1], f[2]
     val = int.from_bytes(f[3:7], 'little') if n == 8 else 0
     if cmd == 3:
@@ -36,6 +39,7 @@ def handle(f):
         reply(seq, 4)
     elif cmd == 16:
         speed = val
+        dry = time.time() + 1 if speed == 500 else None
         reply(seq, 8, int4(speed))
     elif cmd == 17:
         reply(seq, 8, int4(speed))
@@ -76,7 +80,8 @@ while True:
         handle(buf[:buf[0]])
         buf = buf[buf[0]:]
     now = time.time()
-    count += speed / 10.0 * (now - last)     # seeds per second grow with the speed
+    if dry is None or now < dry:
+        count += speed / 10.0 * (now - last)     # seeds per second grow with the speed
     last = now
     if target is not None and count >= target:
         valve = 4
