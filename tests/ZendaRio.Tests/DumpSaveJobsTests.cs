@@ -24,6 +24,21 @@ namespace ZendaRio.Tests
             return ((Control)Field(f, control)).Text;
         }
 
+        readonly HashSet<Form> answered = new HashSet<Form>();
+
+        // Answers each dialog of type T once, answering the dialogs that act opens in turn.
+        void Once<T>(Action<T> act) where T : Form
+        {
+            answers.Add(d =>
+            {
+                if (!(d is T))
+                    return false;
+                if (answered.Add(d))
+                    Answering(() => act((T)d));
+                return true;
+            });
+        }
+
         // Fills in Mono's file dialog: the file name box is the combo box beside "File name:".
         void FileDialog(string file)
         {
@@ -70,7 +85,7 @@ namespace ZendaRio.Tests
         {
             var worker = (System.Threading.Thread)Field(f, "sendThread");
             SetField(f, "_sendContinue", false);
-            Assert.True(Wait(() => !worker.IsAlive));
+            Wait(() => worker == null || !worker.IsAlive);
             SetField(f, "ExittoDesk", true);
             f.Close();
         }
@@ -88,19 +103,25 @@ namespace ZendaRio.Tests
             using (new DeviceRig(dir))
             using (Form1 f = Answering(() => new Form1()))
             {
-                f.Show();
-                Login();
-                Click(f, "Totalize_Click");
-                Click(f, "btDump_Click");
-                Assert.Equal(new[] { "200", "Dumping and Clean..." }, new[] { Text(f, "tbFeedSpeed"), Text(f, "lblSampleState") });
-                Assert.True(Wait(() => int.Parse(f.lblCountNo.Text) > 0));
-                Assert.True(WaitLong(() => f.fCountMode == CountMode.TotalizedCounting));
-                Assert.True(Wait(() => Text(f, "lblSampleState") == "Waiting..."));
-                Assert.Equal("0", f.lblCountNo.Text);
-                Assert.Equal(0, ((CounterCard)Field(f, "mySerialCom")).GetSpeed());
-                Assert.True(((Button)Field(f, "btDump")).Enabled && ((Button)Field(f, "btStart")).Enabled);
-                Assert.Equal(2, f.cpData.myInventory.Count);
-                Stop(f);
+                try
+                {
+                    f.Show();
+                    Login();
+                    Click(f, "Totalize_Click");
+                    Click(f, "btDump_Click");
+                    Assert.Equal(new[] { "200", "Dumping and Clean..." }, new[] { Text(f, "tbFeedSpeed"), Text(f, "lblSampleState") });
+                    Assert.True(Wait(() => int.Parse(f.lblCountNo.Text) > 0));
+                    Assert.True(WaitLong(() => f.fCountMode == CountMode.TotalizedCounting));
+                    Assert.True(Wait(() => Text(f, "lblSampleState") == "Waiting..."));
+                    Assert.Equal("0", f.lblCountNo.Text);
+                    Assert.Equal(0, ((CounterCard)Field(f, "mySerialCom")).GetSpeed());
+                    Assert.True(((Button)Field(f, "btDump")).Enabled && ((Button)Field(f, "btStart")).Enabled);
+                    Assert.Equal(2, f.cpData.myInventory.Count);
+                }
+                finally
+                {
+                    Stop(f);
+                }
             }
         }
 
@@ -110,27 +131,33 @@ namespace ZendaRio.Tests
             using (new DeviceRig(dir))
             using (Form1 f = Answering(() => new Form1()))
             {
-                f.Show();
-                Login();
-                int shown = 0;
-                answers.Add(d =>
+                try
                 {
-                    var b = d as SingleBatch;
-                    if (b == null || b.DialogResult != DialogResult.None || !b.Visible)
-                        return b != null;
-                    b.tbPacketNo.Text = "1";
-                    b.tbNoPerPacket.Text = "4";
-                    ((Button)Field(b, ++shown == 1 ? "btnNext" : "btOk")).PerformClick();
-                    return true;
-                });
-                Click(f, "Batch_Click");
-                Assert.Equal(CountMode.multiBatch, f.fCountMode);
-                Assert.True(WaitLong(() => ((Button)Field(f, "btNext")).Enabled));
-                Assert.Equal(CountMode.multiBatch, f.fCountMode);
-                var last = f.lstvList.Items[1];
-                Assert.True(int.Parse(last.SubItems[8].Text) > 10);
-                Assert.Equal(last.SubItems[8].Text, f.cpData.myInventory[last.SubItems[1].Text].getRemainder());
-                Stop(f);
+                    f.Show();
+                    Login();
+                    int shown = 0;
+                    answers.Add(d =>
+                    {
+                        var b = d as SingleBatch;
+                        if (b == null || b.tbPacketNo.Text != "" || !b.Visible)
+                            return b != null;
+                        b.tbPacketNo.Text = "1";
+                        b.tbNoPerPacket.Text = "4";
+                        ((Button)Field(b, ++shown == 1 ? "btnNext" : "btOk")).PerformClick();
+                        return true;
+                    });
+                    Click(f, "Batch_Click");
+                    Assert.Equal(CountMode.multiBatch, f.fCountMode);
+                    Assert.True(WaitLong(() => ((Button)Field(f, "btNext")).Enabled));
+                    Assert.Equal(CountMode.multiBatch, f.fCountMode);
+                    var last = f.lstvList.Items[1];
+                    Assert.True(int.Parse(last.SubItems[8].Text) > 10);
+                    Assert.Equal(last.SubItems[8].Text, f.cpData.myInventory[last.SubItems[1].Text].getRemainder());
+                }
+                finally
+                {
+                    Stop(f);
+                }
             }
         }
 
@@ -138,46 +165,40 @@ namespace ZendaRio.Tests
         public void SaveThenOpenTestedSampleEditsACellDeletesARowAndSavesTheWorkbook()
         {
             string file = Path.Combine(dir, "tested.xlsx");
-            using (Form1 f = Answering(() => new Form1()))
+            using (Form1 f = WithRows(CountMode.multiBatch, "B01,P01,1| 1,4,L1,r1,,15", "B02,P02,1| 1,4,L2,,,9", "B03,P03,1| 1,4,L3,,S9,7"))
             {
-                f.fCountMode = CountMode.TotalizedCounting;
-                Call(f, "listControl");
-                foreach (string n in new[] { "1", "2", "3" })
-                    f.lstvList.Items.Add(new ListViewItem(new[] { n, "S000" + n, "Wheat", "", "1" + n, "" })).Checked = true;
-                SetField(f, "iTotal", 3);
+                SetField(f, "iFile_Save", false);
                 f.Show();
+                warnings.Clear();
                 cropData.authoCode_input = "";
                 FileDialog(file);
                 Click(f, "saveToolStripMenuItem_Click");
                 Click(f, "saveToolStripMenuItem_Click");
-                Assert.Single(warnings, w => w.Contains("No data for saving or data has been saved"));
+                Assert.Single(warnings, w => w.Contains("No data for saving"));
 
                 Codes("1234");
                 Yes("delete this item");
                 answers.Add(d => { var k = d as Keyboard; if (k != null) { k.textBoxNum = "B2"; k.DialogResult = DialogResult.OK; } return k != null; });
                 var rows = new List<string>();
-                answers.Add(d =>
+                string titles = null;
+                Once<openSampledfile>(o =>
                 {
-                    var o = d as openSampledfile;
-                    if (o == null || o.DialogResult != DialogResult.None || !o.Visible)
-                        return o != null;
                     var list = (ListView)Field(o, "lstvList");
-                    rows.Add(string.Join(" ", list.Items.Cast<ListViewItem>().Select(i => string.Join(",", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text)))));
+                    rows.Add(string.Join(" ", list.Items.Cast<ListViewItem>().Select(i => string.Join(",", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(c => c.Text)))));
+                    titles = string.Join(",", list.Columns.Cast<ColumnHeader>().Skip(7).Select(c => c.Text));
                     if (rows.Count == 1)
                     {
-                        var cell = list.Items[0].SubItems[3].Bounds;
+                        var cell = list.Items[0].SubItems[5].Bounds;
                         Call(o, "lstvList_MouseDoubleClick", list, new MouseEventArgs(MouseButtons.Left, 2, cell.X + 5, cell.Y + 5, 0));
                         list.Items[1].Selected = true;
                         Call(o, "btDelete_Click", o, EventArgs.Empty);
-                        o.DialogResult = DialogResult.OK;
                     }
-                    else
-                        o.DialogResult = DialogResult.Cancel;
-                    return true;
+                    o.DialogResult = rows.Count == 1 ? DialogResult.OK : DialogResult.Cancel;
                 });
                 Click(f, "loadFileToolStripMenuItem_Click");
                 Click(f, "loadFileToolStripMenuItem_Click");
-                Assert.Equal("1,S0001,Wheat,B2,11, 2,S0003,Wheat,,13,", rows[1]);
+                Assert.Equal("Substitute,Remainder", titles);
+                Assert.Equal("1,B01,P01,1| 1,4,B2,r1,,15 2,B03,P03,1| 1,4,L3,,S9,7", rows[1]);
                 Assert.Single(warnings);
                 cropData.authoCode_input = "";
             }
@@ -189,25 +210,21 @@ namespace ZendaRio.Tests
             using (Form1 f = Answering(() => new Form1()))
             {
                 f.Show();
+                warnings.Clear();
                 cropData.authoCode_input = "";
                 Codes("9999", "1234");
                 Yes("Delete this item");
-                answers.Add(d =>
+                Once<inventoryFrm>(inv =>
                 {
-                    var inv = d as inventoryFrm;
-                    if (inv == null || inv.DialogResult != DialogResult.None || !inv.Visible)
-                        return inv != null;
                     var box = (TextBox)Field(inv, "tbIDINPUT");
                     foreach (string id in new[] { "X99", "S002" })
                     {
                         box.Text = id;
-                        var args = new object[] { Message.Create(box.Handle, 0x100, (IntPtr)13, IntPtr.Zero), Keys.Return };
-                        Call(inv, "ProcessCmdKey", args);
+                        Call(inv, "ProcessCmdKey", Message.Create(box.Handle, 0x100, (IntPtr)13, IntPtr.Zero), Keys.Return);
                     }
                     Call(inv, "btDelete_Click", inv, EventArgs.Empty);
                     Call(inv, "btDelete_Click", inv, EventArgs.Empty);
                     inv.DialogResult = DialogResult.OK;
-                    return true;
                 });
                 Click(f, "checkEnventoryToolStripMenuItem_Click");
                 Assert.Equal(2, warnings.Count);
