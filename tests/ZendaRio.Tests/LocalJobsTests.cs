@@ -94,97 +94,91 @@ namespace ZendaRio.Tests
         [Fact]
         public void LogInShowsTheOperatorAnEmptyNameIs001AndLogOutClearsIt()
         {
-            {
-                Form1 f = Open();
-                var menu = (ToolStripMenuItem)Field(f, "operatorIDToolStripMenuItem");
-                string name = "ANN";
-                answers.Add(d => { var k = d as Keyboard; if (k != null) { k.textBoxNum = name; k.DialogResult = DialogResult.OK; } return k != null; });
-                Click(f, "btSignInOut_Click");
-                Assert.Equal(new[] { "Log Out", "Operator: ANN", "ANN" }, new[] { Text(f, "btSignInOut"), menu.Text, cropData.Operator_Name });
-                cropData.authoCode_input = "1234";
-                Click(f, "btSignInOut_Click");
-                Assert.Equal(new[] { "Log In", "Operator: ", "", "" },
-                    new[] { Text(f, "btSignInOut"), menu.Text, cropData.Operator_Name, cropData.authoCode_input });
-                name = "";
-                Click(f, "btSignInOut_Click");
-                Assert.Equal(new[] { "Log Out", "Operator: 001", "001" }, new[] { Text(f, "btSignInOut"), menu.Text, cropData.Operator_Name });
-            }
+            Form1 f = Open();
+            var menu = (ToolStripMenuItem)Field(f, "operatorIDToolStripMenuItem");
+            string name = "ANN";
+            Answer<Keyboard>(k => { k.textBoxNum = name; k.DialogResult = DialogResult.OK; });
+            Click(f, "btSignInOut_Click");
+            Assert.Equal(new[] { "Log Out", "Operator: ANN", "ANN" }, new[] { Text(f, "btSignInOut"), menu.Text, cropData.Operator_Name });
+            cropData.authoCode_input = "1234";
+            Click(f, "btSignInOut_Click");
+            Assert.Equal(new[] { "Log In", "Operator: ", "", "" },
+                new[] { Text(f, "btSignInOut"), menu.Text, cropData.Operator_Name, cropData.authoCode_input });
+            name = "";
+            Click(f, "btSignInOut_Click");
+            Assert.Equal(new[] { "Log Out", "Operator: 001", "001" }, new[] { Text(f, "btSignInOut"), menu.Text, cropData.Operator_Name });
         }
 
         [Fact]
         public void TotalizeCountsRowByRowAndMoreSavesTheSession()
         {
+            Form1 f = Open();
+            Login("ANN");
+            var keys = new Queue<string>(new[] { "4", "6" });
+            bool saveAsked = false;
+            Answer<authoDialog>(a => { a.authoCode = "1234"; a.DialogResult = DialogResult.OK; });
+            Answer<DigitkeyBoard1>(k =>
             {
-                Form1 f = Open();
-                Login("ANN");
-                var keys = new Queue<string>(new[] { "4", "6" });
-                bool saveAsked = false;
-                answers.Add(d => { var a = d as authoDialog; if (a != null) { a.authoCode = "1234"; a.DialogResult = DialogResult.OK; } return a != null; });
-                Answer<DigitkeyBoard1>(k =>
-                {
-                    foreach (char c in keys.Dequeue())
-                        ((Button)Field(k, "key" + c)).PerformClick();
-                    ((Button)Field(k, "keyEnter")).PerformClick();
-                });
-                Answer<moreButton>(m => ((Button)Field(m, "btEnd")).PerformClick());
-                answers.Add(d => { if (!(d is Messageframe && d.Controls.OfType<Label>().Any(l => l.Text.Contains("save ?")))) return false; d.DialogResult = DialogResult.Yes; return true; });
-                answers.Add(d => { if (d.Text != "Save As") return false; saveAsked = true; d.DialogResult = DialogResult.Cancel; return true; });
-                Click(f, "Totalize_Click");
-                Assert.Equal("S0001 Wheat", f.lstvList.Items[0].SubItems[1].Text + " " + f.lstvList.Items[0].SubItems[2].Text);
+                foreach (char c in keys.Dequeue())
+                    ((Button)Field(k, "key" + c)).PerformClick();
+                ((Button)Field(k, "keyEnter")).PerformClick();
+            });
+            Answer<moreButton>(m => ((Button)Field(m, "btEnd")).PerformClick());
+            answers.Add(d => { if (!(d is Messageframe && d.Controls.OfType<Label>().Any(l => l.Text.Contains("save ?")))) return false; d.DialogResult = DialogResult.Yes; return true; });
+            answers.Add(d => { if (d.Text != "Save As") return false; saveAsked = true; d.DialogResult = DialogResult.Cancel; return true; });
+            Click(f, "Totalize_Click");
+            Assert.Equal("S0001 Wheat", f.lstvList.Items[0].SubItems[1].Text + " " + f.lstvList.Items[0].SubItems[2].Text);
 
-                Answering(() => Call(f, "tbFeedSpeed_MouseClick", f, null));
-                Answering(() => Call(f, "tbFeedSpeed_MouseClick", f, null));
-                Click(f, "btIncrease_Click");
-                Assert.Equal("7", Text(f, "tbFeedSpeed"));
+            Answering(() => Call(f, "tbFeedSpeed_MouseClick", f, null));
+            Answering(() => Call(f, "tbFeedSpeed_MouseClick", f, null));
+            Click(f, "btIncrease_Click");
+            Assert.Equal("7", Text(f, "tbFeedSpeed"));
 
-                Click(f, "btStart_Click");
-                Assert.True(Wait(() => int.Parse(f.lblCountNo.Text) > 0));
-                Click(f, "btGoNext_Click");
-                Assert.True(f.lstvList.Items[0].Checked);
-                Assert.True(int.Parse(f.lstvList.Items[0].SubItems[4].Text) > 0);
-                Assert.Equal("S0002", f.lstvList.Items[1].SubItems[1].Text);
-                Assert.True(Wait(() => int.Parse(f.lblCountNo.Text) > 0));
-                Click(f, "btDone_Click");
-                Assert.True(f.lstvList.Items[1].Checked);
-                Assert.Equal(f.lstvList.Items[1].SubItems[4].Text, f.cpData.myInventory["S0002"].getRemainder());
+            Click(f, "btStart_Click");
+            Assert.True(Wait(() => int.Parse(f.lblCountNo.Text) > 0));
+            Click(f, "btGoNext_Click");
+            Assert.True(f.lstvList.Items[0].Checked);
+            Assert.True(int.Parse(f.lstvList.Items[0].SubItems[4].Text) > 0);
+            Assert.Equal("S0002", f.lstvList.Items[1].SubItems[1].Text);
+            Assert.True(Wait(() => int.Parse(f.lblCountNo.Text) > 0));
+            Click(f, "btDone_Click");
+            Assert.True(f.lstvList.Items[1].Checked);
+            Assert.Equal(f.lstvList.Items[1].SubItems[4].Text, f.cpData.myInventory["S0002"].getRemainder());
 
-                Click(f, "btStart_Click");
-                Assert.Equal("S0003", f.lstvList.Items[2].SubItems[1].Text);
-                Assert.True(Wait(() => int.Parse(f.lblCountNo.Text) > 0));
-                Thread counting = (Thread)Field(f, "sendThread");
-                Click(f, "btMore_Click");
-                Assert.True(f.cpData.myInventory.ContainsKey("S0003"));
-                Assert.True(saveAsked);
-                Assert.Empty(warnings);
-                Assert.True(((Button)Field(f, "ID_bnTOTALIZE")).Visible);
-                Assert.True(Wait(() => !counting.IsAlive));
-            }
+            Click(f, "btStart_Click");
+            Assert.Equal("S0003", f.lstvList.Items[2].SubItems[1].Text);
+            Assert.True(Wait(() => int.Parse(f.lblCountNo.Text) > 0));
+            Thread counting = (Thread)Field(f, "sendThread");
+            Click(f, "btMore_Click");
+            Assert.True(f.cpData.myInventory.ContainsKey("S0003"));
+            Assert.True(saveAsked);
+            Assert.Empty(warnings);
+            Assert.True(((Button)Field(f, "ID_bnTOTALIZE")).Visible);
+            Assert.True(Wait(() => !counting.IsAlive));
         }
 
         [Fact]
         public void BatchCountsASingleBatchPacketByPacketAndStoresTheDumpRemainder()
         {
+            Form1 f = Open();
+            Login("");
+            Answer<SingleBatch>(b => b.BeginInvoke((Action)(() =>
             {
-                Form1 f = Open();
-                Login("");
-                Answer<SingleBatch>(b => b.BeginInvoke((Action)(() =>
-                {
-                    ((Button)Field(b, "btOk")).PerformClick();
-                    b.tbPacketNo.Text = "2";
-                    b.tbNoPerPacket.Text = "5";
-                    ((Button)Field(b, "btOk")).PerformClick();
-                })));
-                Click(f, "Batch_Click");
-                Assert.Equal(CountMode.singleBatch, f.fCountMode);
-                var row = f.lstvList.Items[0];
-                Assert.True(WaitLong(() => ((Button)Field(f, "btNext")).Enabled));
-                Assert.Equal(new[] { "B01", "P01", "2| 2", "5" }, row.SubItems.Cast<ListViewItem.ListViewSubItem>().Skip(1).Take(4).Select(s => s.Text));
-                Assert.True(row.Checked);
-                Assert.True(int.Parse(row.SubItems[8].Text) > 0);
-                Assert.Equal(row.SubItems[8].Text, f.cpData.myInventory["B01"].getRemainder());
-                Assert.Contains(warnings, w => w.Contains("number of packets"));
-                Stop(f);
-            }
+                ((Button)Field(b, "btOk")).PerformClick();
+                b.tbPacketNo.Text = "2";
+                b.tbNoPerPacket.Text = "5";
+                ((Button)Field(b, "btOk")).PerformClick();
+            })));
+            Click(f, "Batch_Click");
+            Assert.Equal(CountMode.singleBatch, f.fCountMode);
+            var row = f.lstvList.Items[0];
+            Assert.True(WaitLong(() => ((Button)Field(f, "btNext")).Enabled));
+            Assert.Equal(new[] { "B01", "P01", "2| 2", "5" }, row.SubItems.Cast<ListViewItem.ListViewSubItem>().Skip(1).Take(4).Select(s => s.Text));
+            Assert.True(row.Checked);
+            Assert.True(int.TryParse(row.SubItems[8].Text, out int rest) && rest > 0);
+            Assert.Equal(row.SubItems[8].Text, f.cpData.myInventory["B01"].getRemainder());
+            Assert.Contains(warnings, w => w.Contains("number of packets"));
+            Stop(f);
         }
 
         // A Form1 in a batch counting mode with one batch row of packets of n seeds, the card
@@ -226,32 +220,28 @@ namespace ZendaRio.Tests
         [Fact]
         public void AFeedPausedAtHalfAPacketWhileTheEnvelopeSensorReadsRestartsAtItsSpeed()
         {
-            {
-                Form1 f = Counting(CountMode.singleBatch, 12);
-                var errors = new List<Exception>();
-                Worker(f, errors);
-                Assert.True(Wait(() => Text(f, "tbFeedSpeed") == "0"));
-                Assert.True(WaitLong(() => Text(f, "lblPacketNo") == "2"));
-                Assert.Equal("3| 2", f.subItemFirst.SubItems[3].Text);
-                Stop(f);
-                Assert.Empty(errors);
-            }
+            Form1 f = Counting(CountMode.singleBatch, 12);
+            var errors = new List<Exception>();
+            Worker(f, errors);
+            Assert.True(Wait(() => Text(f, "tbFeedSpeed") == "0"));
+            Assert.True(WaitLong(() => Text(f, "lblPacketNo") == "2"));
+            Assert.Equal("3| 2", f.subItemFirst.SubItems[3].Text);
+            Stop(f);
+            Assert.Empty(errors);
         }
 
         [Fact]
         public void InCodeMode2AnEnvelopeOfTheFirstBatchWithoutACodeMarksItsRowNotMatch()
         {
-            {
-                Form1 f = Counting(CountMode.multiBatch, 100);
-                f.cpData.cMode = '2';
-                f.cpData.PacketID = "";
-                var errors = new List<Exception>();
-                Worker(f, errors);
-                Assert.True(Wait(() => f.lstvList.Items[0].SubItems[6].Text == "not match" || errors.Any()));
-                Assert.Equal("! Not Scanned", f.lstvList.Items[0].SubItems[2].Text);
-                Stop(f);
-                Assert.Empty(errors);
-            }
+            Form1 f = Counting(CountMode.multiBatch, 100);
+            f.cpData.cMode = '2';
+            f.cpData.PacketID = "";
+            var errors = new List<Exception>();
+            Worker(f, errors);
+            Assert.True(Wait(() => f.lstvList.Items[0].SubItems[6].Text == "not match" || errors.Any()));
+            Assert.Equal("! Not Scanned", f.lstvList.Items[0].SubItems[2].Text);
+            Stop(f);
+            Assert.Empty(errors);
         }
     }
 }
