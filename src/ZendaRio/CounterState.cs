@@ -180,19 +180,9 @@ namespace ZendaRio
 
         private void lblnDelay_Click(object sender, EventArgs e)
         {
-            if (!spData.isAutho())
+            if (!spData.askAutho())
             {
-                authoDialog keyEdit = new authoDialog();
-                if (DialogResult.OK != keyEdit.ShowDialog())
-                {
-                    return;
-                }
-                cropData.authoCode_input = keyEdit.authoCode;
-                if (!spData.isAutho())
-                {
-                    new Messageframe("Wrong Authorized Code !").ShowDialog();
-                    return;
-                }
+                return;
             }
             DigitkeyBoard1 digitkeyBoard = new DigitkeyBoard1();
             digitkeyBoard.labelENTRY.Text = lblDelay.Text;

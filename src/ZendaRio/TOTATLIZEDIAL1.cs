@@ -163,19 +163,9 @@ namespace ZendaRio
         private void lblnValue_Click(object sender, EventArgs e)
         {
             Label lbl = (Label)sender;
-            if (!spData.isAutho())
+            if (!spData.askAutho())
             {
-                authoDialog keyEdit = new authoDialog();
-                if (DialogResult.OK != keyEdit.ShowDialog())
-                {
-                    return;
-                }
-                cropData.authoCode_input = keyEdit.authoCode;
-                if (!spData.isAutho())
-                {
-                    new Messageframe("Wrong Authorized Code !").ShowDialog();
-                    return;
-                }
+                return;
             }
             DigitkeyBoard1 digitkeyBoard = new DigitkeyBoard1();
             digitkeyBoard.ilowLimit = 1;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 
 namespace ZendaRio
 {
@@ -61,6 +62,21 @@ namespace ZendaRio
             return File.ReadAllLines(Path.Combine(Path_File, name));
         }
 
+        // The lines are made before the file is opened: a failure in either gives false and leaves
+        // no half-written file.
+        private static bool writeLines(string path, IEnumerable<string> lines)
+        {
+            try
+            {
+                File.WriteAllLines(path, lines.ToArray());
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
         private static int[] toInts(string line)
         {
             return Array.ConvertAll(line.Split(','), int.Parse);
@@ -97,18 +113,7 @@ namespace ZendaRio
 
         public bool writeCropFile(string path, int iMode)
         {
-            try
-            {
-                string[] lines = new string[m_iSize];
-                for (int i = 0; i < m_iSize; i++)
-                    lines[i] = string.Join(",", cropParam[i], 0, 6 + iMode);
-                File.WriteAllLines(path, lines);
-                return true;
-            }
-            catch (Exception)
-            {
-                return false;
-            }
+            return writeLines(path, Enumerable.Range(0, m_iSize).Select(i => string.Join(",", cropParam[i], 0, 6 + iMode)));
         }
 
         public bool writeStoredPrm(string path, int iMode)
@@ -135,15 +140,7 @@ namespace ZendaRio
 
         public bool writeBarcodeFile(string path)
         {
-            try
-            {
-                File.WriteAllLines(path, new string[] { string.Join(",", SourceBarcode), string.Join(",", PacketBarcode), cDelimited.ToString() });
-                return true;
-            }
-            catch (Exception)
-            {
-                return false;
-            }
+            return writeLines(path, new string[] { string.Join(",", SourceBarcode), string.Join(",", PacketBarcode), cDelimited.ToString() });
         }
 
         public bool readCountmode()
@@ -165,15 +162,7 @@ namespace ZendaRio
 
         public bool writeCountmode(string path)
         {
-            try
-            {
-                File.WriteAllLines(path, new string[] { cMode.ToString(), iNoPac.ToString(), iBacNo.ToString(), iDelaytime.ToString() });
-                return true;
-            }
-            catch (Exception)
-            {
-                return false;
-            }
+            return writeLines(path, new string[] { cMode.ToString(), iNoPac.ToString(), iBacNo.ToString(), iDelaytime.ToString() });
         }
 
         // Line 1 operator code, line 2 admin code.
@@ -195,6 +184,26 @@ namespace ZendaRio
         public bool isAutho()
         {
             return authoCode_input == authoOperator;
+        }
+
+        // Asks for the operator code unless it was typed right before; it holds until log out.
+        public bool askAutho()
+        {
+            if (isAutho())
+            {
+                return true;
+            }
+            authoDialog authoFrm = new authoDialog();
+            if (authoFrm.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            {
+                authoCode_input = authoFrm.authoCode;
+                if (isAutho())
+                {
+                    return true;
+                }
+                new Messageframe("Wrong Authorized Code !").ShowDialog();
+            }
+            return false;
         }
 
         // Lines "source,remainder,time".
@@ -219,18 +228,7 @@ namespace ZendaRio
 
         public bool writeInventory(string path)
         {
-            try
-            {
-                List<string> lines = new List<string>();
-                foreach (KeyValuePair<string, remainderD> pair in myInventory)
-                    lines.Add(pair.Key + "," + pair.Value.getRemainder() + "," + pair.Value.getDt().ToString("s"));
-                File.WriteAllLines(path, lines);
-                return true;
-            }
-            catch (Exception)
-            {
-                return false;
-            }
+            return writeLines(path, myInventory.Select(pair => pair.Key + "," + pair.Value.getRemainder() + "," + pair.Value.getDt().ToString("s")));
         }
 
         public void storeRemainder(string sourceId, DateTime t)
@@ -259,17 +257,7 @@ namespace ZendaRio
 
         public bool writeSubstitute(string path)
         {
-            try
-            {
-                string[] lines = new string[substiIDNo];
-                Array.Copy(substiID, lines, substiIDNo);
-                File.WriteAllLines(path, lines);
-                return true;
-            }
-            catch (Exception)
-            {
-                return false;
-            }
+            return writeLines(path, substiID.Take(substiIDNo));
         }
 
         /// <summary>

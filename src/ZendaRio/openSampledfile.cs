@@ -62,25 +62,6 @@ namespace ZendaRio
             return this.lstvList.Items[row - 1].SubItems[col].Text;
         }
 
-        private bool checkAutho()
-        {
-            if (this.spData.isAutho())
-            {
-                return true;
-            }
-            authoDialog authoFrm = new authoDialog();
-            if (authoFrm.ShowDialog() == DialogResult.OK)
-            {
-                cropData.authoCode_input = authoFrm.authoCode;
-                if (this.spData.isAutho())
-                {
-                    return true;
-                }
-                new Messageframe("Wrong Authorized Code !").ShowDialog();
-            }
-            return false;
-        }
-
         private void lstvList_ItemSelectionChanged(object sender, ListViewItemSelectionChangedEventArgs e)
         {
             if (e.IsSelected)
@@ -94,7 +75,7 @@ namespace ZendaRio
         {
             ListViewHitTestInfo hit = this.lstvList.HitTest(e.Location);
             int col = (hit.Item == null) ? 0 : hit.Item.SubItems.IndexOf(hit.SubItem);
-            if (this.bEdit && (col > 0) && this.checkAutho())
+            if (this.bEdit && (col > 0) && this.spData.askAutho())
             {
                 Keyboard keybd = new Keyboard();
                 keybd.lblEntry.Text = this.lstvList.Columns[col].Text;
@@ -109,7 +90,7 @@ namespace ZendaRio
 
         private void btDelete_Click(object sender, EventArgs e)
         {
-            if ((DialogResult.Yes == new Messageframe("Are you sure ", "to delete this item ?").ShowDialog()) && this.checkAutho())
+            if ((DialogResult.Yes == new Messageframe("Are you sure ", "to delete this item ?").ShowDialog()) && this.spData.askAutho())
             {
                 this.lstvList.Items.RemoveAt(this.iSelected);
                 for (int i = this.iSelected; i < this.lstvList.Items.Count; i++)
