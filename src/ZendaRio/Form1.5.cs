@@ -520,30 +520,44 @@ namespace ZendaRio
 		}
 
 		/// <summary>
-		/// Writes the titles of the list's columns, then each checked row, leaving out the row
-		/// number column; fields are separated by ",\t" as in writeCount.
+		/// The titles of the list's columns, then each checked row, leaving out the row number
+		/// column: the records saveTextF and saveExcelF write.
+		/// </summary>
+		protected System.Collections.Generic.List<string[]> savedRecords()
+		{
+			System.Collections.Generic.List<string[]> records = new System.Collections.Generic.List<string[]>();
+			string[] fields = new string[lstvList.Columns.Count - 1];
+			for (int i = 1; i < lstvList.Columns.Count; i++)
+			{
+				fields[i - 1] = lstvList.Columns[i].Text;
+			}
+			records.Add(fields);
+			foreach (ListViewItem item in lstvList.Items)
+			{
+				if (item.Checked)
+				{
+					fields = new string[lstvList.Columns.Count - 1];
+					for (int i = 1; i < lstvList.Columns.Count; i++)
+					{
+						fields[i - 1] = item.SubItems[i].Text;
+					}
+					records.Add(fields);
+				}
+			}
+			return records;
+		}
+
+		/// <summary>
+		/// Writes savedRecords to a text file, fields separated by ",\t" as in writeCount.
 		/// </summary>
 		protected void saveTextF(string path)
 		{
 			try
 			{
 				System.IO.StreamWriter sw = new System.IO.StreamWriter(path);
-				string[] fields = new string[lstvList.Columns.Count - 1];
-				for (int i = 1; i < lstvList.Columns.Count; i++)
+				foreach (string[] fields in savedRecords())
 				{
-					fields[i - 1] = lstvList.Columns[i].Text;
-				}
-				sw.WriteLine(string.Join(",\t", fields));
-				foreach (ListViewItem item in lstvList.Items)
-				{
-					if (item.Checked)
-					{
-						for (int i = 1; i < lstvList.Columns.Count; i++)
-						{
-							fields[i - 1] = item.SubItems[i].Text;
-						}
-						sw.WriteLine(string.Join(",\t", fields));
-					}
+					sw.WriteLine(string.Join(",\t", fields));
 				}
 				sw.Close();
 				iFile_Save = true;
@@ -555,8 +569,8 @@ namespace ZendaRio
 		}
 
 		/// <summary>
-		/// Same records as saveTextF in a workbook whose sheet "esc2" holds the titles in row 1 and
-		/// the checked rows from row 2, the sheet Open Tested Sample reads.
+		/// Writes savedRecords to a workbook whose sheet "esc2" holds the titles in row 1 and the
+		/// checked rows from row 2, the sheet Open Tested Sample reads.
 		/// </summary>
 		protected void saveExcelF(string path)
 		{
@@ -566,20 +580,12 @@ namespace ZendaRio
 				Excel.Workbook workbook = application.Workbooks.Add(Type.Missing);
 				Excel.Worksheet worksheet = (Excel.Worksheet)application.ActiveSheet;
 				worksheet.Name = "esc2";
-				int row = 1;
-				for (int i = 1; i < lstvList.Columns.Count; i++)
+				System.Collections.Generic.List<string[]> records = savedRecords();
+				for (int row = 0; row < records.Count; row++)
 				{
-					worksheet.Cells[row, i] = lstvList.Columns[i].Text;
-				}
-				foreach (ListViewItem item in lstvList.Items)
-				{
-					if (item.Checked)
+					for (int i = 0; i < records[row].Length; i++)
 					{
-						row++;
-						for (int i = 1; i < lstvList.Columns.Count; i++)
-						{
-							worksheet.Cells[row, i] = item.SubItems[i].Text;
-						}
+						worksheet.Cells[row + 1, i + 1] = records[row][i];
 					}
 				}
 				worksheet.SaveAs(path, 51, Type.Missing, Type.Missing, false, false, false, Type.Missing, Type.Missing, false);
