@@ -101,8 +101,7 @@ namespace ZendaRio.Tests
             {
                 SetField(form, "ExittoDesk", true);
                 SetField(form, "iFile_Save", true);
-                SetField(form, "bPowerFlag", false);
-                ((Thread)Field(form, "powerThread")).Join();
+                StopPower(form);
             }
             rig?.Dispose();
             base.Dispose();

@@ -34,7 +34,19 @@ namespace ZendaRio.Tests
         {
             Directory.SetCurrentDirectory(oldDir);
             cropData.Path_File = cropData.Path_Data = oldPath;
-            Directory.Delete(dir, true);
+            // A shutdown stand-in started by a closing Form1 may still be writing its log here.
+            for (int i = 0; ; i++)
+            {
+                try
+                {
+                    Directory.Delete(dir, true);
+                    return;
+                }
+                catch (IOException) when (i < 50)
+                {
+                    Thread.Sleep(100);
+                }
+            }
         }
 
         protected static object Field(object o, string name)
@@ -83,6 +95,13 @@ namespace ZendaRio.Tests
         protected void Answering(Action act)
         {
             Answering(() => { act(); return 0; });
+        }
+
+        // Ends Form1's power thread, which reads COM2 until then; it must end before the stand-ins do.
+        protected static void StopPower(Form1 f)
+        {
+            SetField(f, "bPowerFlag", false);
+            ((Thread)Field(f, "powerThread")).Join();
         }
 
         // Waits up to ten seconds for done, handling the form's messages meanwhile.

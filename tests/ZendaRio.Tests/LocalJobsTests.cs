@@ -33,8 +33,7 @@ namespace ZendaRio.Tests
                     Wait(() => t == null || !t.IsAlive);
                 SetField(form, "ExittoDesk", true);
                 SetField(form, "iFile_Save", true);
-                SetField(form, "bPowerFlag", false);
-                ((Thread)Field(form, "powerThread")).Join();
+                StopPower(form);
                 form.Dispose();
             }
             rig?.Dispose();

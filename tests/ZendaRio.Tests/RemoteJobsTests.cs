@@ -26,8 +26,7 @@ namespace ZendaRio.Tests
                 }
                 finally
                 {
-                    SetField(f, "bPowerFlag", false);
-                    ((Thread)Field(f, "powerThread")).Join();
+                    StopPower(f);
                 }
             // Mono closes the form on Dispose: its shutdown stand-in writes into dir meanwhile.
             Wait(() => File.Exists(Path.Combine(dir, "shutdown.log")));
