@@ -23,7 +23,12 @@ dotnet build tests/ZendaRio.Tests/ZendaRio.Tests.csproj -nologo -v q -clp:Errors
 
 RUNNER="$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 export MONO_IOMAP=all
-xvfb-run -a mono "$RUNNER" tests/ZendaRio.Tests/bin/Debug/ZendaRio.Tests.dll -parallel none -noshadow "$@" | tee /tmp/zendario-test.log
+# The tests get a home of their own with a Desktop folder: Mono's file dialog keeps the folder
+# it last used in ~/.mono (a test's run folder, removed after the test) and falls back to the
+# Desktop folder once that is gone, which a new machine's home lacks.
+TESTHOME=/tmp/zendario-home
+rm -rf "$TESTHOME" && mkdir -p "$TESTHOME/Desktop"
+HOME=$TESTHOME xvfb-run -a mono "$RUNNER" tests/ZendaRio.Tests/bin/Debug/ZendaRio.Tests.dll -parallel none -noshadow "$@" | tee /tmp/zendario-test.log
 rc=${PIPESTATUS[0]}
 line=$(grep -E "Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+, Skipped: [0-9]+" /tmp/zendario-test.log | tail -1)
 if [ -z "$line" ]; then echo "0 passed, 1 failed"; exit 1; fi
