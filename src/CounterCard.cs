@@ -37,9 +37,13 @@ public partial class CounterCard : IDisposable
     }
 
 
-    // Releases the reset event and the receive buffer.
+    // Releases the serial port, the reset event and the receive buffer.
     private void ReleaseResources()
     {
+        if (this.mySerialPort != null)
+        {
+            this.mySerialPort.Dispose();
+        }
         // The reference is copied to a local before the null check. Clearing buf1 means any later
         // ReadData or reply access fails.
         AutoResetEvent resetEvent = this.myResetEvent;
@@ -575,9 +579,9 @@ public partial class CounterCard : IDisposable
         int retries = 0;
         Thread.Sleep(50);
         // A retry is counted only when ReadData returns data with a different sequence number.
-        // While ReadData returns false, the loop keeps polling and has no other exit. After more
-        // than three mismatches, the default result is returned.
-        while (true)
+        // After more than three mismatches, or 30 reads (about 3 s) without the reply, the
+        // default result is returned.
+        for (int reads = 0; reads < 30; reads++)
         {
             if (this.ReadData())
             {
@@ -616,7 +620,7 @@ public partial class CounterCard : IDisposable
         int result = -1;
         int retries = 0;
         Thread.Sleep(50);
-        while (true)
+        for (int reads = 0; reads < 30; reads++)
         {
             if (this.ReadData())
             {
@@ -625,7 +629,7 @@ public partial class CounterCard : IDisposable
                     byte[] reply = this.buf1;
                     if (reply[2] == 0)
                     {
-                        result = (reply[5] * 2 + reply[6] * 3 + reply[4]) * 256 + reply[3];
+                        result = ((reply[6] * 256 + reply[5]) * 256 + reply[4]) * 256 + reply[3];
                     }
                     break;
                 }
@@ -644,11 +648,11 @@ public partial class CounterCard : IDisposable
     // The SetSpeed function is a wrapper to convert the desired speed into a bytes, and set it at the counter
     public int SetSpeed(string sSpeed)
     {
-        this.myResetEvent.WaitOne();
         // Integer arithmetic, so the result is truncated. Example: "100" gives 250, and "3" gives
         // 7. int.Parse throws on text that is not a whole number, and that happens before the
         // event is taken.
         int speedValue = int.Parse(sSpeed) * 5 / 2;
+        this.myResetEvent.WaitOne();
         int seq = this.seq;
         if (seq >= 255)
         {
@@ -663,7 +667,7 @@ public partial class CounterCard : IDisposable
         Thread.Sleep(50);
         int result = -1;
         int retries = 0;
-        while (true)
+        for (int reads = 0; reads < 30; reads++)
         {
             if (this.ReadData())
             {
@@ -675,7 +679,7 @@ public partial class CounterCard : IDisposable
                         // The speed sent back is scaled by 2/5, the reverse of the *5/2 above.
                         // Example: 250 gives 100. The result is -1 if no matching reply with
                         // status 0 arrives.
-                        result = (int)((((reply[5] * 2 + reply[6] * 3 + reply[4]) * 256 + reply[3]) << 1) / 5d);
+                        result = (int)(((((reply[6] * 256 + reply[5]) * 256 + reply[4]) * 256 + reply[3]) << 1) / 5d);
                     }
                     break;
                 }
@@ -709,7 +713,7 @@ public partial class CounterCard : IDisposable
         int result = -1;
         int retries = 0;
         Thread.Sleep(50);
-        while (true)
+        for (int reads = 0; reads < 30; reads++)
         {
             if (this.ReadData())
             {
@@ -718,7 +722,7 @@ public partial class CounterCard : IDisposable
                     byte[] reply = this.buf1;
                     if (reply[2] == 0)
                     {
-                        result = (int)((((reply[5] * 2 + reply[6] * 3 + reply[4]) * 256 + reply[3]) << 1) / 5d);
+                        result = (int)(((((reply[6] * 256 + reply[5]) * 256 + reply[4]) * 256 + reply[3]) << 1) / 5d);
                     }
                     break;
                 }
@@ -752,7 +756,7 @@ public partial class CounterCard : IDisposable
         bool result = false;
         int retries = 0;
         Thread.Sleep(50);
-        while (true)
+        for (int reads = 0; reads < 30; reads++)
         {
             if (this.ReadData())
             {
@@ -804,7 +808,7 @@ public partial class CounterCard : IDisposable
         bool result = false;
         int retries = 0;
         Thread.Sleep(50);
-        while (true)
+        for (int reads = 0; reads < 30; reads++)
         {
             if (this.ReadData())
             {
@@ -850,7 +854,7 @@ public partial class CounterCard : IDisposable
         bool result = false;
         int retries = 0;
         Thread.Sleep(50);
-        while (true)
+        for (int reads = 0; reads < 30; reads++)
         {
             if (this.ReadData())
             {
@@ -895,7 +899,7 @@ public partial class CounterCard : IDisposable
         bool result = false;
         int retries = 0;
         Thread.Sleep(50);
-        while (true)
+        for (int reads = 0; reads < 30; reads++)
         {
             if (this.ReadData())
             {
@@ -946,7 +950,7 @@ public partial class CounterCard : IDisposable
         int result = 0;
         int retries = 0;
         Thread.Sleep(50);
-        while (true)
+        for (int reads = 0; reads < 30; reads++)
         {
             if (this.ReadData())
             {
@@ -954,13 +958,12 @@ public partial class CounterCard : IDisposable
                 if (reply[1] == this.seq)
                 {
                     byte state = reply[3];
-                    // A state above 4 neither ends the loop nor counts as a retry, so polling
-                    // continues. The result is 0 if retries run out.
+                    // A state above 4 ends the loop with the result 0, as when retries run out.
                     if (state <= 4)
                     {
                         result = state;
-                        break;
                     }
+                    break;
                 }
                 else
                 {
@@ -995,7 +998,7 @@ public partial class CounterCard : IDisposable
         int result = 2;
         int retries = 0;
         Thread.Sleep(50);
-        while (true)
+        for (int reads = 0; reads < 30; reads++)
         {
             if (this.ReadData())
             {
@@ -1046,11 +1049,11 @@ public partial class CounterCard : IDisposable
         bool result = false;
         int retries = 0;
         Thread.Sleep(50);
-        while (true)
+        for (int reads = 0; reads < 30; reads++)
         {
             if (this.ReadData())
             {
-                if (array[1] == this.seq)
+                if (this.buf1[1] == this.seq)
                 {
                     byte[] reply = this.buf1;
                     if (reply[2] == 0)
@@ -1097,7 +1100,7 @@ public partial class CounterCard : IDisposable
         bool result = false;
         int retries = 0;
         Thread.Sleep(50);
-        while (true)
+        for (int reads = 0; reads < 30; reads++)
         {
             if (this.ReadData())
             {
@@ -1136,7 +1139,7 @@ public partial class CounterCard : IDisposable
         int result = -1;
         int retries = 0;
         Thread.Sleep(50);
-        while (true)
+        for (int reads = 0; reads < 30; reads++)
         {
             if (this.ReadData())
             {
@@ -1145,7 +1148,7 @@ public partial class CounterCard : IDisposable
                     byte[] reply = this.buf1;
                     if (reply[2] == 0)
                     {
-                        result = (reply[5] * 2 + reply[6] * 3 + reply[4]) * 256 + reply[3];
+                        result = ((reply[6] * 256 + reply[5]) * 256 + reply[4]) * 256 + reply[3];
                     }
                     break;
                 }
@@ -1179,11 +1182,11 @@ public partial class CounterCard : IDisposable
         bool result = false;
         int retries = 0;
         Thread.Sleep(50);
-        while (true)
+        for (int reads = 0; reads < 30; reads++)
         {
             if (this.ReadData())
             {
-                if (array[1] == this.seq)
+                if (this.buf1[1] == this.seq)
                 {
                     result = this.buf1[2] == 0;
                     break;
@@ -1219,11 +1222,11 @@ public partial class CounterCard : IDisposable
         bool result = false;
         int retries = 0;
         Thread.Sleep(50);
-        while (true)
+        for (int reads = 0; reads < 30; reads++)
         {
             if (this.ReadData())
             {
-                if (array[1] == this.seq)
+                if (this.buf1[1] == this.seq)
                 {
                     result = this.buf1[2] == 0;
                     break;
@@ -1260,11 +1263,11 @@ public partial class CounterCard : IDisposable
         // Calibration waits 500 ms before the first read, instead of the 50 ms used by the other
         // commands.
         Thread.Sleep(500);
-        while (true)
+        for (int reads = 0; reads < 30; reads++)
         {
             if (this.ReadData())
             {
-                if (array[1] == this.seq)
+                if (this.buf1[1] == this.seq)
                 {
                     result = this.buf1[2] == 0;
                     break;
@@ -1299,11 +1302,11 @@ public partial class CounterCard : IDisposable
         int result = 0;
         int retries = 0;
         Thread.Sleep(50);
-        while (true)
+        for (int reads = 0; reads < 30; reads++)
         {
             if (this.ReadData())
             {
-                if (array[1] == this.seq)
+                if (this.buf1[1] == this.seq)
                 {
                     byte[] reply = this.buf1;
                     if (reply[2] == 0)

@@ -48,15 +48,15 @@ public partial class RemoteStd : IDisposable
         {
             this.Amount = null;
         }
-        this.buf1 = null;
-        // Close is called before the null check, so this needs InitCom to have created the port.
-        this.mySerialPort.Close();
+        // The port is closed before buf1 is cleared, so no read runs into a null buffer.
         SerialPort port = this.mySerialPort;
         if (port != null)
         {
+            port.Close();
             port.Dispose();
         }
         this.mySerialPort = null;
+        this.buf1 = null;
     }
    
     /// <summary>

@@ -43,7 +43,7 @@ public partial class STups: IDisposable
 
     /// <summary>
     /// Sends "Ping" up to 5 times and stops early only when the whole reply equals "$ping OK" plus
-    /// CR. After the 5th try it returns false; earlier it returns true even if no reply was read.
+    /// CR. It returns false when none of the 5 tries got that reply.
     /// </summary>
     public bool  send_Ping()
     {
@@ -70,7 +70,7 @@ public partial class STups: IDisposable
                     flag = false;
             }
             Thread.Sleep(100);
-            if (i >= 5)
+            if (i >= 5 && flag)
             {
                 bit = false;
                 break;
@@ -85,12 +85,13 @@ public partial class STups: IDisposable
     {
         bool bit;
         bool flag = true;
-        bit = true;
+        bit = false;
+        int tries = 0;
         
         com2SerialPort.Write(str);
         string pcmd = ("$getstatus OK");
-        // This loop has no retry limit. It ends only once a reply containing "$getstatus OK" is
-        // read, so a silent device blocks the caller's thread.
+        // The loop ends once a reply containing "$getstatus OK" is read, or false after about 2 s
+        // without one.
         do
         {
             if (read_Com2())
@@ -110,7 +111,7 @@ public partial class STups: IDisposable
             }
             Thread.Sleep(50);
         }
-        while (flag);
+        while (flag && ++tries < 40);
         bRead_Com2 = false;
         return (bit);
     }
@@ -118,11 +119,12 @@ public partial class STups: IDisposable
     public void send_poweroff(string str)
     {
         bool flag = true;
+        int tries = 0;
 
         com2SerialPort.Write(str);
         string pcmd = ("$poweroff OK");
-        // The loop has no timeout. It returns only after a reply containing "$poweroff OK" is
-        // read.
+        // The loop returns after a reply containing "$poweroff OK" is read, or after about 2 s
+        // without one.
         do
         {
             if (read_Com2())
@@ -134,7 +136,7 @@ public partial class STups: IDisposable
             }
             Thread.Sleep(50);
         }
-        while (flag);
+        while (flag && ++tries < 40);
         bRead_Com2 = false;
     }
 
@@ -142,7 +144,7 @@ public partial class STups: IDisposable
     // "$status blips=<n> sec=<s> button=<0|1>" also sets com2_blips, iTotal_sec and blButton.
     public bool read_Com2()
     {
-        readStr += com2SerialPort.ReadExisting().Replace("\n", "");
+        readStr += com2SerialPort.BytesToRead > 0 ? com2SerialPort.ReadExisting().Replace("\n", "") : "";
         int i = readStr.IndexOf('\r');
         if (i < 0)
             return false;

@@ -1,6 +1,8 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace ZendaRio.Tests
@@ -61,18 +63,47 @@ namespace ZendaRio.Tests
             Assert.Equal(4, card.GetValveState());
             Assert.True(WaitFor(() => card.GetEnvelopeSensorState() == 1));
             Assert.Equal(0, card.SetSpeed("0"));
+            Assert.Throws<FormatException>(() => card.SetSpeed("5x"));
+            Assert.True(Task.Run(() => card.SetSpeed("0")).Wait(5000));
+            card.Dispose();
+            Assert.False(card.mySerialPort.IsOpen);
+        }
+
+        [Fact]
+        public void CounterCardSkipsRepliesWithOtherSequenceAndReadsFourByteCounts()
+        {
+            CounterCard card = OpenCard();
+            card.SetSpeed("0");
+            card.SetCount(70000);
+            card.mySerialPort.Write(card.MsgToBytes(17, card.seq + 100, 0), 0, 4);
+            Assert.Equal(70000, card.GetCount());
+            card.mySerialPort.Write(card.MsgToBytes(18, card.seq + 100, 0), 0, 4);
+            Assert.True(card.GetDIOState());
+            Assert.Equal(0, card.D_Output_State_Low);
             card.mySerialPort.Close();
         }
 
         [Fact]
-        public void CounterCardSkipsReplyWithOtherSequence()
+        public void SilentCardAndPowerUnitFailTheirCommandsInTime()
         {
-            CounterCard card = OpenCard();
-            card.SetSpeed("0");
-            card.SetCount(7);
-            card.mySerialPort.Write(card.MsgToBytes(17, card.seq + 100, 0), 0, 4);
-            Assert.Equal(7, card.GetCount());
-            card.mySerialPort.Close();
+            Directory.SetCurrentDirectory(Directory.CreateDirectory(Path.Combine(dir, "silent")).FullName);
+            Process com1 = Process.Start("socat", "pty,link=COM1,raw,echo=0 pty,link=COM1.dev,raw,echo=0");
+            Process com2 = Process.Start("socat", "pty,link=COM2,raw,echo=0 pty,link=COM2.dev,raw,echo=0");
+            Assert.True(WaitFor(() => File.Exists("COM1") && File.Exists("COM2")));
+            var card = new CounterCard();
+            var ups = new STups();
+            Assert.True(card.InitCom() && ups.Init_Com2());
+            card.myResetEvent.Set();
+            int count = 0;
+            bool status = true;
+            bool inTime = Task.Run(() => { count = card.GetCount(); status = ups.send_getstatus("getstatus\r"); ups.send_poweroff("poweroff time 60\r\n"); }).Wait(15000);
+            com1.Kill();
+            com2.Kill();
+            Assert.True(inTime);
+            Assert.Equal(-1, count);
+            Assert.False(status);
+            card.Dispose();
+            ups.Dispose();
         }
 
         [Fact]
@@ -92,6 +123,7 @@ namespace ZendaRio.Tests
         [Fact]
         public void RemoteParsesStartSendsDataAndFlagsBadFrame()
         {
+            new RemoteStd().Dispose();
             var remote = new RemoteStd();
             Assert.True(remote.InitCom());
             Assert.True(WaitFor(() => remote.Ping() && remote.eCommand == "Start"));
