@@ -1003,10 +1003,9 @@ namespace ZendaRio
                                         t2 = DateTime.Now;
                                     isFBlow = true;
 
-                                    // Seconds between t2 and t1 from hour, minute and second only,
-                                    // e.g. t2 10:00:58 and t1 10:01:02 gives 4. Across midnight
-                                    // the hour difference goes negative.
-                                    diffCount = ((((t1.Hour - t2.Hour) * 60) - t2.Minute + t1.Minute) * 60) - t2.Second + t1.Second;
+                                    // Whole seconds between t2 and t1, e.g. t2 10:00:58 and t1
+                                    // 10:01:02 gives 4, also across midnight.
+                                    diffCount = (int)(t1 - t2).TotalSeconds;
                                     if (diffCount > 3)
                                         break;
                                 }
