@@ -348,7 +348,6 @@ namespace ZendaRio
 						digitkeyBoard.isFirstPress = true;
 						if (digitkeyBoard.ShowDialog(this) == DialogResult.OK)
 						{
-							cpData.feedSpeed_h = digitkeyBoard.textBoxNum;  //save the speed setting in right arg
 							// The low speed is a third of the displayed speed with integer
 							// division, e.g. 100 gives "33"; it is taken from the text box before
 							// that box is updated.

@@ -109,6 +109,23 @@ namespace ZendaRio.Tests
         }
 
         [Fact]
+        public void ASpeedOf2TypedAfterTheOperatorCodeIsRefusedAndNotStored()
+        {
+            Form1 f = Open();
+            string speed = f.cpData.feedSpeed_h;
+            cropData.authoCode_input = "";
+            Answer<authoDialog>(a => { a.authoCode = "1234"; a.DialogResult = DialogResult.OK; });
+            Answer<DigitkeyBoard1>(k =>
+            {
+                ((Button)Field(k, "key2")).PerformClick();
+                ((Button)Field(k, "keyEnter")).PerformClick();
+            });
+            Answering(() => Call(f, "tbFeedSpeed_MouseClick", f, null));
+            Assert.Contains(warnings, w => w.Contains("Input less than 2 is invalid"));
+            Assert.Equal(speed, f.cpData.feedSpeed_h);
+        }
+
+        [Fact]
         public void TotalizeCountsRowByRowAndMoreSavesTheSession()
         {
             Form1 f = Open();
