@@ -698,14 +698,17 @@ namespace ZendaRio
 						if (openSampledfile.ShowDialog() == System.Windows.Forms.DialogResult.OK)
 						{
 							int i = openSampledfile.iSum;
-							// With no rows left, row 2 is blanked so the file keeps its header but
-							// no records.
+							// With no rows left, every row from row 2 on is blanked so the file
+							// keeps its header but no records.
 							if (i == 0)
 							{
 								int num3 = 1;
 								while (num3 <= columns)
 								{
-									worksheet.Cells[2, num3] = "";
+									for (int r = 2; r <= rows; r++)
+									{
+										worksheet.Cells[r, num3] = "";
+									}
 									num3++;
 								}
 							}

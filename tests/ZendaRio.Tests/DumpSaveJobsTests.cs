@@ -162,7 +162,7 @@ namespace ZendaRio.Tests
         }
 
         [Fact]
-        public void SaveThenOpenTestedSampleEditsACellDeletesARowAndSavesTheWorkbook()
+        public void SaveThenOpenTestedSampleEditsACellDeletesRowsAndSavesTheWorkbook()
         {
             string file = Path.Combine(dir, "tested.xlsx");
             using (Form1 f = WithRows(CountMode.multiBatch, "B01,P01,1| 1,4,L1,r1,,15", "B02,P02,1| 1,4,L2,,,9", "B03,P03,1| 1,4,L3,,S9,7"))
@@ -193,12 +193,20 @@ namespace ZendaRio.Tests
                         list.Items[1].Selected = true;
                         Call(o, "btDelete_Click", o, EventArgs.Empty);
                     }
-                    o.DialogResult = rows.Count == 1 ? DialogResult.OK : DialogResult.Cancel;
+                    // The second opening deletes every record left.
+                    for (int n = 0; rows.Count == 2 && n < 2; n++)
+                    {
+                        list.Items[0].Selected = true;
+                        Call(o, "btDelete_Click", o, EventArgs.Empty);
+                    }
+                    o.DialogResult = rows.Count < 3 ? DialogResult.OK : DialogResult.Cancel;
                 });
+                Click(f, "loadFileToolStripMenuItem_Click");
                 Click(f, "loadFileToolStripMenuItem_Click");
                 Click(f, "loadFileToolStripMenuItem_Click");
                 Assert.Equal("Substitute,Remainder", titles);
                 Assert.Equal("1,B01,P01,1| 1,4,B2,r1,,15 2,B03,P03,1| 1,4,L3,,S9,7", rows[1]);
+                Assert.Equal("", rows[2]);
                 Assert.Single(warnings);
                 cropData.authoCode_input = "";
             }
