@@ -416,12 +416,11 @@ namespace ZendaRio
 									{
 										this.tbFeedSpeed.Text = this.cpData.feedSpeed_h;
 									}
-									// Here speed "50" is sent but the echo is checked against
-									// tbFeedSpeed, so the start is accepted only when that box is
-									// within one of 50.
+									// Speed "50" is sent and the start is accepted when the echo
+									// is within one of 50.
 									int n4 = this.mySerialCom.SetSpeed("50");
-									int n = (int.Parse(this.tbFeedSpeed.Text) - 1);
-									int num = (int.Parse(this.tbFeedSpeed.Text) + 1);
+									int n = 50 - 1;
+									int num = 50 + 1;
 									if (n4 <= num && n4 >= n)
 									{
 										this.iFile_Save = false;

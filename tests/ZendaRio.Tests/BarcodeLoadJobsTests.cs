@@ -189,6 +189,20 @@ namespace ZendaRio.Tests
             }
         }
 
+        // The feed speed box shows 40; a packet code scanned in the sub-batch starts it at 50.
+        [Fact]
+        public void APacketCodeInTheSubBatchStartsItsPacketAtSpeed50()
+        {
+            string file = Workbook("b.xlsx", "S001,P01,2,500,A1,r1", "S001,P02,1,500,A1,r2");
+            using (Form1 f = LoadedAndScanned(file))
+            {
+                Scan(f, "P02;S001");
+                Assert.Equal(Color.Red, f.lstvList.Items[1].BackColor);
+                Assert.Equal(50, ((CounterCard)Field(f, "mySerialCom")).GetSpeed());
+                Assert.DoesNotContain(warnings, w => w.Contains("Start failed!"));
+            }
+        }
+
         [Fact]
         public void DoneWithoutSubstituteStoresEmptyUnderTheCountedSourceAndTheDumpCountsTheSubBatchOnce()
         {
