@@ -865,11 +865,16 @@ namespace ZendaRio
 			cpData.storeRemainder(subItemFirst.SubItems[1].Text, now);
 			Color backColor = (subItemFirst.BackColor = Color.Purple);
 			subItemFirst.Checked = true;
-			// Loops over the remaining packets, starting at the current one. With subBatchNo 4 and
-			// iCurrentNo 1, the rows at iCurbatch[0]+1 through +3 are marked.
+			// Loops over the packets from row iCurbatch[0]+iCurrentNo on; with subBatchNo 4 and
+			// iCurrentNo 1, the rows at iCurbatch[0]+1 through +3. Checked rows, the current one
+			// and those already counted, keep their records.
 			for (int i = 0; i < subBatchNo - iCurrentNo; i++)
 			{
 				ListViewItem listViewItem = lstvList.FindItemWithText((iCurbatch[0] + iCurrentNo + i).ToString());
+				if (listViewItem.Checked)
+				{
+					continue;
+				}
 				subItemFirst = listViewItem;
 				listViewItem.Checked = true;
 				subItemFirst.SubItems[6].Text = "Abandon count";

@@ -153,9 +153,9 @@ namespace ZendaRio.Tests
             }
         }
 
-        Form1 LoadedAndScanned(string file)
+        Form1 LoadedAndScanned(string file, string countMode = "1 20 2 100")
         {
-            Form1 f = Start("1 20 2 100", CountMode.preArranged);
+            Form1 f = Start(countMode, CountMode.preArranged);
             OpenFile(file);
             Assert.True(Answering(() => (bool)Call(f, "openEFile", "Sheet1")));
             Scan(f, "S001");
@@ -203,12 +203,17 @@ namespace ZendaRio.Tests
             }
         }
 
-        [Fact]
-        public void DoneWithoutSubstituteStoresEmptyUnderTheCountedSourceAndTheDumpCountsTheSubBatchOnce()
+        // Mode 1 asks for a substitute and is answered No; mode 2 counts the packet scanned.
+        [Theory]
+        [InlineData("1 20 2 100", null)]
+        [InlineData("2 20 2 100", "P01;S001")]
+        public void DoneWithoutSubstituteStoresEmptyUnderTheCountedSourceAndTheDumpCountsTheSubBatchOnce(string countMode, string packetCode)
         {
             string file = Workbook("b.xlsx", "S001,P01,2,500,A1,r1", "S001,P02,1,500,A1,r2", "S002,P03,1,500,A2,r3");
-            using (Form1 f = LoadedAndScanned(file))
+            using (Form1 f = LoadedAndScanned(file, countMode))
             {
+                if (packetCode != null)
+                    Scan(f, packetCode);
                 AnswerSubstitute(DialogResult.No);
                 Click(f, "btDone_Click");
                 Assert.Equal(new[] { "inComplete", "Abandon count", "r3" },
