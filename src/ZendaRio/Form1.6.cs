@@ -91,6 +91,8 @@ namespace ZendaRio
 			cpData.feedSpeed_l = totalizeDialog1.FeedValue_l;
 			cpData.Sensi = totalizeDialog1.SenValue;
 			if (totalizeDialog1!=null) totalizeDialog1.Dispose();
+			if (viewCroplist!=null) viewCroplist.Dispose();
+			if (keyboardDial!=null) keyboardDial.Dispose();
 			btSignInOut.Text="Log Out";
 			btSignInOut.Visible=false;
 			sendThread = new Thread(sendRoutine);
@@ -596,6 +598,7 @@ namespace ZendaRio
 				cstate.iFlag=false;
 			}
 			mySerialCom.SetSpeed("0");
+			cstate.Dispose();
 		}
 		void btMore_Click(object sender, System.EventArgs e)
 		{
@@ -722,6 +725,7 @@ namespace ZendaRio
 				}
 				FocuseID();
 			}
+			frmMore.Dispose();
 		}
 		#region exit routine
 		void btExit_Click(object sender, System.EventArgs e)

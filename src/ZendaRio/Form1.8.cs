@@ -780,6 +780,7 @@ namespace ZendaRio
                 }
 
                 btSignInOut.Text = "Log Out";
+                keyboardDial.Dispose();
 
 
             }
