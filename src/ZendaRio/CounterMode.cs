@@ -353,6 +353,8 @@ namespace ZendaRio
                             else
                             {
                                 new Messageframe("Wrong Authorized Code !").ShowDialog();
+                                this.rdbIDMatchYes.Checked = false;
+                                this.rdbIDMatchNo.Checked = true;
                             }
                         }
                         else

@@ -141,6 +141,24 @@ namespace ZendaRio.Tests
         }
 
         [Fact]
+        public void CodeMatchingStaysOffAfterAWrongCode()
+        {
+            using (Form1 f = Start())
+            {
+                Code("9999");
+                On<CounterMode>(d =>
+                {
+                    Find<RadioButton>(d, "rdbIDMatchNo").PerformClick();
+                    Find<RadioButton>(d, "rdbIDMatchYes").PerformClick();
+                    Find<Button>(d, "btOK").PerformClick();
+                }, true);
+                Menu(f, "menuCountmode");
+            }
+            Assert.Contains(warnings, w => w.Contains("Wrong Authorized Code"));
+            Assert.Equal("0", Lines("count mode.txt")[0]);
+        }
+
+        [Fact]
         public void TheValveTimeReachesTheCardAndTheFile()
         {
             using (var rig = new DeviceRig(dir))
