@@ -378,6 +378,13 @@ namespace ZendaRio
 
 		private void btAdd_Click(object sender, System.EventArgs e)
 		{
+			// The table holds 50 rows; with all of them taken no profile can be added.
+			if(m_iSize == 50)
+			{
+				MessageBox.Show("No more items can be added !","Alert");
+				return;
+			}
+
 			addCrop ad = new addCrop(crpData, 0);
 				
 			ad.tbSeedName.Focus();
@@ -407,7 +414,7 @@ namespace ZendaRio
 		private void btRemove_Click(object sender, System.EventArgs e)
 		{
 			// At least one profile always stays, so row 0 holds a profile after a removal.
-			if(m_iSize == 1)
+			if(m_iSize <= 1)
 				MessageBox.Show("Last item can not be removed !","Alert");
 			else
 			{
@@ -417,13 +424,14 @@ namespace ZendaRio
 					string tempName = cmbSeedName.Text;
 
 					// Shifts every row after the current one up by one; row 49 then refers to the
-					// same array as row 48.
+					// same array as row 48, so row 49 gets an array of its own before it is cleared.
 					for(int i=0; i<(49-m_iCurrent); i++)
 					{
 						int j = i + m_iCurrent;
 						cropPara[j] = cropPara[j+1];
 					}
 
+					cropPara[49] = new string[7];
 					for (int i=0; i<5; i++)
 						cropPara[49][i] = "";
 
@@ -455,8 +463,8 @@ namespace ZendaRio
 			addCrop ed = new addCrop(crpData, 1);
 			ed.Text = "Edit Crop";
 
-			// Fields 0 to 5 go to the editor, but only fields 1 to 5 are written back, so the name
-			// of the row never changes.
+			// Fields 0 to 5 go to the editor and its array takes the current row's place; the editor
+			// locks the name box, so the name of the row never changes.
 			for (int i=0; i<6; i++)
 				ed.strCrop[i] =  cropPara[m_iCurrent][i];
 				
@@ -464,7 +472,7 @@ namespace ZendaRio
 
 			if(ed.ShowDialog(this) == DialogResult.OK)
 			{
-				cropPara[m_iSize] = ed.strCrop;
+				cropPara[m_iCurrent] = ed.strCrop;
 
 				lblnFeedSpeedh.Text = ed.strCrop[2];
 				lblnValvedTime.Text = ed.strCrop[3];

@@ -91,6 +91,25 @@ namespace ZendaRio.Tests
         }
 
         [Fact]
+        public void AFullTableOfFiftyProfilesRefusesAnAddAndIsEditedAndRemoved()
+        {
+            var cp = new cropData();
+            for (int i = 0; i < 50; i++)
+                cp.cropParam[i] = ("C" + i + ",5,40,100,3,4").Split(',');
+            var d = new CropParafile(cp);
+            d.ReciverData(50, 0, cp.cropParam);
+            answers.Add(m => m.GetType().Name == "MessageBoxForm" && Answer(m, DialogResult.Yes));
+            // A new crop's OK stays disabled until its fields are typed, so OK is also set here.
+            On<addCrop>(a => { Find<TextBox>(a, "tbFeedSpeedh").Text = "38"; Find<Button>(a, "btnOk").PerformClick(); a.DialogResult = DialogResult.OK; });
+            Answering(() => Call(d, "btAdd_Click", null, EventArgs.Empty));
+            Answering(() => Call(d, "btEdit_Click", null, EventArgs.Empty));
+            Assert.Equal("38", d.cropPara[0][2]);
+            Answering(() => Call(d, "btRemove_Click", null, EventArgs.Empty));
+            Assert.Equal(49, d.iSize);
+            Assert.Equal("C49,5,40,100,3,4", string.Join(",", d.cropPara[48]));
+        }
+
+        [Fact]
         public void AStoredProgramIsEditedAndWrittenAndTheProgramGoesOn()
         {
             using (Form1 f = Start())
