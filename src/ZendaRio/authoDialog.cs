@@ -149,8 +149,9 @@ namespace ZendaRio
                 {
                     this.btauthoOK.Enabled = true;
                     int num = 0;
-                    // Adds one asterisk per character to whatever the box already shows; the
-                    // actual code is kept only in authoCode.
+                    // Shows one asterisk per character in place of an earlier mask; the actual
+                    // code is kept only in authoCode.
+                    this.lblnauthoBox.Text = "";
                     do
                     {
                         this.lblnauthoBox.Text = this.lblnauthoBox.Text + "*";
@@ -166,6 +167,7 @@ namespace ZendaRio
                 this.lblnauthoBox.Focus();
                 this.btauthoOK.Enabled = false;
             }
+            keyboard.Dispose();
         }
 
         private void authoDialog_Load(object sender, EventArgs e)

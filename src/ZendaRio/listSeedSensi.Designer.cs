@@ -114,7 +114,8 @@ namespace ZendaRio
 			this.subItem = this.listView1.FindItemWithText("0");
 			this.iSelected = 0;
 			Color color = System.Drawing.Color.BlueViolet;
-			this.subItem.BackColor = color;
+			if (this.subItem != null)
+				this.subItem.BackColor = color;
 			this.iSize = this.crpData.m_iSize;
 		}
 
