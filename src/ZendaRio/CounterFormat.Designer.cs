@@ -200,9 +200,11 @@ namespace ZendaRio
 					authoDialog authoDialog = new authoDialog();
 					if (authoDialog.ShowDialog(this) != DialogResult.OK)
 					{
+						authoDialog.Dispose();
 						return;
 					}
 					cropData.authoCode_input = authoDialog.authoCode;
+					authoDialog.Dispose();
 					if (this.spData.isAutho())
 					{
 						digitkeyBoard2 = new DigitkeyBoard1();
@@ -258,6 +260,13 @@ namespace ZendaRio
 			{
 				Exception ex3 = ex2;
 				new Messageframe(ex3.Message).ShowDialog();
+			}
+			finally
+			{
+				if (digitkeyBoard != null)
+					digitkeyBoard.Dispose();
+				if (digitkeyBoard2 != null)
+					digitkeyBoard2.Dispose();
 			}
 		}
 	}

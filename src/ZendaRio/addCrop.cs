@@ -478,6 +478,8 @@ namespace ZendaRio {
 					}
 				}
 				catch (Exception ex){
+					if(digitKeyBoard != null)
+						digitKeyBoard.Dispose();
 					Messageframe mFrame = new Messageframe(ex.Message);
 					mFrame.ShowDialog();
 				}
@@ -554,6 +556,8 @@ namespace ZendaRio {
 					}
 				}
 				catch (Exception ex){
+					if(digitKeyBoard != null)
+						digitKeyBoard.Dispose();
 					Messageframe mFrame = new Messageframe(ex.Message);
 					mFrame.ShowDialog();
 				}
@@ -580,13 +584,14 @@ namespace ZendaRio {
 							}
 						}
 						else{
-							// This handler never disposes the keyboard, unlike the other fields.
 							tbFeedVer.Text = digitKeyBoard.origData;
 							if(mode == 0) {
 								tbFeedVer.Text = "";
 								btnOk.Enabled = false;
 							}
 						}
+
+						digitKeyBoard.Dispose();
 					}
 					else {
 						authoDialog aDialog = new authoDialog();
@@ -617,11 +622,15 @@ namespace ZendaRio {
 										btnOk.Enabled = false;
 									}
 								}
+
+								digitKeyBoard.Dispose();
 							}
 						}
 					}
 				}
 				catch (Exception ex){
+					if(digitKeyBoard != null)
+						digitKeyBoard.Dispose();
 					Messageframe mFrame = new Messageframe(ex.Message);
 					mFrame.ShowDialog();
 				}
@@ -807,6 +816,8 @@ namespace ZendaRio {
 				}
 				}
 				catch (Exception ex){
+					if(digitKeyBoard != null)
+						digitKeyBoard.Dispose();
 					Messageframe mFrame = new Messageframe(ex.Message);
 					mFrame.ShowDialog();
 				}
@@ -821,7 +832,7 @@ namespace ZendaRio {
 				try{
 					if(crpData.isAutho()){
 						digitKeyBoard = new DigitkeyBoard1();
-						digitKeyBoard.labelENTRY.Text = lblFeedSpeedh.Text;
+						digitKeyBoard.labelENTRY.Text = lblFeedSpeedl.Text;
 						// The upper limit is the current high feed speed, so the low speed cannot
 						// exceed it; int.Parse throws when the high field is empty or not a
 						// number, and the catch shows that message instead of a keyboard.
@@ -849,7 +860,7 @@ namespace ZendaRio {
 							cropData.authoCode_input = aDialog.authoCode;
 							if(crpData.isAutho()){
 								digitKeyBoard = new DigitkeyBoard1();
-								digitKeyBoard.labelENTRY.Text = lblFeedSpeedh.Text;
+								digitKeyBoard.labelENTRY.Text = lblFeedSpeedl.Text;
 								digitKeyBoard.iupLimit = int.Parse(tbFeedSpeedh.Text);
 								digitKeyBoard.ilowLimit = 1;
 								digitKeyBoard.textBoxNum = tbFeedSpeedl.Text;
@@ -872,6 +883,8 @@ namespace ZendaRio {
 					}
 				}
 				catch (Exception ex){
+					if(digitKeyBoard != null)
+						digitKeyBoard.Dispose();
 					Messageframe mFrame = new Messageframe(ex.Message);
 					mFrame.ShowDialog();
 				}
