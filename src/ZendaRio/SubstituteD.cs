@@ -29,7 +29,7 @@ namespace ZendaRio
         public bool bFlag;
         public int iLastno;
         /// <summary>
-        /// Numbered from 1, like the No column, unlike the ListView's own index.
+        /// The row's position numbered from 1, unlike the ListView's own index.
         /// </summary>
         public int iSelected;
         public Color orgiColor;
@@ -67,7 +67,7 @@ namespace ZendaRio
                     for (i = 1; i <= spData.substiIDNo; i++)
                     {
                         iCommaposit = spData.substiID[i - 1].IndexOf(spData.Delimited[spData.cDelimited]);
-                        if ((iCommaposit != 0) && (iCommaposit < spData.substiID[i - 1].Length))
+                        if ((iCommaposit > 0) && (iCommaposit < spData.substiID[i - 1].Length))
                         {
                             subItem = lstvSubstitute.Items.Add(i.ToString());
                             subItem.SubItems.Add(spData.substiID[i - 1].Substring(0, iCommaposit));
@@ -198,11 +198,11 @@ namespace ZendaRio
                     {
                         this.Close(); return true;
                     }
-                    // Looks for the row whose substitute column equals the typed text. If the loop
-                    // ends with i = substiIDNo+1, there was no match.
+                    // Looks for the row whose substitute column equals the typed text, i being its
+                    // position from 1. If the loop ends with i = substiIDNo+1, there was no match.
                     do
                     {
-                        subItem = lstvSubstitute.FindItemWithText((i).ToString());
+                        subItem = (i <= lstvSubstitute.Items.Count) ? lstvSubstitute.Items[i - 1] : null;
 
                         if (subItem != null && subItem.SubItems[2].Text == tbSubID.Text)
                             break;
@@ -240,9 +240,9 @@ namespace ZendaRio
                         return base.ProcessCmdKey(ref msg, Keys.Return);
                     }
 
-                    // subItem here is the last row looked up, or null. An unlisted code that the
-                    // user confirms closes the dialog with bFlag false.
-                    this.setSelBackcolor(i);
+                    // No row matches, so only the row highlighted before gets its colour back. An
+                    // unlisted code that the user confirms closes the dialog with bFlag false.
+                    if (iLastno != 0) subItemold.BackColor = orgiColor;
                     frame = new Messageframe("Substitute ID is not in the list or not match", "Are you sure to use this ID ?");
                     if (DialogResult.Yes == frame.ShowDialog())
                     {
@@ -289,7 +289,7 @@ namespace ZendaRio
             {
                 // ItemIndex is 0-based, while the No text starts at 1.
                 iSelected = e.ItemIndex + 1;
-                subItem = lstvSubstitute.FindItemWithText((iSelected).ToString());
+                subItem = e.Item;
                 this.setSelBackcolor(iSelected);
                 tbSubID.Text = subItem.SubItems[2].Text;
                 

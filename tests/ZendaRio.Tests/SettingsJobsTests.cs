@@ -244,5 +244,23 @@ namespace ZendaRio.Tests
             Answering(() => d.listSubID());
             Assert.Equal("T001", Find<ListView>(d, "lstvSubstitute").Items[0].SubItems[2].Text);
         }
+
+        [Fact]
+        public void TheSubstituteDialogSkipsALineWithoutSeparatorAndPicksTheRowsAfterIt()
+        {
+            File.WriteAllLines(Path.Combine(dir, "Substitute code.txt"), new[] { "S001;T001", "S002", "S003;T003", "S004" });
+            using (var d = new SubstituteD())
+            {
+                d.passPoint(new cropData());
+                answers.Add(m => m.GetType().Name == "MessageBoxForm" && Answer(m, DialogResult.OK));
+                Answering(() => d.listSubID());
+                var box = Find<TextBox>(d, "tbSubID");
+                Find<ListView>(d, "lstvSubstitute").Items[1].Selected = true;
+                Assert.Equal("T003", box.Text);
+                box.Text = "T009";
+                Answering(() => Call(d, "ProcessCmdKey", Message.Create(box.Handle, 0x100, (IntPtr)13, IntPtr.Zero), Keys.Return));
+                Assert.Contains(warnings, w => w.Contains("not in the list"));
+            }
+        }
     }
 }
