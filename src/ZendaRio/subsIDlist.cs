@@ -68,19 +68,18 @@ namespace ZendaRio
                             // 1-based row position.
                             int k = i; int ii = k-1;
                             int dot = spData.substiID[ii].IndexOf(c);
-                            // Entries whose delimiter is missing (-1) or at index 0 are skipped,
-                            // and those skipped entries still count in substiIDNo. A missing
-                            // delimiter returns -1, and -1 passes this test, so Substring(0, -1)
-                            // throws; the catch shows the message and any rows added so far stay
-                            // in the list.
-                            if ((dot != 0) && (dot < spData.substiID[ii].Length) )
+                            // Entries whose delimiter is missing (-1) or at index 0 are skipped;
+                            // the rows after them take the next number, and substiIDNo is set to
+                            // the rows listed once the loop ends.
+                            if ((dot > 0) && (dot < spData.substiID[ii].Length) )
                             {
-                                int kk = k;
+                                int kk = listVSub.Items.Count + 1;
                                 subItem = listVSub.Items.Add(kk.ToString());
                                 subItem.SubItems.Add(spData.substiID[ii].Substring(0, dot));
                                 subItem.SubItems.Add(spData.substiID[ii].Substring(dot + 1));
                             }
                         }
+                        spData.substiIDNo = listVSub.Items.Count;
                     }
                 }
             }
@@ -237,9 +236,8 @@ namespace ZendaRio
 
             int iRow;
             int i = index;
-            // FindItemWithText matches by text prefix. When the list has 10 or more rows, looking
-            // up "1" can hit the first row whose text starts with "1".
-            subItem = listVSub.FindItemWithText(i.ToString());
+            // FindItemWithText looks only at the No text of each row, for the exact number.
+            subItem = listVSub.FindItemWithText(i.ToString(), false, 0, false);
             subItem.Remove();
             if (index < spData.substiIDNo)
             {
@@ -249,7 +247,7 @@ namespace ZendaRio
                 {  //as the list tab is ascending ordered !--if deleted some row,the following (not deleted) row's index need be modified ..same as source ID!
                     index++;
                     iRow = index;
-                    subItem = listVSub.FindItemWithText(iRow.ToString());
+                    subItem = listVSub.FindItemWithText(iRow.ToString(), false, 0, false);
                     int iii = index - 1;
                     subItem.SubItems[0].Text = iii.ToString();
                 }
@@ -464,7 +462,7 @@ namespace ZendaRio
                         do
                         {
                             int ii = i;
-                            subItem = listVSub.FindItemWithText(ii.ToString());
+                            subItem = listVSub.FindItemWithText(ii.ToString(), false, 0, false);
                             if (subItem != null)
                             {
                                 // The match is on column 2, the Substitute ID, not the Source ID.

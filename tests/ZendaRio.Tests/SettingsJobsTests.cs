@@ -262,5 +262,22 @@ namespace ZendaRio.Tests
                 Assert.Contains(warnings, w => w.Contains("not in the list"));
             }
         }
+
+        [Fact]
+        public void TheSubstituteListSkipsALineWithoutDelimiterAndDeletesAndSavesTheRest()
+        {
+            File.WriteAllLines(Path.Combine(dir, "Substitute code.txt"), new[] { "S001;T001", "S002", "S003;T003", "S004;T004" });
+            var cp = new cropData();
+            cp.readAuthorized();
+            Code("1234");
+            On<Messageframe>(m => m.DialogResult = DialogResult.Yes);
+            var d = new subsIDlist();
+            d.passPoint(cp);
+            Answering(() => d.listSubID(';'));
+            Find<ListView>(d, "listVSub").Items[1].Selected = true;
+            Answering(() => Call(d, "btDelete_Click", null, EventArgs.Empty));
+            Call(d, "btOk_Click", null, EventArgs.Empty);
+            Assert.Equal(new[] { "S001;T001", "S004;T004" }, d.subIDList);
+        }
     }
 }
