@@ -64,12 +64,11 @@ namespace ZendaRio
         {
             string str;
             if (index < 0) index = iSize;
-            // FindItemWithText matches by prefix, so asking for "1" may return row "10". This only
-            // works while the rows are searched in order and row "1" comes before the longer
-            // numbers.
-            subinItem = lstvList.FindItemWithText(index.ToString());
+            // FindItemWithText looks only at the No text of each row, for the exact number.
+            subinItem = lstvList.FindItemWithText(index.ToString(), false, 0, false);
             if (subinItem != null)
             {
+                if (iFlag > -1) lstvList.Items[iFlag].BackColor = oldColor;
                 myInveP.myInventory.Remove(subinItem.SubItems[1].Text);
                 subinItem.Remove();
                 // The renumbering step is what keeps the search loops, which run 0..iSize-1, able
@@ -78,13 +77,13 @@ namespace ZendaRio
                     do
                     {
                         index++;
-                        subinItem = lstvList.FindItemWithText(index.ToString());
+                        subinItem = lstvList.FindItemWithText(index.ToString(), false, 0, false);
                         str = (index - 1).ToString();
                         subinItem.SubItems[0].Text = str;
                     } while (index < iSize - 1);
                 iSize--;
                 // The highlighted row may be the one just removed or may have been renumbered, so
-                // the highlight is forgotten.
+                // its colour was given back above and the highlight is forgotten.
                 iFlag = -1;
                 btDelete.Enabled = false;
             }
@@ -101,8 +100,8 @@ namespace ZendaRio
                 {
                     for (i = 0; i < iSize; i++)
                     {
-                        if (iFlag > -1) lastitem = lstvList.FindItemWithText(iFlag.ToString());
-                        subinItem = lstvList.FindItemWithText(i.ToString());
+                        if (iFlag > -1) lastitem = lstvList.FindItemWithText(iFlag.ToString(), false, 0, false);
+                        subinItem = lstvList.FindItemWithText(i.ToString(), false, 0, false);
                         if (subinItem != null)
                         {
                             // The iFlag != i check stops the same row from being highlighted
@@ -126,9 +125,8 @@ namespace ZendaRio
 
                         }
                     } //End for 
-                    // The message is only shown when no row has ever been found. Once something
-                    // has been highlighted, a later miss gives no warning.
-                    if (iFlag == -1)
+                    // The message is shown unless the highlighted row is the one asked for.
+                    if (iFlag == -1 || lstvList.Items[iFlag].SubItems[1].Text != tbIDINPUT.Text)
                     {
                         new Messageframe("Source ID: " + tbIDINPUT.Text, " not in the list of inventory !", "Try Again ").ShowDialog();
                     }
@@ -154,8 +152,8 @@ namespace ZendaRio
             {
                 for (i = 0; i < iSize; i++)
                 {
-                    if (iFlag > -1) lastitem = lstvList.FindItemWithText(iFlag.ToString());
-                    subinItem = lstvList.FindItemWithText(i.ToString());
+                    if (iFlag > -1) lastitem = lstvList.FindItemWithText(iFlag.ToString(), false, 0, false);
+                    subinItem = lstvList.FindItemWithText(i.ToString(), false, 0, false);
                     if (subinItem != null)
                     {
                         if ((subinItem.SubItems[1].Text == ks.textBoxNum) && (iFlag != i))
@@ -172,11 +170,12 @@ namespace ZendaRio
 
                     }
                 } //End for 
-                if (iFlag == -1)
+                if (iFlag == -1 || lstvList.Items[iFlag].SubItems[1].Text != ks.textBoxNum)
                 {
                     new Messageframe("Source ID: " + ks.textBoxNum, " not in the list of inventory !", "Try Again ").ShowDialog();
                 }
             }
+            ks.Dispose();
         }
         /////////////////////////////////////////////////////////////////////////////////
         private void Initlist()
