@@ -259,5 +259,36 @@ namespace ZendaRio.Tests
             Stop(f);
             Assert.Empty(errors);
         }
+
+        [Fact]
+        public void AfterAnOvercountAnAdjustedSpeedThatIsNoNumberIsAskedForAgain()
+        {
+            Form1 f = Counting(CountMode.singleBatch, 12);
+            var card = (CounterCard)Field(f, "mySerialCom");
+            card.SetCount(40);
+            // The overcount warning stays until the envelope sensor closes it.
+            answers.Add(d => d is Messageframe);
+            answers.Add(d =>
+            {
+                var i = d as InputForm;
+                if (i != null && i.Visible)
+                    i.BeginInvoke((Action)(() =>
+                    {
+                        if (i.DialogResult != DialogResult.None)
+                            return;
+                        i.txtInput1 = i.txtInput1 == "20" ? "x" : "30";
+                        i.DialogResult = DialogResult.OK;
+                    }));
+                return i != null;
+            });
+            var errors = new List<Exception>();
+            Worker(f, errors);
+            Assert.True(WaitLong(() => Field(f, "messFrame") != null));
+            card.CloseValveAtCount(0);
+            Answering(() => Assert.True(WaitLong(() => f.cpData.feedSpeed_h == "30" || errors.Any())));
+            Assert.Empty(errors);
+            Assert.Equal("10", f.cpData.feedSpeed_l);
+            Stop(f);
+        }
     }
 }

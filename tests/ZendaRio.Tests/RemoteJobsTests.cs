@@ -125,6 +125,62 @@ namespace ZendaRio.Tests
         }
 
         [Fact]
+        public void AfterAnOvercountInABatchJobAnAdjustedSpeedThatIsNoNumberIsAskedForAgain()
+        {
+            using (var rig = Rig("# commands come from the test"))
+                Run(f =>
+            {
+                var remote = new RemoteStd();
+                Assert.True(remote.InitCom());
+                Assert.True(Wait(() => remote.Ping()));
+                SetField(f, "Serialport_com1", remote);
+                f.fCountMode = CountMode.BatchMode;
+                SetField(f, "iDone", false);
+                SetField(f, "lbConnect", true);
+                Call(f, "listControl");
+                f.subItemFirst = f.lstvList.Items.Add("1");
+                foreach (string s in new[] { "B01", "", "3", "12", "", "", "", "" })
+                    f.subItemFirst.SubItems.Add(s);
+                SetField(f, "itNoperPacket", 12);
+                SetField(f, "iTotal", 1);
+                // The job the adjusted run starts anew: one batch of 3 packets of 12.
+                remote.batchNo = f.cpData.iBacNo = 1;
+                remote.packetNo = new[] { 3 };
+                remote.Amount = new[] { 12 };
+                f.cpData.Sensi = "5";
+                f.cpData.feedSpeed_h = f.cpData.feedSpeed_l = "20";
+                var card = (CounterCard)Field(f, "mySerialCom");
+                card.SetCount(40);
+                card.Chamber = 0;
+                card.ValveState = 4;
+                // The overcount warning stays until the envelope sensor closes it.
+                answers.Add(d => d is Messageframe);
+                answers.Add(d =>
+                {
+                    var i = d as InputForm;
+                    if (i != null && i.Visible)
+                        i.BeginInvoke((Action)(() =>
+                        {
+                            if (i.DialogResult != DialogResult.None)
+                                return;
+                            i.txtInput1 = i.txtInput1 == "20" ? "" : "30";
+                            i.DialogResult = DialogResult.OK;
+                        }));
+                    return i != null;
+                });
+                Exception error = null;
+                var routine = new Thread(() => { try { Call(f, "remoteRoutine", (object)null); } catch (Exception e) { error = e; } });
+                routine.Start();
+                Assert.True(Wait(() => f.messFrame != null));
+                card.CloseValveAtCount(0);
+                Answering(() => Assert.True(Wait(() => f.cpData.feedSpeed_h == "30" || error != null)));
+                Assert.Null(error);
+                remote.eCommand = "Disconnect";
+                Assert.True(Wait(() => !routine.IsAlive));
+            });
+        }
+
+        [Fact]
         public void AMalformedFrameGivesReceivedAbnormalData()
         {
             using (var rig = Rig("Start,Wheat,60,5"))
