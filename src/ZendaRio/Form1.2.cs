@@ -504,9 +504,9 @@ namespace ZendaRio
                                                     }
                                                     }
 
-                                                // The back colour is written straight from the
-                                                // worker thread, not through a setter.
-                                                lblSampleState.BackColor = System.Drawing.Color.Red;
+                                                // The back colour then turns red, set through the
+                                                // setter on the form's thread.
+                                                setSampleState("", System.Drawing.Color.Red);
                                                 if (iPacket <= itPacketNo)
                                                 {
                                                     setPacketNo(iPacket.ToString());

@@ -843,7 +843,7 @@ namespace ZendaRio
 														warningThread = new System.Threading.Thread(new ParameterizedThreadStart (samready));
 														warningThread.Start("Discharge Sample !");
 														
-														lblSampleState.BackColor = Color.Red;
+														setSampleState("",Color.Red);
 														
 														if (iPacket <= itPacketNo)
 														{
