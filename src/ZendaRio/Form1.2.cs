@@ -359,6 +359,7 @@ namespace ZendaRio
                                                 setMore(true);
                                                 iDone = true;
                                             }
+                                            input.Dispose();
                                         }
                                     }
                                     else if (mySerialCom.Chamber == 0 && mySerialCom.ValveState == 4 && !lastPkg)
@@ -651,7 +652,7 @@ namespace ZendaRio
                                                 sampleready srp = sprd;
                                                 if (srp != null)
                                                 {
-                                                    srp.Invoke(sprd.Fclose);
+                                                    srp.Invoke(srp.Fclose);
                                                     warningThread.Join();
                                                 }
                                                 // In cpData.cMode 2 an envelope with seeds but no
@@ -766,6 +767,7 @@ namespace ZendaRio
                                                     iDone = true;
 
                                                 }
+                                                input.Dispose();
                                             }
                                         }
                                         else if (mySerialCom.Chamber == 0 && mySerialCom.ValveState == 4 && !lastPkg)
@@ -935,9 +937,11 @@ namespace ZendaRio
                                                     iPacket = 0;
                                                     mySerialCom.CloseValveAtCountAndZeroCounter(itNoperPacket);
                                                     setFeedSpeed(runspd);
+                                                    input.Dispose();
                                                 }
                                                 else
                                                 {
+                                                    input.Dispose();
                                                     // This break leaves only the enclosing while loop,
                                                     // so the run ends through the setMore and Dump
                                                     // sequence after the loop.

@@ -640,7 +640,7 @@ namespace ZendaRio
 
 												b_Amend50p = false;
 												connectThread = new Thread(new ParameterizedThreadStart(waitConnect));
-												connectThread.Start("Change the Speed !/n Waitinf for data...");
+												connectThread.Start("Change the Speed !\n Waitinf for data...");
 												iDone = true;
 											}
 											else
@@ -1044,9 +1044,11 @@ namespace ZendaRio
 			    iPacket = 0;
 			    mySerialCom.CloseValveAtCountAndZeroCounter(itNoperPacket);
 				setFeedSpeed(tSpeed);
+				frm.Dispose();
 						}
 						else
 						{
+							frm.Dispose();
 							iDone = true;
 							Dump("Dumping...");
 							break;
