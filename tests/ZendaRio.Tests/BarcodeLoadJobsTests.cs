@@ -133,13 +133,14 @@ namespace ZendaRio.Tests
             }
         }
 
-        // The card does not confirm speed 30000 (its reply decodes to another speed): the start fails.
+        // The card does not confirm speed 1000000000 (SetSpeed's scaling overflows, so the echo
+        // decodes to another speed): the start fails.
         [Fact]
         public void AFailedStartLeavesTheNextScanASourceCode()
         {
             using (Form1 f = Start("1 20 1 100", CountMode.SingleMode))
             {
-                f.cpData.feedSpeed_h = "30000";
+                f.cpData.feedSpeed_h = "1000000000";
                 Scan(f, "S001");
                 Assert.Contains(warnings, w => w.Contains("Start failed!"));
                 Assert.True((bool)Field(f, "iDone"));
