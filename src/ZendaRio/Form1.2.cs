@@ -1308,9 +1308,9 @@ namespace ZendaRio
                                     // newCount is reused to hold the elapsed seconds, built from
                                     // hours, minutes and seconds. For example, from 10:59:58 to
                                     // 11:00:02: first (1 × 60 − 59) = 1, then (0 + 1) × 60 − 58 =
-                                    // 2, and adding the second 2 gives 4, which is above 3. Across
-                                    // midnight the hour difference is negative.
-                                    newCount = ((nn.Hour - dumptime.Hour) * 60 - dumptime.Minute);
+                                    // 2, and adding the second 2 gives 4, which is above 3. The
+                                    // days between the dates keep it right across midnight.
+                                    newCount = (((nn.Date - dumptime.Date).Days * 24 + nn.Hour - dumptime.Hour) * 60 - dumptime.Minute);
                                     newCount = ((nn.Minute + newCount) * 60 - dumptime.Second);
 
                                     if ((nn.Second + (newCount)) > 3)

@@ -306,9 +306,9 @@ namespace ZendaRio
 										// hour, minute and second fields; a stall longer than 3
 										// seconds ends the dump. Example: time2 10:15:58, time1
 										// 10:16:02 gives (0*60-15)=-15, then (16-15)*60-58=2, then
-										// 2+2=4, which is over 3. The sum ignores the date, so it
-										// is off across midnight.
-										ret = (time1.Hour - time2.Hour)*60 - time2.Minute;
+										// 2+2=4, which is over 3. The days between the dates keep
+										// it right across midnight.
+										ret = ((time1.Date - time2.Date).Days*24 + time1.Hour - time2.Hour)*60 - time2.Minute;
 										ret = (time1.Minute + ret)*60 - time2.Second;
 
 										if (time1.Second + ret > 3)
