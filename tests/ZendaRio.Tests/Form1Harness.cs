@@ -92,6 +92,26 @@ namespace ZendaRio.Tests
             finally { timer.Dispose(); }
         }
 
+        // Leaves the overcount warning open until the envelope sensor closes it, and answers the
+        // adjust dialog that follows with the speed badSpeed first, then with 30.
+        protected void AnswerOvercount(string badSpeed)
+        {
+            answers.Add(d => d is Messageframe);
+            answers.Add(d =>
+            {
+                var i = d as InputForm;
+                if (i != null && i.Visible)
+                    i.BeginInvoke((Action)(() =>
+                    {
+                        if (i.DialogResult != DialogResult.None)
+                            return;
+                        i.txtInput1 = i.txtInput1 == "20" ? badSpeed : "30";
+                        i.DialogResult = DialogResult.OK;
+                    }));
+                return i != null;
+            });
+        }
+
         protected void Answering(Action act)
         {
             Answering(() => { act(); return 0; });

@@ -266,21 +266,7 @@ namespace ZendaRio.Tests
             Form1 f = Counting(CountMode.singleBatch, 12);
             var card = (CounterCard)Field(f, "mySerialCom");
             card.SetCount(40);
-            // The overcount warning stays until the envelope sensor closes it.
-            answers.Add(d => d is Messageframe);
-            answers.Add(d =>
-            {
-                var i = d as InputForm;
-                if (i != null && i.Visible)
-                    i.BeginInvoke((Action)(() =>
-                    {
-                        if (i.DialogResult != DialogResult.None)
-                            return;
-                        i.txtInput1 = i.txtInput1 == "20" ? "x" : "30";
-                        i.DialogResult = DialogResult.OK;
-                    }));
-                return i != null;
-            });
+            AnswerOvercount("x");
             var errors = new List<Exception>();
             Worker(f, errors);
             Assert.True(WaitLong(() => Field(f, "messFrame") != null));

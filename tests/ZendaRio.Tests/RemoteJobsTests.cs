@@ -32,6 +32,20 @@ namespace ZendaRio.Tests
             Wait(() => File.Exists(Path.Combine(dir, "shutdown.log")));
         }
 
+        // A remote link made by the test, handed to a Form1 that counts in mode.
+        RemoteStd Connected(Form1 f, CountMode mode)
+        {
+            var remote = new RemoteStd();
+            Assert.True(remote.InitCom());
+            Assert.True(Wait(() => remote.Ping()));
+            SetField(f, "Serialport_com1", remote);
+            f.fCountMode = mode;
+            SetField(f, "iDone", false);
+            SetField(f, "lbConnect", true);
+            Call(f, "listControl");
+            return remote;
+        }
+
         void Remote(Form1 f)
         {
             Answering(() => Call(f, "remote_Click", f, EventArgs.Empty));
@@ -70,14 +84,7 @@ namespace ZendaRio.Tests
             using (var rig = Rig("# commands come from the test"))
                 Run(f =>
             {
-                var remote = new RemoteStd();
-                Assert.True(remote.InitCom());
-                Assert.True(Wait(() => remote.Ping()));
-                SetField(f, "Serialport_com1", remote);
-                f.fCountMode = CountMode.BulkMode;
-                SetField(f, "iDone", false);
-                SetField(f, "lbConnect", true);
-                Call(f, "listControl");
+                RemoteStd remote = Connected(f, CountMode.BulkMode);
                 Call(f, "hideFirstItems");
                 Call(f, "setFeedSpeed", "60");
                 var card = (CounterCard)Field(f, "mySerialCom");
@@ -130,14 +137,7 @@ namespace ZendaRio.Tests
             using (var rig = Rig("# commands come from the test"))
                 Run(f =>
             {
-                var remote = new RemoteStd();
-                Assert.True(remote.InitCom());
-                Assert.True(Wait(() => remote.Ping()));
-                SetField(f, "Serialport_com1", remote);
-                f.fCountMode = CountMode.BatchMode;
-                SetField(f, "iDone", false);
-                SetField(f, "lbConnect", true);
-                Call(f, "listControl");
+                RemoteStd remote = Connected(f, CountMode.BatchMode);
                 f.subItemFirst = f.lstvList.Items.Add("1");
                 foreach (string s in new[] { "B01", "", "3", "12", "", "", "", "" })
                     f.subItemFirst.SubItems.Add(s);
@@ -153,21 +153,7 @@ namespace ZendaRio.Tests
                 card.SetCount(40);
                 card.Chamber = 0;
                 card.ValveState = 4;
-                // The overcount warning stays until the envelope sensor closes it.
-                answers.Add(d => d is Messageframe);
-                answers.Add(d =>
-                {
-                    var i = d as InputForm;
-                    if (i != null && i.Visible)
-                        i.BeginInvoke((Action)(() =>
-                        {
-                            if (i.DialogResult != DialogResult.None)
-                                return;
-                            i.txtInput1 = i.txtInput1 == "20" ? "" : "30";
-                            i.DialogResult = DialogResult.OK;
-                        }));
-                    return i != null;
-                });
+                AnswerOvercount("");
                 Exception error = null;
                 var routine = new Thread(() => { try { Call(f, "remoteRoutine", (object)null); } catch (Exception e) { error = e; } });
                 routine.Start();
