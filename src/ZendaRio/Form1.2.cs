@@ -315,10 +315,7 @@ namespace ZendaRio
                                             input.txtInput1 = cpData.feedSpeed_h;
                                             input.txtInput2 = itNoperPacket.ToString();
                                             input.setSize();
-                                            // The dialog is shown again until both entries are
-                                            // numbers or it is cancelled.
-                                            while (input.ShowDialog() == System.Windows.Forms.DialogResult.OK && !(int.TryParse(input.txtInput1, out int num) && int.TryParse(input.txtInput2, out num)))
-                                                input.DialogResult = System.Windows.Forms.DialogResult.None;
+                                            input.showForNumbers();
                                             // OK restarts the run with the new speed and packet
                                             // size and begins again at packet 1 of batch 1. Cancel
                                             // ends the run and goes to dumping.
@@ -737,8 +734,7 @@ namespace ZendaRio
                                                 input.txtInput1 = cpData.feedSpeed_h;
                                                 input.txtInput2 = itNoperPacket.ToString();
                                                 input.setSize();
-                                                while (input.ShowDialog() == System.Windows.Forms.DialogResult.OK && !(int.TryParse(input.txtInput1, out int num) && int.TryParse(input.txtInput2, out num)))
-                                                    input.DialogResult = System.Windows.Forms.DialogResult.None;
+                                                input.showForNumbers();
                                                 if (input.DialogResult == System.Windows.Forms.DialogResult.OK)
                                                 {
                                                     setlstvNewrow("0");
@@ -914,8 +910,7 @@ namespace ZendaRio
                                                 input.txtInput1 = cpData.feedSpeed_h;
                                                 input.txtInput2 = itNoperPacket.ToString();
                                                 input.setSize();
-                                                while (input.ShowDialog() == System.Windows.Forms.DialogResult.OK && !(int.TryParse(input.txtInput1, out int num) && int.TryParse(input.txtInput2, out num)))
-                                                    input.DialogResult = System.Windows.Forms.DialogResult.None;
+                                                input.showForNumbers();
                                                 if (input.DialogResult == System.Windows.Forms.DialogResult.OK)
                                                 {
                                                     setlstvNewrow("0");

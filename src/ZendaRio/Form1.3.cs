@@ -1015,8 +1015,7 @@ namespace ZendaRio
 						frm.txtInput1 = cpData.feedSpeed_h;
 						frm.txtInput2 = itNoperPacket.ToString();
 						frm.setSize();
-						while (frm.ShowDialog() == DialogResult.OK && !(int.TryParse(frm.txtInput1, out int num) && int.TryParse(frm.txtInput2, out num)))
-							frm.DialogResult = DialogResult.None;
+						frm.showForNumbers();
             if (frm.DialogResult == DialogResult.OK)
                         {
 							setlstvNewrow("0");		// add a new line at the bottom of data lstv

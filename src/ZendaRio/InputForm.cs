@@ -69,6 +69,20 @@ namespace ZendaRio
         }
 
         /// <summary>
+        /// Shows the dialog again until both entries are whole numbers or it is cancelled, and
+        /// gives its result. Mono keeps the last DialogResult, so it is reset before each re-show.
+        /// </summary>
+        public DialogResult showForNumbers()
+        {
+            int num;
+            while (ShowDialog() == DialogResult.OK && !(int.TryParse(txtInput1, out num) && int.TryParse(txtInput2, out num)))
+            {
+                DialogResult = DialogResult.None;
+            }
+            return DialogResult;
+        }
+
+        /// <summary>
         /// Narrows the inputs and the dialog to short numeric entries.
         /// </summary>
         public void setSize()
