@@ -22,6 +22,9 @@ public partial class CounterCard : IDisposable
     public byte D_Output_State_Low;
     private int iValveState;
     private int iFull;
+    // A command gives up after this many reads without its reply, about 3 s at ReadData's
+    // 100 ms timeout.
+    private const int maxReads = 30;
 
     // Constructor
     public CounterCard()
@@ -579,9 +582,9 @@ public partial class CounterCard : IDisposable
         int retries = 0;
         Thread.Sleep(50);
         // A retry is counted only when ReadData returns data with a different sequence number.
-        // After more than three mismatches, or 30 reads (about 3 s) without the reply, the
-        // default result is returned.
-        for (int reads = 0; reads < 30; reads++)
+        // After more than three mismatches, or maxReads reads without the reply, the default
+        // result is returned.
+        for (int reads = 0; reads < maxReads; reads++)
         {
             if (this.ReadData())
             {
@@ -620,7 +623,7 @@ public partial class CounterCard : IDisposable
         int result = -1;
         int retries = 0;
         Thread.Sleep(50);
-        for (int reads = 0; reads < 30; reads++)
+        for (int reads = 0; reads < maxReads; reads++)
         {
             if (this.ReadData())
             {
@@ -667,7 +670,7 @@ public partial class CounterCard : IDisposable
         Thread.Sleep(50);
         int result = -1;
         int retries = 0;
-        for (int reads = 0; reads < 30; reads++)
+        for (int reads = 0; reads < maxReads; reads++)
         {
             if (this.ReadData())
             {
@@ -713,7 +716,7 @@ public partial class CounterCard : IDisposable
         int result = -1;
         int retries = 0;
         Thread.Sleep(50);
-        for (int reads = 0; reads < 30; reads++)
+        for (int reads = 0; reads < maxReads; reads++)
         {
             if (this.ReadData())
             {
@@ -756,7 +759,7 @@ public partial class CounterCard : IDisposable
         bool result = false;
         int retries = 0;
         Thread.Sleep(50);
-        for (int reads = 0; reads < 30; reads++)
+        for (int reads = 0; reads < maxReads; reads++)
         {
             if (this.ReadData())
             {
@@ -808,7 +811,7 @@ public partial class CounterCard : IDisposable
         bool result = false;
         int retries = 0;
         Thread.Sleep(50);
-        for (int reads = 0; reads < 30; reads++)
+        for (int reads = 0; reads < maxReads; reads++)
         {
             if (this.ReadData())
             {
@@ -854,7 +857,7 @@ public partial class CounterCard : IDisposable
         bool result = false;
         int retries = 0;
         Thread.Sleep(50);
-        for (int reads = 0; reads < 30; reads++)
+        for (int reads = 0; reads < maxReads; reads++)
         {
             if (this.ReadData())
             {
@@ -899,7 +902,7 @@ public partial class CounterCard : IDisposable
         bool result = false;
         int retries = 0;
         Thread.Sleep(50);
-        for (int reads = 0; reads < 30; reads++)
+        for (int reads = 0; reads < maxReads; reads++)
         {
             if (this.ReadData())
             {
@@ -950,7 +953,7 @@ public partial class CounterCard : IDisposable
         int result = 0;
         int retries = 0;
         Thread.Sleep(50);
-        for (int reads = 0; reads < 30; reads++)
+        for (int reads = 0; reads < maxReads; reads++)
         {
             if (this.ReadData())
             {
@@ -998,7 +1001,7 @@ public partial class CounterCard : IDisposable
         int result = 2;
         int retries = 0;
         Thread.Sleep(50);
-        for (int reads = 0; reads < 30; reads++)
+        for (int reads = 0; reads < maxReads; reads++)
         {
             if (this.ReadData())
             {
@@ -1049,7 +1052,7 @@ public partial class CounterCard : IDisposable
         bool result = false;
         int retries = 0;
         Thread.Sleep(50);
-        for (int reads = 0; reads < 30; reads++)
+        for (int reads = 0; reads < maxReads; reads++)
         {
             if (this.ReadData())
             {
@@ -1100,7 +1103,7 @@ public partial class CounterCard : IDisposable
         bool result = false;
         int retries = 0;
         Thread.Sleep(50);
-        for (int reads = 0; reads < 30; reads++)
+        for (int reads = 0; reads < maxReads; reads++)
         {
             if (this.ReadData())
             {
@@ -1139,7 +1142,7 @@ public partial class CounterCard : IDisposable
         int result = -1;
         int retries = 0;
         Thread.Sleep(50);
-        for (int reads = 0; reads < 30; reads++)
+        for (int reads = 0; reads < maxReads; reads++)
         {
             if (this.ReadData())
             {
@@ -1182,7 +1185,7 @@ public partial class CounterCard : IDisposable
         bool result = false;
         int retries = 0;
         Thread.Sleep(50);
-        for (int reads = 0; reads < 30; reads++)
+        for (int reads = 0; reads < maxReads; reads++)
         {
             if (this.ReadData())
             {
@@ -1222,7 +1225,7 @@ public partial class CounterCard : IDisposable
         bool result = false;
         int retries = 0;
         Thread.Sleep(50);
-        for (int reads = 0; reads < 30; reads++)
+        for (int reads = 0; reads < maxReads; reads++)
         {
             if (this.ReadData())
             {
@@ -1263,7 +1266,7 @@ public partial class CounterCard : IDisposable
         // Calibration waits 500 ms before the first read, instead of the 50 ms used by the other
         // commands.
         Thread.Sleep(500);
-        for (int reads = 0; reads < 30; reads++)
+        for (int reads = 0; reads < maxReads; reads++)
         {
             if (this.ReadData())
             {
@@ -1302,7 +1305,7 @@ public partial class CounterCard : IDisposable
         int result = 0;
         int retries = 0;
         Thread.Sleep(50);
-        for (int reads = 0; reads < 30; reads++)
+        for (int reads = 0; reads < maxReads; reads++)
         {
             if (this.ReadData())
             {
