@@ -5,7 +5,7 @@ using Xunit;
 
 namespace ZendaRio.Tests
 {
-    public class DialogTests1
+    public class CountDialogTests
     {
         internal static T C<T>(Form f, string name) where T : Control
         {
@@ -118,14 +118,14 @@ namespace ZendaRio.Tests
         }
     }
 
-    public class DialogCardTests1 : IDisposable
+    public class CardDialogTests : IDisposable
     {
         readonly string dir = Path.Combine(Path.GetTempPath(), "zr-dlg1-" + Guid.NewGuid().ToString("N"));
         readonly string oldDir = Directory.GetCurrentDirectory();
         readonly DeviceRig rig;
         readonly CounterCard card = new CounterCard();
 
-        public DialogCardTests1()
+        public CardDialogTests()
         {
             Directory.CreateDirectory(dir);
             rig = new DeviceRig(dir);
@@ -154,10 +154,10 @@ namespace ZendaRio.Tests
                 f.delayTime = "100";
                 f.Show();
                 Shows("lblnDelay", f, "100");
-                DialogTests1.C<Button>(f, "btRefresh").PerformClick();
+                CountDialogTests.C<Button>(f, "btRefresh").PerformClick();
                 Assert.Equal(new[] { "250", "30", "Closed" }, new[] { f.delayTime, f.turntableSpeed, f.valveState });
                 Shows("lblnSpeed", f, "30");
-                DialogTests1.C<Button>(f, "btOk").PerformClick();
+                CountDialogTests.C<Button>(f, "btOk").PerformClick();
                 Assert.Equal(DialogResult.OK, f.DialogResult);
             }
             card.SetSpeed("0");
@@ -165,7 +165,7 @@ namespace ZendaRio.Tests
 
         static void Shows(string name, Form f, string text)
         {
-            Assert.Equal(text, DialogTests1.C<Control>(f, name).Text);
+            Assert.Equal(text, CountDialogTests.C<Control>(f, name).Text);
         }
 
         [Fact]
@@ -180,17 +180,17 @@ namespace ZendaRio.Tests
                 f.valueZer = "7";
                 f.valveState(card.ValveState);
                 f.Show();
-                DialogTests1.C<Button>(f, "btZero").PerformClick();
+                CountDialogTests.C<Button>(f, "btZero").PerformClick();
                 Assert.Equal("0", f.valueZer);
                 Assert.Equal(0, card.GetCount());
-                DialogTests1.C<Button>(f, "btValve").PerformClick();
+                CountDialogTests.C<Button>(f, "btValve").PerformClick();
                 Assert.Equal(EvlopeValve.CLOSED, card.ValveState);
                 Shows("btValve", f, "Open Valve");
-                DialogTests1.C<Button>(f, "btLogout").PerformClick();
+                CountDialogTests.C<Button>(f, "btLogout").PerformClick();
                 Assert.True(f.iFlag);
                 Assert.False(f.iLogFlag);
                 f.setPara(card, 49);
-                Assert.False(DialogTests1.C<Button>(f, "btZero").Enabled);
+                Assert.False(CountDialogTests.C<Button>(f, "btZero").Enabled);
             }
         }
     }

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace ZendaRio.Tests
 {
-    public class DialogTests2
+    public class EditDialogTests
     {
         static T Find<T>(Form f, string name) where T : Control
         {
