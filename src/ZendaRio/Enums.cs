@@ -2,54 +2,15 @@ namespace ZendaRio
 {
     public enum CountMode : sbyte
     {
-        Count = (sbyte)'0',
-        TotalizedCounting = Count,
-        SingleMode = Count,
-        Normalflow = Count,
-        start = Count,
-
-        singleBatch = (sbyte)'1',
-        SingleSourceBatchCounting = singleBatch,
-        SampleMode = singleBatch,
-        Multipack = singleBatch,
-        Individual = singleBatch,
-
-        multiBatch = (sbyte)'2',
-        BatchCounting = multiBatch,
-        GrainMode = multiBatch,
-        Insert = multiBatch,
-        Barcode = multiBatch,
-
-        preArranged = (sbyte)'3',
-        Totalize = preArranged,
-        Trial = preArranged,
-        Quick = preArranged,
-
-        apply = (sbyte)'4',
-        DumpMode = apply,
-
-        Total = (sbyte)'5',
-        BulkMode = Total,
-        Bulk = Total,
-        Dump = Total,
-        RemoteTotalize = Total,
-
-        BatchFirstMode = (sbyte)'6',
-        Batch = BatchFirstMode,
-        Normal = BatchFirstMode,
-        DumpAll = BatchFirstMode,
-        SingleBatch = BatchFirstMode,
-
-        BatchMode = (sbyte)'7',
-        Seedtreatment = BatchMode,
-        Edit = BatchMode,
-        DumpNext = BatchMode,
-        BarcodeSingle1 = BatchMode,
-
-        done = (sbyte)'8',
-        Pause = done,
-        BarcodeSingle2 = done,
-        Remote = done
+        TotalizedCounting = (sbyte)'0',
+        SingleBatchCounting = (sbyte)'1',
+        MultiBatchCounting = (sbyte)'2',
+        PreArranged = (sbyte)'3',
+        DumpMode = (sbyte)'4',
+        RemoteTotalize = (sbyte)'5',
+        RemoteSingleBatch = (sbyte)'6',
+        RemoteMultiBatch = (sbyte)'7',
+        Idle = (sbyte)'8'
     }
 
     public enum enBarcodeType

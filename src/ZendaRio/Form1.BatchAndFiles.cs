@@ -176,12 +176,12 @@ namespace ZendaRio
 			{
 				if(BatchIndex == 1)
                 {
-					fCountMode = CountMode.singleBatch;
+					fCountMode = CountMode.SingleBatchCounting;
 					lblCountMode.Text = "SingleBatch Mode";
 				}
 				else
                 {
-					fCountMode = CountMode.multiBatch;
+					fCountMode = CountMode.MultiBatchCounting;
 					lblCountMode.Text = "MultipleBatch Mode";
 				}
 				// Valve state 4 leads to OpenValve being called before counting starts.
@@ -227,21 +227,21 @@ namespace ZendaRio
 		/// <summary>
 		/// Stops feeding and shows str in red. In the default branch, the current sub-batch is
 		/// added to iCountBatch and the Done and Dump controls are reset. The mode in force before
-		/// the call is kept in oldfCountMode, and the form always ends in CountMode.apply.
+		/// the call is kept in oldfCountMode, and the form always ends in CountMode.DumpMode.
 		/// </summary>
 		protected void Dump(string str)
 		{
 			switch (fCountMode)
 			{
-				case CountMode.Dump:
-				case CountMode.done:
+				case CountMode.RemoteTotalize:
+				case CountMode.Idle:
 					Serialport_com1.eCommand = "";
 					break;
-				case CountMode.DumpNext:
-				case CountMode.DumpAll:
+				case CountMode.RemoteMultiBatch:
+				case CountMode.RemoteSingleBatch:
 					Serialport_com1.eCommand = "";
-					// In the Dump and Done modes the sub-batch is not added to iCountBatch. In the
-					// DumpNext and DumpAll modes it is.
+					// In RemoteTotalize and Idle the sub-batch is not added to iCountBatch. In
+					// RemoteMultiBatch and RemoteSingleBatch it is.
 					iCountBatch += subBatchNo;
 					break;
 				default:
@@ -264,7 +264,7 @@ namespace ZendaRio
 			Color c = Color.Red;
 			setSampleState(str, c);
 			setFeedSpeed("200");
-			fCountMode = CountMode.apply;
+			fCountMode = CountMode.DumpMode;
 			oldCount = 0;
 		}
 
@@ -277,13 +277,13 @@ namespace ZendaRio
 		{
 			if (iBatchNo == 1)
 			{
-				fCountMode = CountMode.singleBatch;
+				fCountMode = CountMode.SingleBatchCounting;
 				lblCountMode.Text = "SingleBatch Mode";
 				iBatchNo = 1;
 			}
 			else
 			{
-				fCountMode = CountMode.multiBatch;
+				fCountMode = CountMode.MultiBatchCounting;
 				lblCountMode.Text = "MultipleBatch Mode";
 			}
 			iCurrentNo = 0;
@@ -345,7 +345,7 @@ namespace ZendaRio
 			subItem.SubItems.Add(cpData.Inventory);
 			Color backColor = (subItem.BackColor = Color.BlueViolet);
 			int num = 1;
-			if (Ch == CountMode.multiBatch)
+			if (Ch == CountMode.MultiBatchCounting)
 			{
 				int iBacNo = cpData.iBacNo;
 				if (iBacNo > 1)
@@ -669,16 +669,16 @@ namespace ZendaRio
 		{
 			switch (fCountMode)
 			{
-				case CountMode.start:
+				case CountMode.TotalizedCounting:
 					menuBarcodeformat.Enabled = false;
 					menuCountmode.Enabled = false;
 					menuSubstitute.Enabled = false;
 					saveToolStripMenuItem.Enabled = false;
 					loadFileToolStripMenuItem.Enabled = false;
 					break;
-				case CountMode.preArranged:
-				case CountMode.multiBatch:
-				case CountMode.singleBatch:
+				case CountMode.PreArranged:
+				case CountMode.MultiBatchCounting:
+				case CountMode.SingleBatchCounting:
 					menuBarcodeformat.Enabled = false;
 					saveToolStripMenuItem.Enabled = false;
 					loadFileToolStripMenuItem.Enabled = false;
@@ -720,7 +720,7 @@ namespace ZendaRio
 			// the reference is dropped.
 			Thread.Sleep(1000);
 			sendThread = null;
-			fCountMode = CountMode.done;
+			fCountMode = CountMode.Idle;
 		}
 
 		/// <summary>
@@ -741,15 +741,15 @@ namespace ZendaRio
 			{
 				if (iFlag != 0)
 				{
-					if (oldfCountMode == CountMode.Dump)
+					if (oldfCountMode == CountMode.RemoteTotalize)
 					{
-						fCountMode = CountMode.Dump;
-						oldfCountMode = CountMode.DumpNext;
+						fCountMode = CountMode.RemoteTotalize;
+						oldfCountMode = CountMode.RemoteMultiBatch;
 					}
 					else
 					{
-						fCountMode = CountMode.DumpNext;
-						oldfCountMode = CountMode.Dump;
+						fCountMode = CountMode.RemoteMultiBatch;
+						oldfCountMode = CountMode.RemoteTotalize;
 					}
 					listControlRemove_remote();
 					fCountMode = oldfCountMode;
@@ -777,7 +777,7 @@ namespace ZendaRio
 						Serialport_com1.Dispose();
 					}
 					Serialport_com1 = null;
-					fCountMode = CountMode.done;
+					fCountMode = CountMode.Idle;
 					iTotal = 0;
 				}
 				else
@@ -906,7 +906,7 @@ namespace ZendaRio
 						setNextVH(true);
 						break;
 					default:
-						if (fCountMode == CountMode.preArranged)
+						if (fCountMode == CountMode.PreArranged)
 						{
 							setlblIDVH(false);
 							setinputVH(false);

@@ -181,7 +181,7 @@ namespace ZendaRio
                     if (iCountBatch == iBatchNo)
                     {
                         tbFeedSpeed.Enabled = false;
-                        if (fCountMode == CountMode.Totalize)
+                        if (fCountMode == CountMode.PreArranged)
                         {
                             // In totalize mode the high and low feed speeds come from the totalize
                             // dialog and replace the stored crop speeds before the file is opened.
@@ -319,7 +319,7 @@ namespace ZendaRio
                 //*****************   edit mode ***********************
                 else
                 {
-                    if (fCountMode == CountMode.Totalize)
+                    if (fCountMode == CountMode.PreArranged)
                     {
                         if (totalizeDialog1 != null)
                         {
@@ -1092,7 +1092,7 @@ namespace ZendaRio
                         iBatchNo = cpData.iBacNo;
                         if (1 == iBatchNo)
                         {
-                            fCountMode = CountMode.Normal;
+                            fCountMode = CountMode.RemoteSingleBatch;
                             listControl();
 
                             hideFirstItems();
@@ -1114,7 +1114,7 @@ namespace ZendaRio
                         }
                         else
                         {
-                            fCountMode = CountMode.Edit;
+                            fCountMode = CountMode.RemoteMultiBatch;
                             listControl();
                             hideFirstItems();
 

@@ -248,15 +248,15 @@ namespace ZendaRio
 			// The valve close delay is sent before counting starts so the first batch uses the
 			// selected crop's delay.
 			mySerialCom.SetCloseDelay(cpData.iDelaytime);
-			// More than one batch per source selects BatchCounting; 1 or less selects the
-			// single-source batch mode.
+			// More than one batch per source selects MultiBatchCounting; 1 or less selects
+			// SingleBatchCounting.
 			if (cpData.iBacNo>1)
 			{
-				fCountMode = CountMode.BatchCounting;
+				fCountMode = CountMode.MultiBatchCounting;
 			}
 			else
 			{
-				fCountMode = CountMode.SingleSourceBatchCounting;
+				fCountMode = CountMode.SingleBatchCounting;
 			}
 			lblCountMode.Text="Batch Mode";
 			

@@ -409,7 +409,7 @@ namespace ZendaRio
 
         /// <summary>
         /// The column that holds the remainder depends on the mode the current rows were built in
-        /// (oldfCountMode), not on the mode selected now. In Normalflow the text is added as a new
+        /// (oldfCountMode), not on the mode selected now. In TotalizedCounting the text is added as a new
         /// subitem instead of overwriting one.
         /// </summary>
         protected void setRemainder(string str)
@@ -424,23 +424,23 @@ namespace ZendaRio
                 
                 switch (oldfCountMode)
                 {
-                    case CountMode.Normalflow://"Normal seed":
+                    case CountMode.TotalizedCounting://"Normal seed":
                         this.subItemFirst.SubItems.Add(str);
                         break;
-                    case CountMode.Multipack://"Multipack":
+                    case CountMode.SingleBatchCounting://"Multipack":
                         this.subItemFirst.SubItems[8].Text = str;                        
                         break;
-                    case CountMode.Insert://Insert":
+                    case CountMode.MultiBatchCounting://Insert":
                         this.subItemFirst.SubItems[8].Text = str;                        
                         break;
-                    case CountMode.Trial://Trial":
+                    case CountMode.PreArranged://Trial":
                         this.subItemFirst.SubItems[8].Text = str;                        
                         break;
-                    case CountMode.Bulk://Bulk":
+                    case CountMode.RemoteTotalize://Bulk":
                         subItemFirst.SubItems[3].Text = str;
                         break;
-                    case CountMode.Batch://Batch":
-                    case CountMode.Seedtreatment://Seed Treatment":
+                    case CountMode.RemoteSingleBatch://Batch":
+                    case CountMode.RemoteMultiBatch://Seed Treatment":
                         subItemFirst.SubItems[4].Text = str;
                         break;
                     default:                       
@@ -460,12 +460,12 @@ namespace ZendaRio
                 Invoke(d, new object[] { str } );
             } else
             {
-                // Batch and Seedtreatment rows keep the packet number in column 2; other modes
+                // RemoteSingleBatch and RemoteMultiBatch rows keep the packet number in column 2; other modes
                 // keep it in column 3.
                 switch (fCountMode)
                 {   
-                    case CountMode.Batch://Batch":
-                    case CountMode.Seedtreatment://Seed Treatment":
+                    case CountMode.RemoteSingleBatch://Batch":
+                    case CountMode.RemoteMultiBatch://Seed Treatment":
                         subItemFirst.SubItems[2].Text = str;
                         break;
                     default:
@@ -522,12 +522,12 @@ namespace ZendaRio
                 {
                     switch (fCountMode)
                     {
-                        // Bulk rows hold no packet data, so only the valve call below runs, using
+                        // RemoteTotalize rows hold no packet data, so only the valve call below runs, using
                         // the count kept from before.
-                        case CountMode.Bulk://Bulk":
+                        case CountMode.RemoteTotalize://Bulk":
                             break;
-                        case CountMode.Batch://Batch":
-                        case CountMode.Seedtreatment://Seed Treatment":
+                        case CountMode.RemoteSingleBatch://Batch":
+                        case CountMode.RemoteMultiBatch://Seed Treatment":
                             str = this.subItemFirst.SubItems[2].Text;
                             itPacketNo = Int32.Parse(str);
                             str = this.subItemFirst.SubItems[3].Text;
@@ -592,12 +592,12 @@ namespace ZendaRio
                 Invoke(d, new object[] { str } );
             } else
             {
-               // Batch and Seedtreatment rows keep remarks in column 5; other modes keep them in
+               // RemoteSingleBatch and RemoteMultiBatch rows keep remarks in column 5; other modes keep them in
                // column 6.
                switch (fCountMode)
                {
-                    case CountMode.Batch://Batch":
-                    case CountMode.Seedtreatment://Seed Treatment":
+                    case CountMode.RemoteSingleBatch://Batch":
+                    case CountMode.RemoteMultiBatch://Seed Treatment":
                         this.subItemFirst.SubItems[5].Text = str;
                         break;
                     default:
@@ -635,7 +635,7 @@ namespace ZendaRio
         }
         /// <summary>
         /// Adds rows for the current mode. Each row's text is its 1-based running number, which the
-        /// FindItemWithText lookups rely on. The Bulk and Batch branches raise iTotal here; the
+        /// FindItemWithText lookups rely on. The RemoteTotalize and RemoteSingleBatch branches raise iTotal here; the
         /// default branch leaves iTotal unchanged.
         /// </summary>
         protected void setlstvNewrow(string str)
@@ -648,11 +648,11 @@ namespace ZendaRio
             {
                 switch (fCountMode)
                 {                    
-                    case CountMode.Bulk://Bulk":
+                    case CountMode.RemoteTotalize://Bulk":
                         subItem = this.lstvList.Items.Add((iTotal + 1).ToString());
                         iTotal = iTotal + 1;
                         iCurrentNo =1;
-                        // iCurrentNo was just set to 1, so the Bulk source ID is always "T001".
+                        // iCurrentNo was just set to 1, so the RemoteTotalize source ID is always "T001".
                         sSourceId = "T00" + iCurrentNo;
                         bool iF = subItem.Checked;
                         subItem.SubItems.Add(sSourceId);
@@ -664,7 +664,7 @@ namespace ZendaRio
                         subItemFirst = subItem;
                         this.lstvList.EnsureVisible(iTotal-1);
                         break;
-                    case CountMode.Batch://Batch":
+                    case CountMode.RemoteSingleBatch://Batch":
 
                         int i;
 
@@ -698,10 +698,10 @@ namespace ZendaRio
                         setBatchNo("1");
                         setCounter("0");
                         break;
-                    case CountMode.Seedtreatment://Seed Treatment":                       
+                    case CountMode.RemoteMultiBatch://Seed Treatment":                       
                         int iCount=0;                        
 
-                        // Seedtreatment adds one row per received batch and records each row
+                        // RemoteMultiBatch adds one row per received batch and records each row
                         // number in iCurbatch. The received arrays and iCurbatch must hold at
                         // least batchNo entries.
                         if(0 < Serialport_com1.batchNo)
@@ -878,7 +878,7 @@ namespace ZendaRio
         
         /// <summary>
         /// Marks the rows of the last iBatchNo rows that belong to this batch and stores their row
-        /// numbers in iCurbatch, then returns how many were stored. In matching mode or Trial, only
+        /// numbers in iCurbatch, then returns how many were stored. In matching mode or PreArranged, only
         /// unchecked rows whose source ID equals str are taken. Otherwise all iBatchNo rows are
         /// taken. With iTotal 10 and iBatchNo 3, that gives rows 8, 9 and 10.
         /// </summary>
@@ -888,7 +888,7 @@ namespace ZendaRio
             int iCount=0;
 
             iCurrentNo = 0;
-            if(cpData.cMode != '0' || fCountMode == CountMode.Trial)  //"Matching Mode" or "Trial"
+            if(cpData.cMode != '0' || fCountMode == CountMode.PreArranged)  //"Matching Mode" or "Trial"
             {            
 
                 for(iBatNo = 0; iBatNo < iBatchNo; iBatNo++)
@@ -986,7 +986,7 @@ namespace ZendaRio
                             sw.WriteLine("// Substitute means ...........                                   //");
                             sw.WriteLine("// Delimited: , tab                                                  //");
                             sw.WriteLine("//---------------------------------------------------------------//");
-                        if(this.fCountMode == CountMode.Normalflow)
+                        if(this.fCountMode == CountMode.TotalizedCounting)
                             sw.WriteLine("{0},\t{1},\t{2},\t{3},\t{4}", "SOurceID", "Seed", "Location", "Number", "Remark");
                         else
                             sw.WriteLine("{0},\t{1},\t{2},\t{3},\t{4},\t{5},\t{6},\t{7}","SourceID", "PacketID", "PackeyNo","No/Packet", "Location", "Remarks", "Remainder", "Substitute");
@@ -1003,14 +1003,14 @@ namespace ZendaRio
                                 cpData.PacketID = subItem.SubItems[2].Text;
                                 switch (fCountMode)
                                 {
-                                    case CountMode.Normalflow://"Normal seed":
+                                    case CountMode.TotalizedCounting://"Normal seed":
                                         cpData.Location = subItem.SubItems[3].Text;
                                         cpData.Remark = "";
                                         sw.WriteLine("{0},\t{1},\t{2},\t{3},\t{4}", cpData.SourceID, cpData.PacketID, cpData.Location, subItem.SubItems[4].Text, cpData.Remark);
                                         break;
-                                    case CountMode.Multipack://"Multipack":
-                                    case CountMode.Insert://Insert":
-                                    case CountMode.Trial://Trial":
+                                    case CountMode.SingleBatchCounting://"Multipack":
+                                    case CountMode.MultiBatchCounting://Insert":
+                                    case CountMode.PreArranged://Trial":
                                         cpData.PacketNo = subItem.SubItems[3].Text;
                                         cpData.NoperPacket = subItem.SubItems[4].Text; // send to USB and hex data		
                                         cpData.Location = subItem.SubItems[5].Text;

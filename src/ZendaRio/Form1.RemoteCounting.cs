@@ -182,7 +182,7 @@ namespace ZendaRio
 									connectThread.Join();
 									lbConnect = true;
 								}
-								fCountMode = CountMode.Pause;
+								fCountMode = CountMode.Idle;
 								Dump("Dumping...");
 							}
 							if (Serialport_com1.eCommand == "Start")
@@ -196,21 +196,21 @@ namespace ZendaRio
 									// counting; otherwise batch 1 selects first-batch mode and any
 									// other batch selects batch mode.
 									if (Serialport_com1.packetNo[0] == 0)
-										fCountMode = CountMode.BulkMode;
+										fCountMode = CountMode.RemoteTotalize;
 									else
 									{
 										if (Serialport_com1.batchNo == 1)
-											fCountMode = CountMode.BatchFirstMode;
+											fCountMode = CountMode.RemoteSingleBatch;
 										else
-											fCountMode = CountMode.BatchMode;
+											fCountMode = CountMode.RemoteMultiBatch;
 
 										cpData.iBacNo = Serialport_com1.batchNo;
 									}
-									if ((fCountMode == CountMode.BatchFirstMode )||(fCountMode ==CountMode.BatchMode ))
+									if ((fCountMode == CountMode.RemoteSingleBatch )||(fCountMode ==CountMode.RemoteMultiBatch ))
 									{
 										// Switching between bulk and batch modes reloads the local
 										// form before counting begins.
-										if (oldfCountMode == CountMode.BulkMode)
+										if (oldfCountMode == CountMode.RemoteTotalize)
 											backtoMainform_remote(1);	//reload command to local
 
 										iPacket = 1;
@@ -232,7 +232,7 @@ namespace ZendaRio
 										
 									}
 									else
-										if (oldfCountMode == CountMode.BatchFirstMode  || oldfCountMode == CountMode.BatchMode)
+										if (oldfCountMode == CountMode.RemoteSingleBatch  || oldfCountMode == CountMode.RemoteMultiBatch)
 										backtoMainform_remote(1);	//reload command to local
 								
 									setlstvNewrow("");		// add a new line at the bottom of data lstv
@@ -323,7 +323,7 @@ namespace ZendaRio
 											setFeedSpeed("0");
 
 											
-											if (oldfCountMode !=  CountMode.Pause)
+											if (oldfCountMode !=  CountMode.Idle)
          										setRemainder(lblCountNo.Text);
          										
          									setlstvState(true);
@@ -360,7 +360,7 @@ namespace ZendaRio
 	
 	#region Bulk Mode
 							//  bulk mode
-							case CountMode.BulkMode:
+							case CountMode.RemoteTotalize:
 							
 								if (!iDone)
 								{
@@ -468,7 +468,7 @@ namespace ZendaRio
 									break;
 								#endregion 		// close Bulk Mode
 	#region BatchFirst
-							case CountMode.BatchFirstMode:
+							case CountMode.RemoteSingleBatch:
 								if (!iDone)
 								{
 									while(true)
@@ -779,7 +779,7 @@ namespace ZendaRio
 #endregion
 	
 #region Batch No count
-							case CountMode.BatchMode :	// start from BatchNo 1
+							case CountMode.RemoteMultiBatch :	// start from BatchNo 1
 								if (!iDone)
 								{
 									while(true)

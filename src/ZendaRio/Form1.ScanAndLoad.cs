@@ -31,7 +31,7 @@ namespace ZendaRio
 
 						switch (fCountMode)
 						{
-							case CountMode.SingleMode:
+							case CountMode.TotalizedCounting:
 								if (!this.cpData.checkbarcodeFormat((sbyte)this.fCountMode, 0, this.tbIDinput.Text))
 								{
 									throw new Exception("BarCode format does not match !");
@@ -125,8 +125,8 @@ namespace ZendaRio
 									this.iDone = true;
 								}
 								break;
-							case CountMode.SampleMode:
-							case CountMode.GrainMode:
+							case CountMode.SingleBatchCounting:
+							case CountMode.MultiBatchCounting:
 								if (!this.cpData.checkbarcodeFormat((sbyte)this.fCountMode, 0, this.tbIDinput.Text))
 								{
 									throw new Exception("BarCode format does not match !");
@@ -168,7 +168,7 @@ namespace ZendaRio
 										}
 								}
 								break;
-							case CountMode.preArranged:
+							case CountMode.PreArranged:
 								// iCodeinput_Flag 0 means the source code has not yet been
 								// accepted in batch mode; after it is set to 1 the next Enter goes
 								// to the packet-code branch below.
@@ -291,7 +291,7 @@ namespace ZendaRio
 						}
 						switch (this.fCountMode)
 						{
-							case CountMode.SampleMode:
+							case CountMode.SingleBatchCounting:
 								// PacketSID is compared with the source ID so a packet barcode
 								// from another source cannot be recorded against this count.
 								if (this.cpData.SourceID != this.cpData.PacketSID)
@@ -342,7 +342,7 @@ namespace ZendaRio
 								}
 								this.tbIDinput.Enabled = false;
 								break;
-							case CountMode.GrainMode:
+							case CountMode.MultiBatchCounting:
 								if (this.cpData.SourceID != this.cpData.PacketSID)
 								{
 									this.bIDFlag = false;
@@ -385,7 +385,7 @@ namespace ZendaRio
 								}
 								this.tbIDinput.Enabled = false;
 								break;
-							case CountMode.preArranged:
+							case CountMode.PreArranged:
 								{
 									if (this.FindpID(this.subBatchNo) == 0)
 									{
@@ -536,7 +536,7 @@ namespace ZendaRio
 						this.sendThread.Start();
 						try
 						{
-							this.fCountMode = CountMode.preArranged;
+							this.fCountMode = CountMode.PreArranged;
 							this.lblCountMode.Text = "Batch Mode";
 							this.setSampleState("Waiting...", this.origColor);
 							this.newCount = 0;
@@ -792,7 +792,7 @@ namespace ZendaRio
 			{
 				switch (this.fCountMode)
 				{
-					case CountMode.SingleMode:
+					case CountMode.TotalizedCounting:
 					{
 						// A count of "0" means nothing was counted, so the row is removed and
 						// iTotal rolled back to keep numbering continuous.
@@ -838,9 +838,9 @@ namespace ZendaRio
 						this.oldCount = 0;
 						break;
 					}
-					case CountMode.preArranged:
-					case CountMode.SampleMode:
-					case CountMode.GrainMode:
+					case CountMode.PreArranged:
+					case CountMode.SingleBatchCounting:
+					case CountMode.MultiBatchCounting:
 					{
 						// cMode '1' offers finishing the batch with substitute seed; other modes
 						// end it directly.

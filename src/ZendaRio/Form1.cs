@@ -227,7 +227,7 @@ namespace ZendaRio
             // mode is assigned only after it returns.
             setCountmode();
             //set default mode(temp mode)
-            fCountMode = CountMode.BarcodeSingle2;
+            fCountMode = CountMode.Idle;
             
         }
         /// <summary>
@@ -301,7 +301,7 @@ namespace ZendaRio
             btDone.Enabled = false;
             switch (fCountMode)
             {
-                case CountMode.Count:
+                case CountMode.TotalizedCounting:
                     Controls.Add(btMore);
                     Controls.Add(lblCount);
                     Controls.Add(btDone);
@@ -333,10 +333,10 @@ namespace ZendaRio
                     // Re-runs layout once, after all controls for this mode have been added.
                     PerformLayout();
                     break;
-                //Individual mode and Barcode mode
-                case CountMode.Individual:
-                case CountMode.Barcode:
-                case CountMode.Quick:
+                //SingleBatchCounting and MultiBatchCounting
+                case CountMode.SingleBatchCounting:
+                case CountMode.MultiBatchCounting:
+                case CountMode.PreArranged:
                     clnhdPacketID.Text = "PacketID";
                     clnhdPacketID.Width = 150;
                     clnhdPacketNo.Text = "Packet No";
@@ -383,11 +383,11 @@ namespace ZendaRio
                     PerformLayout();
                     break;
                 //  Remote count mode
-                case CountMode.Remote:
+                case CountMode.Idle:
                     // Remote mode adds no columns or buttons here.
                     break;
-                //Total count mode
-                case CountMode.Total:
+                //RemoteTotalize
+                case CountMode.RemoteTotalize:
                     clnhdRemainder.Text = "Count";
                     clnhdRemainder.Width = 160;
                     clnhdPacketID.Text = "Seed";
@@ -404,10 +404,10 @@ namespace ZendaRio
                     tbFeedSpeed.Enabled = false;
                     PerformLayout();
                     break;
-                // SingleBatch and BarcodeSingle1 share a packet-based layout without a PacketID
+                // RemoteSingleBatch and RemoteMultiBatch share a packet-based layout without a PacketID
                 // column.
-                case CountMode.SingleBatch:
-                case CountMode.BarcodeSingle1:
+                case CountMode.RemoteSingleBatch:
+                case CountMode.RemoteMultiBatch:
                     Controls.Add(btExit);
                     btExit.Hide();
                     clnhdPacketNo.Text = "Packet No";
@@ -464,7 +464,7 @@ namespace ZendaRio
             Controls.Remove(tbFeedSpeed);
             switch (fCountMode)
             {
-                case CountMode.Count:
+                case CountMode.TotalizedCounting:
                     Controls.Remove(btStart);
                     // This uses the same cMode test as listControl, since the go-next button was
                     // added only when cMode is '0'.
@@ -478,9 +478,9 @@ namespace ZendaRio
                     Controls.Remove(tbIDinput);
                     Controls.Remove(lblBarcodeTotal);
                     break;
-                case CountMode.Individual:
-                case CountMode.Barcode:
-                case CountMode.Quick:
+                case CountMode.SingleBatchCounting:
+                case CountMode.MultiBatchCounting:
+                case CountMode.PreArranged:
                     Controls.Remove(lblBatch);
                     Controls.Remove(lblPacket);
                     Controls.Remove(lblBatchNo);
@@ -501,7 +501,7 @@ namespace ZendaRio
 
         }
         /// <summary>
-        /// Teardown for the Total, SingleBatch and BarcodeSingle1 layouts, which use btExit and
+        /// Teardown for the RemoteTotalize, RemoteSingleBatch and RemoteMultiBatch layouts, which use btExit and
         /// fewer columns. Like listControlRemove, it depends on fCountMode still naming the mode
         /// being torn down.
         /// </summary>
@@ -522,8 +522,8 @@ namespace ZendaRio
             Controls.Remove(btExit);
             switch (fCountMode)
             {
-                case CountMode.SingleBatch:
-                case CountMode.BarcodeSingle1:
+                case CountMode.RemoteSingleBatch:
+                case CountMode.RemoteMultiBatch:
                     Controls.Remove(lblBatch);
                     Controls.Remove(lblPacket);
                     lstvList.Columns.Remove(clnhdPacketNo);
@@ -531,8 +531,8 @@ namespace ZendaRio
                     Controls.Remove(lblBatchNo);
                     Controls.Remove(lblPacketNo);
                     break;
-                case CountMode.Total:
-                    // Total mode is the only one in this group that added the PacketID (Seed)
+                case CountMode.RemoteTotalize:
+                    // RemoteTotalize is the only one in this group that added the PacketID (Seed)
                     // column.
                     lstvList.Columns.Remove(clnhdPacketID);
                     break;

@@ -24,15 +24,15 @@ namespace ZendaRio
             this.lstvView.Columns.Add("SourceID", 180);
             switch (this.fCountMode)
             {
-                case CountMode.Count:
+                case CountMode.TotalizedCounting:
                     this.lstvView.Columns.Add("Seed", 130);
                     this.lstvView.Columns.Add("Location", 150);
                     this.lstvView.Columns.Add("Count", 100);
                     this.lstvView.Columns.Add("Remarks", 220);
                     break;
-                case CountMode.Individual:
-                case CountMode.Barcode:
-                case CountMode.Quick:
+                case CountMode.SingleBatchCounting:
+                case CountMode.MultiBatchCounting:
+                case CountMode.PreArranged:
                     this.lstvView.Columns.Add("PacketID", 150);
                     this.lstvView.Columns.Add("Packet No", 60);
                     this.lstvView.Columns.Add("No/Packet", 80);
@@ -41,13 +41,13 @@ namespace ZendaRio
                     this.lstvView.Columns.Add("SubstituteID", 120);
                     this.lstvView.Columns.Add("Remainder", 120);
                     break;
-                case CountMode.Total:
+                case CountMode.RemoteTotalize:
                     this.lstvView.Columns.Add("Seed", 160);
                     this.lstvView.Columns.Add("Count", 160);
                     this.lstvView.Columns.Add("Remarks", 220);
                     break;
-                case CountMode.SingleBatch:
-                case CountMode.BarcodeSingle1:
+                case CountMode.RemoteSingleBatch:
+                case CountMode.RemoteMultiBatch:
                     this.lstvView.Columns.Add("Packet No", 120);
                     this.lstvView.Columns.Add("No/Packet", 130);
                     this.lstvView.Columns.Add("Remainder", 120);

@@ -110,7 +110,7 @@ namespace ZendaRio.Tests
         [Fact]
         public void Mode2SourceCodeStartsTheBatchAndPacketCodesAreChecked()
         {
-            using (Form1 f = Start("2 500 2 100", CountMode.BatchCounting))
+            using (Form1 f = Start("2 500 2 100", CountMode.MultiBatchCounting))
             {
                 Scan(f, "S001;X");
                 Assert.Contains(warnings, w => w.Contains("BarCode format does not match"));
@@ -138,7 +138,7 @@ namespace ZendaRio.Tests
         [Fact]
         public void AFailedStartLeavesTheNextScanASourceCode()
         {
-            using (Form1 f = Start("1 20 1 100", CountMode.SingleMode))
+            using (Form1 f = Start("1 20 1 100", CountMode.TotalizedCounting))
             {
                 f.cpData.feedSpeed_h = "1000000000";
                 Scan(f, "S001");
@@ -156,7 +156,7 @@ namespace ZendaRio.Tests
 
         Form1 LoadedAndScanned(string file, string countMode = "1 20 2 100")
         {
-            Form1 f = Start(countMode, CountMode.preArranged);
+            Form1 f = Start(countMode, CountMode.PreArranged);
             OpenFile(file);
             Assert.True(Answering(() => (bool)Call(f, "openEFile", "Sheet1")));
             Scan(f, "S001");
@@ -250,7 +250,7 @@ namespace ZendaRio.Tests
                 OpenFile(file1);
                 Click(f, "btnLoadfile_Click");
                 var worker = (Thread)Field(f, "sendThread");
-                Assert.Equal(CountMode.preArranged, f.fCountMode);
+                Assert.Equal(CountMode.PreArranged, f.fCountMode);
                 Assert.Equal("60", ((TextBox)Field(f, "tbFeedSpeed")).Text);
                 Assert.Equal(new[] { "1 S001", "2 S001", "3 S002" },
                     f.lstvList.Items.Cast<ListViewItem>().Select(i => i.Text + " " + i.SubItems[1].Text));

@@ -147,9 +147,9 @@ namespace ZendaRio.Tests
                         return true;
                     });
                     Click(f, "Batch_Click");
-                    Assert.Equal(CountMode.multiBatch, f.fCountMode);
+                    Assert.Equal(CountMode.MultiBatchCounting, f.fCountMode);
                     Assert.True(WaitLong(() => ((Button)Field(f, "btNext")).Enabled));
-                    Assert.Equal(CountMode.multiBatch, f.fCountMode);
+                    Assert.Equal(CountMode.MultiBatchCounting, f.fCountMode);
                     var last = f.lstvList.Items[1];
                     Assert.True(int.Parse(last.SubItems[8].Text) > 10);
                     Assert.Equal(last.SubItems[8].Text, f.cpData.myInventory[last.SubItems[1].Text].getRemainder());
@@ -165,7 +165,7 @@ namespace ZendaRio.Tests
         public void SaveThenOpenTestedSampleEditsACellDeletesRowsAndSavesTheWorkbook()
         {
             string file = Path.Combine(dir, "tested.xlsx");
-            using (Form1 f = WithRows(CountMode.multiBatch, "B01,P01,1| 1,4,L1,r1,,15", "B02,P02,1| 1,4,L2,,,9", "B03,P03,1| 1,4,L3,,S9,7"))
+            using (Form1 f = WithRows(CountMode.MultiBatchCounting, "B01,P01,1| 1,4,L1,r1,,15", "B02,P02,1| 1,4,L2,,,9", "B03,P03,1| 1,4,L3,,S9,7"))
             {
                 SetField(f, "iFile_Save", false);
                 f.Show();
@@ -265,7 +265,7 @@ namespace ZendaRio.Tests
         [Fact]
         public void ClosingWritesTheCountedBatchRowsAndTheInventory()
         {
-            Form1 f = WithRows(CountMode.multiBatch, "B01,P01,2| 2,20,L1,r1,,15", "B02,P02,2| 1,20,L2,open,,", "B03,P03,1| 1,30,L3,,S9,7");
+            Form1 f = WithRows(CountMode.MultiBatchCounting, "B01,P01,2| 2,20,L1,r1,,15", "B02,P02,2| 1,20,L2,open,,", "B03,P03,1| 1,30,L3,,S9,7");
             File.Delete(Path.Combine(dir, "Inventory_TS.txt"));
             SetField(f, "ExittoDesk", true);
             f.Show();

@@ -113,7 +113,7 @@ namespace ZendaRio.Tests
             new About().Dispose();
             var main = new ListView();
             main.Items.Add(new ListViewItem(new[] { "1", "S1", "P1", "1", "20", "L", "R", "", "0" }));
-            var dlg = new viewcountSample((sbyte)CountMode.Individual);
+            var dlg = new viewcountSample((sbyte)CountMode.SingleBatchCounting);
             dlg.listControl();
             dlg.itemList(1, main.Items[0]);
             var view = Find<ListView>(dlg, "lstvView");

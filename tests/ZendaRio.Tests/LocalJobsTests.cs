@@ -186,7 +186,7 @@ namespace ZendaRio.Tests
                 ((Button)Field(b, "btOk")).PerformClick();
             })));
             Click(f, "Batch_Click");
-            Assert.Equal(CountMode.singleBatch, f.fCountMode);
+            Assert.Equal(CountMode.SingleBatchCounting, f.fCountMode);
             var row = f.lstvList.Items[0];
             Assert.True(WaitLong(() => ((Button)Field(f, "btNext")).Enabled));
             Assert.Equal(new[] { "B01", "P01", "2| 2", "5" }, row.SubItems.Cast<ListViewItem.ListViewSubItem>().Skip(1).Take(4).Select(s => s.Text));
@@ -236,7 +236,7 @@ namespace ZendaRio.Tests
         [Fact]
         public void AFeedPausedAtHalfAPacketWhileTheEnvelopeSensorReadsRestartsAtItsSpeed()
         {
-            Form1 f = Counting(CountMode.singleBatch, 12);
+            Form1 f = Counting(CountMode.SingleBatchCounting, 12);
             var errors = new List<Exception>();
             Worker(f, errors);
             Assert.True(Wait(() => Text(f, "tbFeedSpeed") == "0"));
@@ -249,7 +249,7 @@ namespace ZendaRio.Tests
         [Fact]
         public void InCodeMode2AnEnvelopeOfTheFirstBatchWithoutACodeMarksItsRowNotMatch()
         {
-            Form1 f = Counting(CountMode.multiBatch, 100);
+            Form1 f = Counting(CountMode.MultiBatchCounting, 100);
             f.cpData.cMode = '2';
             f.cpData.PacketID = "";
             var errors = new List<Exception>();
@@ -263,7 +263,7 @@ namespace ZendaRio.Tests
         [Fact]
         public void AfterAnOvercountAnAdjustedSpeedThatIsNoNumberIsAskedForAgain()
         {
-            Form1 f = Counting(CountMode.singleBatch, 12);
+            Form1 f = Counting(CountMode.SingleBatchCounting, 12);
             var card = (CounterCard)Field(f, "mySerialCom");
             card.SetCount(40);
             AnswerOvercount("x");

@@ -64,7 +64,7 @@ namespace ZendaRio.Tests
                 Run(f =>
             {
                 Remote(f);
-                Assert.Equal(CountMode.BatchMode, f.fCountMode);
+                Assert.Equal(CountMode.RemoteMultiBatch, f.fCountMode);
                 Assert.Equal("B02", f.lstvList.Items[1].SubItems[1].Text);
                 Assert.True(Wait(() => rig.Saw("PC> Full,0,2")));
                 Assert.True(Wait(() => rig.Saw("PC> BatchF,0,1")));
@@ -84,7 +84,7 @@ namespace ZendaRio.Tests
             using (var rig = Rig("# commands come from the test"))
                 Run(f =>
             {
-                RemoteStd remote = Connected(f, CountMode.BulkMode);
+                RemoteStd remote = Connected(f, CountMode.RemoteTotalize);
                 Call(f, "hideFirstItems");
                 Call(f, "setFeedSpeed", "60");
                 var card = (CounterCard)Field(f, "mySerialCom");
@@ -137,7 +137,7 @@ namespace ZendaRio.Tests
             using (var rig = Rig("# commands come from the test"))
                 Run(f =>
             {
-                RemoteStd remote = Connected(f, CountMode.BatchMode);
+                RemoteStd remote = Connected(f, CountMode.RemoteMultiBatch);
                 f.subItemFirst = f.lstvList.Items.Add("1");
                 foreach (string s in new[] { "B01", "", "3", "12", "", "", "", "" })
                     f.subItemFirst.SubItems.Add(s);
