@@ -47,12 +47,10 @@ public partial class CounterCard : IDisposable
         {
             this.mySerialPort.Dispose();
         }
-        // The reference is copied to a local before the null check. Clearing buf1 means any later
-        // ReadData or reply access fails.
-        AutoResetEvent resetEvent = this.myResetEvent;
-        if (resetEvent != null)
+        // Clearing buf1 means any later ReadData or reply access fails.
+        if (this.myResetEvent != null)
         {
-            resetEvent.Dispose();
+            this.myResetEvent.Dispose();
         }
         this.buf1 = null;
     }
@@ -63,8 +61,7 @@ public partial class CounterCard : IDisposable
         // The port name and settings are fixed here: COM1, 115200 baud, 8 data bits, no parity,
         // one stop bit. Open throws if the port cannot be opened, so false is returned only when
         // Open completes but the port is still not open.
-        SerialPort mySerialPort = new SerialPort();
-        this.mySerialPort = mySerialPort;
+        this.mySerialPort = new SerialPort();
         this.mySerialPort.PortName = "COM1";
         this.mySerialPort.BaudRate = 115200;
         this.mySerialPort.Parity = Parity.None;
@@ -72,16 +69,16 @@ public partial class CounterCard : IDisposable
         this.mySerialPort.DataBits = 8;
         this.mySerialPort.Handshake = Handshake.None;
         this.mySerialPort.Open();
-        int num;
+        int opened;
         if (this.mySerialPort.IsOpen)
         {
-            num = 1;
+            opened = 1;
         }
         else
         {
-            num = 0;
+            opened = 0;
         }
-        return num != 0;
+        return opened != 0;
     }
 
     // The Ping function is similar to the ping command used in networking,
@@ -480,7 +477,7 @@ public partial class CounterCard : IDisposable
     }
 
     // Builds the messages for the ADC and DAC commands
-    public byte[] MsgToBytes_ADC_DAC(int cmd, int seque, byte adc_Index, int date)
+    public byte[] MsgToBytes_ADC_DAC(int cmd, int seque, byte adc_Index, int value)
     {
         byte[] result = null;
         short sum;
@@ -498,7 +495,7 @@ public partial class CounterCard : IDisposable
                 result[1] = (byte)seque;
                 result[2] = 5;
                 result[3] = adc_Index;
-                byte[] bytes = BitConverter.GetBytes(date);
+                byte[] bytes = BitConverter.GetBytes(value);
                 for (int i = 0; i < bytes.Length; i++)
                 {
                     result[i + 4] = bytes[i];
@@ -770,7 +767,7 @@ public partial class CounterCard : IDisposable
                         result = true;
                         // The cached ValveState is updated only on a good reply. It is not read
                         // back from the card.
-                        this.iValveState = 4;
+                        this.iValveState = ZendaRio.EvlopeValve.CLOSED;
                     }
                     break;
                 }
@@ -913,7 +910,7 @@ public partial class CounterCard : IDisposable
                         result = true;
                         // The cached ValveState is updated only on a good reply. It is not read
                         // back from the card.
-                        this.iValveState = 2;
+                        this.iValveState = ZendaRio.EvlopeValve.OPENED;
                     }
                     break;
                 }

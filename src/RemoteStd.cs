@@ -113,11 +113,11 @@ public partial class RemoteStd : IDisposable
         // 96 chars are read.
         int read_len = Math.Min(sport.BytesToRead, this.buf1.Length - this.offset);
      
-        int temp = sport.Read(buf1, offset, read_len);//temp 本次读出来的数据长度
+        int readCount = sport.Read(buf1, offset, read_len);//readCount 本次读出来的数据长度
         if (!connFlag)
         {
             // A 0x05 from the instrument is answered with a single 0x06.
-            if (searchBuf((char)0x05, temp) != -1)
+            if (searchBuf((char)0x05, readCount) != -1)
             {
                 this.tempA = new char[2];
                 this.tempA[0] = (char)(0x06);
@@ -128,7 +128,7 @@ public partial class RemoteStd : IDisposable
             }
             // A 0x06 in the received data marks the link as connected, after which data is treated
             // as framed.
-            if (searchBuf((char)0x06, temp) != -1)
+            if (searchBuf((char)0x06, readCount) != -1)
             {
                 connFlag = true;
                 this.offset = 0;
@@ -136,11 +136,11 @@ public partial class RemoteStd : IDisposable
         }
         else
         {
-            int AllData = this.offset + temp;
+            int bufferedLength = this.offset + readCount;
             // The search covers everything buffered since the last frame, not only this read.
-            if (searchBuf((char)0x03, AllData) == -1)
+            if (searchBuf((char)0x03, bufferedLength) == -1)
             {
-                this.offset += temp;//如果新读到的数据包尾部没有包尾，那么buff索引延长到temp
+                this.offset += readCount;//如果新读到的数据包尾部没有包尾，那么buff索引延长到readCount
                 if (this.offset >= this.buf1.Length)
                 {
                     // Without a terminator in a full buffer, the data is dropped and filling
@@ -151,27 +151,27 @@ public partial class RemoteStd : IDisposable
             else
             {
                 this.offset = 0;//把索引位置设置于0，新数据涌入进来
-                prepareData(AllData);
+                prepareData(bufferedLength);
             }
         }
 
     }
   
     /// <summary>
-    /// Returns the last index of target within the first No chars, or -1.
+    /// Returns the last index of target within the first length chars, or -1.
     /// </summary>
-    private int searchBuf(char target, int No)
+    private int searchBuf(char target, int length)
     {
 
-        int result2;
-        int result = result2 = -1;
-        for (int i = 0; i < No; i++)
+        int lastIndex;
+        int result = lastIndex = -1;
+        for (int i = 0; i < length; i++)
         {
             if (this.buf1[i] == target)
             {
-                result2 = i;
+                lastIndex = i;
             }
-            result = result2;
+            result = lastIndex;
         }
         return result;
     }
@@ -203,32 +203,32 @@ public partial class RemoteStd : IDisposable
     /// </summary>
     private void prepareData(int len)
     {
-        string[] f = new string(this.buf1, 0, len).Split((char)0x03)[0].Trim().Split(',');
+        string[] fields = new string(this.buf1, 0, len).Split((char)0x03)[0].Trim().Split(',');
         try
         {
-            switch (f[0])
+            switch (fields[0])
             {
                 case "Start":
-                    this.batchNo = int.Parse(f[6]);
-                    if (this.batchNo < 1 || f.Length != 7 + 2 * this.batchNo)
+                    this.batchNo = int.Parse(fields[6]);
+                    if (this.batchNo < 1 || fields.Length != 7 + 2 * this.batchNo)
                     {
                         throw new FormatException();
                     }
-                    this.cropName = f[1];
-                    this.speed = int.Parse(f[2]).ToString();
-                    this.sensitivityStr = f[3];
-                    this.horigapStr = f[4];
-                    this.vergapStr = f[5];
+                    this.cropName = fields[1];
+                    this.speed = int.Parse(fields[2]).ToString();
+                    this.sensitivityStr = fields[3];
+                    this.horigapStr = fields[4];
+                    this.vergapStr = fields[5];
                     this.packetNo = new int[this.batchNo];
                     this.Amount = new int[this.batchNo];
                     for (int i = 0; i < this.batchNo; i++)
                     {
-                        this.packetNo[i] = int.Parse(f[7 + 2 * i]);
-                        this.Amount[i] = int.Parse(f[8 + 2 * i]);
+                        this.packetNo[i] = int.Parse(fields[7 + 2 * i]);
+                        this.Amount[i] = int.Parse(fields[8 + 2 * i]);
                     }
                     break;
                 case "M":
-                    this.speed = int.Parse(f[1]).ToString();
+                    this.speed = int.Parse(fields[1]).ToString();
                     break;
                 case "Stop":
                 case "Reset":
@@ -239,7 +239,7 @@ public partial class RemoteStd : IDisposable
                 default:
                     throw new FormatException();
             }
-            this.eCommand = f[0];
+            this.eCommand = fields[0];
         }
         catch (Exception)
         {

@@ -48,11 +48,11 @@ public partial class STups: IDisposable
     public bool  send_Ping()
     {
         int i;
-        bool  bit;
-        bool flag = true;
-        bit = true;
+        bool  result;
+        bool waiting = true;
+        result = true;
         i = 0;
-        string pcmd = ("$ping OK" + '\r');
+        string expectedReply = ("$ping OK" + '\r');
         Thread.Sleep(100);
         do
         {
@@ -61,82 +61,82 @@ public partial class STups: IDisposable
             i++;                                                              
             if (read_Com2())
             {
-                bit = true;
+                result = true;
                 // Exact compare, so a reply with extra text around the OK still counts as a miss
                 // and a ping is sent again.
-                if (String.Compare(readStr_1, pcmd) != 0)
-                    flag = true;
+                if (String.Compare(readStr_1, expectedReply) != 0)
+                    waiting = true;
                 else
-                    flag = false;
+                    waiting = false;
             }
             Thread.Sleep(100);
-            if (i >= 5 && flag)
+            if (i >= 5 && waiting)
             {
-                bit = false;
+                result = false;
                 break;
             }
         }
-        while (flag);
+        while (waiting);
         bRead_Com2 = false;
-        return (bit);
+        return (result);
     }
 
-    public bool send_getstatus(string str)
+    public bool send_getstatus(string command)
     {
-        bool bit;
-        bool flag = true;
-        bit = false;
+        bool result;
+        bool waiting = true;
+        result = false;
         int tries = 0;
         
-        com2SerialPort.Write(str);
-        string pcmd = ("$getstatus OK");
+        com2SerialPort.Write(command);
+        string expectedReply = ("$getstatus OK");
         // The loop ends once a reply containing "$getstatus OK" is read, or false after about 2 s
         // without one.
         do
         {
             if (read_Com2())
             {
-                if (readStr_1.IndexOf(pcmd)>= 0) 
+                if (readStr_1.IndexOf(expectedReply)>= 0) 
                 {
-                    bit = true;
-                    flag = false;
+                    result = true;
+                    waiting = false;
                 }
                 else 
                 {
                     // A non-matching reply sets the result false and clears bRead_Com2, but the
                     // loop goes on waiting. A later OK reply turns the result back to true.
-                    bit = false;
+                    result = false;
                     bRead_Com2 = false;
                 }
             }
             Thread.Sleep(50);
         }
-        while (flag && ++tries < 40);
+        while (waiting && ++tries < 40);
         bRead_Com2 = false;
-        return (bit);
+        return (result);
     }
 
-    public void send_poweroff(string str)
+    public void send_poweroff(string command)
     {
-        bool flag = true;
+        bool waiting = true;
         int tries = 0;
 
-        com2SerialPort.Write(str);
-        string pcmd = ("$poweroff OK");
+        com2SerialPort.Write(command);
+        string expectedReply = ("$poweroff OK");
         // The loop returns after a reply containing "$poweroff OK" is read, or after about 2 s
         // without one.
         do
         {
             if (read_Com2())
             {
-                if (readStr_1.IndexOf(pcmd) < 0)
-                    flag = true;
+                if (readStr_1.IndexOf(expectedReply) < 0)
+                    waiting = true;
                 else
-                    flag = false;
+                    waiting = false;
             }
             Thread.Sleep(50);
         }
-        while (flag && ++tries < 40);
+        while (waiting && ++tries < 40);
         bRead_Com2 = false;
     }
 
@@ -145,17 +145,17 @@ public partial class STups: IDisposable
     public bool read_Com2()
     {
         readStr += com2SerialPort.BytesToRead > 0 ? com2SerialPort.ReadExisting().Replace("\n", "") : "";
-        int i = readStr.IndexOf('\r');
-        if (i < 0)
+        int crIndex = readStr.IndexOf('\r');
+        if (crIndex < 0)
             return false;
-        readStr_1 = readStr.Substring(0, i + 1);
-        readStr = readStr.Substring(i + 1);
-        string[] f = readStr_1.TrimEnd('\r').Split(' ', '=');
-        if (f[0] == "$status")
+        readStr_1 = readStr.Substring(0, crIndex + 1);
+        readStr = readStr.Substring(crIndex + 1);
+        string[] fields = readStr_1.TrimEnd('\r').Split(' ', '=');
+        if (fields[0] == "$status")
         {
-            com2_blips = int.Parse(f[2]);
-            iTotal_sec = int.Parse(f[4]);
-            blButton = f[6] == "1";
+            com2_blips = int.Parse(fields[2]);
+            iTotal_sec = int.Parse(fields[4]);
+            blButton = fields[6] == "1";
         }
         bRead_Com2 = true;
         return true;
@@ -170,7 +170,7 @@ public partial class STups: IDisposable
     {
         if (disposing)
         {
-            if (com2SerialPort != null) ((IDisposable)com2SerialPort).Dispose();
+            if (com2SerialPort != null) com2SerialPort.Dispose();
             if (com2_read != 0) com2_read = 0;
         }
     }

@@ -1,14 +1,14 @@
 using System;
 
 /// <summary>
-/// Immutable pair of reminder text and time; default instance holds null text.
+/// Immutable pair of inventory remainder text and time; default instance holds null text.
 /// </summary>
 public struct remainderD{
     private string strRemainder;
     private DateTime dtTime;
-    public remainderD(string str1, DateTime t) {
-        strRemainder = str1;
-        dtTime = t;
+    public remainderD(string remainder, DateTime time) {
+        strRemainder = remainder;
+        dtTime = time;
     }
     public DateTime getDt() {
         return dtTime;
