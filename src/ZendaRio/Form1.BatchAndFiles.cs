@@ -12,11 +12,11 @@ namespace ZendaRio
 	{
 		protected void batchCount()
 		{
-			int EcNo;
-			int BatchIndex;
-			int i;
-			int j;
-			int k;
+			int rowsLeft;
+			int batchSize;
+			int rowNumber;
+			int total;
+			int batchNo;
 			DialogResult RvalNext;
 			do
 			{
@@ -58,7 +58,7 @@ namespace ZendaRio
 						subItem.SubItems.Add(cpData.Remark);
 						subItem.SubItems.Add(cpData.Substitute);
 						subItem.SubItems.Add(cpData.Inventory);
-						Color backColor = (subItem.BackColor = Color.Red);
+						subItem.BackColor = Color.Red;
 						iBatchNo = 1;
 						lstvList.Update();
 					}
@@ -71,7 +71,7 @@ namespace ZendaRio
 						subItem.SubItems.Add(singleBatch1.Remark);
 						subItem.SubItems.Add(cpData.Substitute);
 						subItem.SubItems.Add(cpData.Inventory);
-						Color backColor = (subItem.BackColor = Color.BlueViolet);
+						subItem.BackColor = Color.BlueViolet;
 						lstvList.Update();
 						iBatchNo++;
 					}
@@ -81,8 +81,8 @@ namespace ZendaRio
 				{
 					if (RvalNext == DialogResult.Cancel && !singleBatch1.iNext)
 					{
-						EcNo = iBatchNo;
-						if (EcNo > 0)
+						rowsLeft = iBatchNo;
+						if (rowsLeft > 0)
 						{
 							// Runs only when Cancel was pressed without iNext. iTotal and iBatchNo
 							// are lowered together, so the loop ends once the batch count reaches
@@ -93,24 +93,24 @@ namespace ZendaRio
 								// Each removal shifts later rows up one index, so with iTotal 5
 								// and 2 rows in the batch, index 3 is removed and then index 3
 								// again after both counters drop by one.
-								lstvList.Items.RemoveAt(iTotal - EcNo);
-								j = iTotal;
-								if (j > 0)
+								lstvList.Items.RemoveAt(iTotal - rowsLeft);
+								total = iTotal;
+								if (total > 0)
 								{
-									iTotal = j - 1;
+									iTotal = total - 1;
 								}
-								k = iBatchNo;
-								if (k > 0)
+								batchNo = iBatchNo;
+								if (batchNo > 0)
 								{
-									iBatchNo = k - 1;
+									iBatchNo = batchNo - 1;
 								}
 								if (cpData.SourceBarcode[0] > 0)
 								{
 									FocuseID();
 								}
-								EcNo = iBatchNo;
+								rowsLeft = iBatchNo;
 							}
-							while (EcNo > 0);
+							while (rowsLeft > 0);
 						}
 						// Also removes the row opened for the next packet, which sits at index
 						// iTotal once iBatchNo has reached zero.
@@ -136,16 +136,16 @@ namespace ZendaRio
 					subItem.SubItems.Add(singleBatch1.Remark);
 					subItem.SubItems.Add(cpData.Substitute);
 					subItem.SubItems.Add(cpData.Inventory);
-					Color backColor = (subItem.BackColor = Color.BlueViolet);
+					subItem.BackColor = Color.BlueViolet;
 					lstvList.Update();
 					lstvList.EnsureVisible(iTotal);
 					cpData.myPackAl.Add(singleBatch1.PacketID);
 					// iTotal is raised by one, and the next row is labelled one past it. With
 					// iTotal 4, the new total is 5 and the new row shows "6".
-					i = iTotal + 1;
-					iTotal = i;
-					i++;
-					subItem = lstvList.Items.Add(i.ToString());
+					rowNumber = iTotal + 1;
+					iTotal = rowNumber;
+					rowNumber++;
+					subItem = lstvList.Items.Add(rowNumber.ToString());
 					if (cpData.cMode == '0')
 					{
 						// In mode '0' the source ID is generated from the row count, e.g. "B06"
@@ -171,10 +171,10 @@ namespace ZendaRio
 			subBatchNo = getsubBatchNo(subItem.SubItems[1].Text);
 			// A batch of exactly one packet runs in single-batch mode, and any larger batch runs
 			// in multi-batch mode. A batch of zero leaves counting stopped and only enables Next.
-			BatchIndex = iBatchNo;
-			if (BatchIndex > 0)
+			batchSize = iBatchNo;
+			if (batchSize > 0)
 			{
-				if(BatchIndex == 1)
+				if(batchSize == 1)
                 {
 					fCountMode = CountMode.SingleBatchCounting;
 					lblCountMode.Text = "SingleBatch Mode";
@@ -185,12 +185,12 @@ namespace ZendaRio
 					lblCountMode.Text = "MultipleBatch Mode";
 				}
 				// Valve state 4 leads to OpenValve being called before counting starts.
-				if (mySerialCom.ValveState == 4)
+				if (mySerialCom.ValveState == EvlopeValve.CLOSED)
 				{
 					mySerialCom.OpenValve();
 				}
 				getNextItem(iCurbatch[0]);
-				Color backColor = (subItemFirst.BackColor = Color.Red);
+				subItemFirst.BackColor = Color.Red;
 				cpData.PacketNo = subItemFirst.SubItems[3].Text;
 				ListViewItem.ListViewSubItem listViewSubItem = subItemFirst.SubItems[3];
 				// Tags the packet-number cell with the position of the packet being counted,
@@ -203,8 +203,7 @@ namespace ZendaRio
 				setDump(false);
 				mySerialCom.SetCount(0);
 				setCounter("0");
-				Color c = Color.Green;
-				setSampleState("Counting...", c);
+				setSampleState("Counting...", Color.Green);
 				if (cpData.cMode == '0')
 				{
 					setinputVH(false);
@@ -261,8 +260,7 @@ namespace ZendaRio
 					break;
 			}
 			oldfCountMode = fCountMode;
-			Color c = Color.Red;
-			setSampleState(str, c);
+			setSampleState(str, Color.Red);
 			setFeedSpeed("200");
 			fCountMode = CountMode.DumpMode;
 			oldCount = 0;
@@ -287,19 +285,18 @@ namespace ZendaRio
 				lblCountMode.Text = "MultipleBatch Mode";
 			}
 			iCurrentNo = 0;
-			if (mySerialCom.ValveState == 4)
+			if (mySerialCom.ValveState == EvlopeValve.CLOSED)
 			{
 				mySerialCom.OpenValve();
 			}
 			mySerialCom.SetCloseDelay(cpData.iDelaytime);
 			getNextItem(iCurbatch[iCurrentNo]);
-			Color backColor = (subItemFirst.BackColor = Color.Red);
+			subItemFirst.BackColor = Color.Red;
 			tbIDinput.Enabled = false;
 			setDone(true);
 			setDump(false);
 			setCounter("0");
-			Color c = Color.Green;
-			setSampleState("Counting...", c);
+			setSampleState("Counting...", Color.Green);
 			oldCount = 0;
 			iDone = false;
 			iFile_Save = false;
@@ -327,7 +324,7 @@ namespace ZendaRio
 		/// Fills in the current row and, for a multi-batch, adds iBacNo-1 more rows that use the
 		/// same source ID. iCurbatch keeps the list number of each row in the batch.
 		/// </summary>
-		protected void preArrangeID(CountMode Ch)
+		protected void preArrangeID(CountMode mode)
 		{
 			cpData.PacketID = "";
 			subItem.SubItems.Add(cpData.PacketID);
@@ -343,9 +340,9 @@ namespace ZendaRio
 			subItem.SubItems.Add(cpData.Substitute);
 			cpData.Inventory = "";
 			subItem.SubItems.Add(cpData.Inventory);
-			Color backColor = (subItem.BackColor = Color.BlueViolet);
-			int num = 1;
-			if (Ch == CountMode.MultiBatchCounting)
+			subItem.BackColor = Color.BlueViolet;
+			int slot = 1;
+			if (mode == CountMode.MultiBatchCounting)
 			{
 				int iBacNo = cpData.iBacNo;
 				if (iBacNo > 1)
@@ -372,15 +369,15 @@ namespace ZendaRio
 						subItem.SubItems.Add(cpData.Substitute);
 						cpData.Inventory = "";
 						subItem.SubItems.Add(cpData.Inventory);
-						backColor = (subItem.BackColor = Color.BlueViolet);
-						iCurbatch[num] = i;
-						num++;
+						subItem.BackColor = Color.BlueViolet;
+						iCurbatch[slot] = i;
+						slot++;
 					}
 				}
 			}
-			int iBacNo2 = cpData.iBacNo;
-			iBatchNo = iBacNo2;
-			subBatchNo = iBacNo2;
+			int batchSize = cpData.iBacNo;
+			iBatchNo = batchSize;
+			subBatchNo = batchSize;
 			iTotal += iBatchNo;
 			// iCurbatch[0] is the number of the first row in the batch. With iTotal 3 and three
 			// packets, iTotal becomes 6 and iCurbatch[0] becomes 4.
@@ -433,22 +430,20 @@ namespace ZendaRio
 				if (worksheet.Name == sheetName)
 				{
 					Excel.Range usedRange = worksheet.UsedRange;
-					int count = usedRange.Columns.Count;
-					int count2 = usedRange.Rows.Count;
+					int columnCount = usedRange.Columns.Count;
+					int rowCount = usedRange.Rows.Count;
 					// Pads each row so that the columns read plus the padding add up to nine
-					// cells. With 5 columns read, num is 3 and four empty cells are added.
-					int num = 8 - count;
+					// cells. With 5 columns read, lastPad is 3 and four empty cells are added.
+					int lastPad = 8 - columnCount;
 					// Row 1 of the sheet is skipped as a header.
-					for (int i = 2; i <= count2; i++)
+					for (int i = 2; i <= rowCount; i++)
 					{
-						int num2 = iTotal + (i - iBatchNo - 1);
-						subItem = lstvList.Items.Add(num2.ToString());
-						for (int j = 1; j <= count; j++)
+						subItem = lstvList.Items.Add((iTotal + (i - iBatchNo - 1)).ToString());
+						for (int j = 1; j <= columnCount; j++)
 						{
-							string text = ((worksheet.Cells[i, j] as Excel.Range).Value2 != null) ? (worksheet.Cells[i, j] as Excel.Range).Value2.ToString() : "";
-							subItem.SubItems.Add(text);
+							subItem.SubItems.Add(((worksheet.Cells[i, j] as Excel.Range).Value2 != null) ? (worksheet.Cells[i, j] as Excel.Range).Value2.ToString() : "");
 						}
-						for (int num3 = num; num3 >= 0; num3--)
+						for (int pad = lastPad; pad >= 0; pad--)
 						{
 							subItem.SubItems.Add("");
 						}
@@ -478,22 +473,18 @@ namespace ZendaRio
 			// Saving is refused when there are no rows or when iFile_Save is already set.
 			if (!iFile_Save && iTotal > 0)
 			{
-				DateTime now = DateTime.Now;
-				int day = now.Day;
-				now = DateTime.Now;
-				int month = now.Month;
-				now = DateTime.Now;
-				int hour = now.Hour;
-				now = DateTime.Now;
-				int minute = now.Minute;
+				int day = DateTime.Now.Day;
+				int month = DateTime.Now.Month;
+				int hour = DateTime.Now.Hour;
+				int minute = DateTime.Now.Minute;
 				// Builds the default file name from month, day, hour and minute with no padding,
 				// so 3 Jan 09:05 gives "S3195".
-				string text = "S" + month + day + hour + minute;
+				string defaultName = "S" + month + day + hour + minute;
 				SaveFileDialog saveFileDialog = new SaveFileDialog();
 				saveFileDialog.CheckFileExists = false;
 				saveFileDialog.CreatePrompt = false;
 				saveFileDialog.OverwritePrompt = true;
-				saveFileDialog.FileName = text;
+				saveFileDialog.FileName = defaultName;
 				saveFileDialog.DefaultExt = "xlsx";
 				saveFileDialog.Filter = "Excel file |*.xlsx| Excel file (*.xls)|*.xls|Text files (*.txt)|*.txt";
 				saveFileDialog.InitialDirectory = "c:\\Touch Screen Seed Counter\\Counter Data";
@@ -502,8 +493,7 @@ namespace ZendaRio
 					string fileName = saveFileDialog.FileName;
 					// The saved format depends on the text after the last dot. Only "txt" is
 					// written as text, and any other extension goes to Excel.
-					int num = fileName.LastIndexOf('.');
-					if (fileName.Substring(num + 1) == "txt")
+					if (fileName.Substring(fileName.LastIndexOf('.') + 1) == "txt")
 					{
 						saveTextF(fileName);
 					}
@@ -603,9 +593,7 @@ namespace ZendaRio
 		{
 			if (btNext.InvokeRequired)
 			{
-				setNextVHDelegate method = setNextVH;
-				object[] args = new object[1] { iF };
-				Invoke(method, args);
+				Invoke(new setNextVHDelegate(setNextVH), new object[1] { iF });
 			}
 			else
 			{
@@ -618,9 +606,7 @@ namespace ZendaRio
 		{
 			if (InvokeRequired)
 			{
-				setClosingDelegate method = setClose;
-				object[] args = new object[1] { iF };
-				Invoke(method, args);
+				Invoke(new setClosingDelegate(setClose), new object[1] { iF });
 			}
 			else
 			{
@@ -639,9 +625,7 @@ namespace ZendaRio
 		{
 			if (lblID.InvokeRequired)
 			{
-				setlblIDVHDelegate method = setlblIDVH;
-				object[] args = new object[1] { iF };
-				Invoke(method, args);
+				Invoke(new setlblIDVHDelegate(setlblIDVH), new object[1] { iF });
 			}
 			else
 			{
@@ -654,9 +638,7 @@ namespace ZendaRio
 		{
 			if (lblID.InvokeRequired)
 			{
-				setInputVHDelegate method = setinputVH;
-				object[] args = new object[1] { iF };
-				Invoke(method, args);
+				Invoke(new setInputVHDelegate(setinputVH), new object[1] { iF });
 			}
 			else
 			{
@@ -733,9 +715,7 @@ namespace ZendaRio
 		{
 			if (InvokeRequired)
 			{
-				controlRemoveDelegate method = backtoMainform_remote;
-				object[] args = new object[1] { iFlag };
-				Invoke(method, args);
+				Invoke(new controlRemoveDelegate(backtoMainform_remote), new object[1] { iFlag });
 			}
 			else
 			{
@@ -793,9 +773,7 @@ namespace ZendaRio
 		{
 			if (menuStrip1.InvokeRequired)
 			{
-				setSaveasDelegate method = setSaveas;
-				object[] args = new object[1] { F };
-				Invoke(method, args);
+				Invoke(new setSaveasDelegate(setSaveas), new object[1] { F });
 			}
 			else
 			{
@@ -854,16 +832,14 @@ namespace ZendaRio
 		/// </summary>
 		protected void noSubstitute()
 		{
-			ListViewItem.ListViewSubItem listViewSubItem = subItemFirst.SubItems[3];
-			listViewSubItem.Text += "| " + lblPacketNo.Text;
-			ListViewItem.ListViewSubItem listViewSubItem2 = subItemFirst.SubItems[4];
-			listViewSubItem2.Text += "| " + lblCountNo.Text;
+			subItemFirst.SubItems[3].Text += "| " + lblPacketNo.Text;
+			subItemFirst.SubItems[4].Text += "| " + lblCountNo.Text;
 			subItemFirst.SubItems[6].Text = "inComplete";
 			subItemFirst.SubItems[8].Text = "Empty";
 			cpData.Inventory = "Empty";
 			DateTime now = DateTime.Now;
 			cpData.storeRemainder(subItemFirst.SubItems[1].Text, now);
-			Color backColor = (subItemFirst.BackColor = Color.Purple);
+			subItemFirst.BackColor = Color.Purple;
 			subItemFirst.Checked = true;
 			// Loops over the packets from row iCurbatch[0]+iCurrentNo on; with subBatchNo 4 and
 			// iCurrentNo 1, the rows at iCurbatch[0]+1 through +3. Checked rows, the current one
@@ -884,21 +860,20 @@ namespace ZendaRio
 			setSampleState("Waiting...", origColor);
 			iCurrentNo++;
 			iDone = true;
-			int num = (newCount = 0);
-			oldCount = num;
-			int num2 = subBatchNo;
-			int num4;
+			oldCount = (newCount = 0);
+			int subBatch = subBatchNo;
+			int batchNo;
 			// The whole batch is treated as finished once the accumulated sub-batches reach
 			// iBatchNo. The batch counters are then reset to zero.
-			if (num2 < (num4 = iBatchNo))
+			if (subBatch < (batchNo = iBatchNo))
 			{
-				iCountBatch += num2;
+				iCountBatch += subBatch;
 			}
 			else
 			{
-				iCountBatch = num4;
+				iCountBatch = batchNo;
 			}
-			if (iCountBatch == num4)
+			if (iCountBatch == batchNo)
 			{
 				switch (cpData.cMode)
 				{

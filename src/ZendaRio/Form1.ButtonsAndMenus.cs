@@ -26,7 +26,6 @@ namespace ZendaRio
         /// </summary>
         private void btStart_Click(object sender, EventArgs e)
         {
-            Color color;
             try
             {
                 // Pausing sends feed speed "0" and changes nothing else unless the counter accepts
@@ -60,17 +59,15 @@ namespace ZendaRio
                             // The source ID is the next row number with a fixed "S000" prefix,
                             // e.g. iTotal 4 gives "S0005".
                             sSourceId = "S000" + (iTotal + 1).ToString();                            
-                            Color red;
                             subItem = lstvList.Items.Add((iTotal + 1).ToString());
-                            bool flag = subItem.Checked;
+                            bool isChecked = subItem.Checked;
                             subItem.SubItems.Add(sSourceId);
                             subItem.SubItems.Add(cpData.Cropname);
                             subItem.SubItems.Add(cpData.Location);
                             subItem.SubItems.Add("");
                             subItem.SubItems.Add(cpData.Remark);
                             
-                            red = Color.Red;
-                            subItem.BackColor = red;
+                            subItem.BackColor = Color.Red;
                            
                             // iTotal still holds the old count here, so index iTotal is the row
                             // just added. It is incremented only after EnsureVisible, and changing
@@ -100,8 +97,7 @@ namespace ZendaRio
                         
                     }
                     
-                    color = Color.Green;
-                    setSampleState("Counting...", color);
+                    setSampleState("Counting...", Color.Green);
 
                     iFile_Save = false;
 
@@ -121,7 +117,6 @@ namespace ZendaRio
 
         private void checkEnventoryToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            DialogResult dialogResult;
             try
             {
                if(0==cpData.myInventory.Count)
@@ -131,8 +126,7 @@ namespace ZendaRio
                 }
 
                 inventoryFrm inventoryForm = new inventoryFrm(cpData);
-                dialogResult = inventoryForm.ShowDialog(this);
-                if ((DialogResult.OK == dialogResult) && inventoryForm.iDel)
+                if ((DialogResult.OK == inventoryForm.ShowDialog(this)) && inventoryForm.iDel)
                 {
                     string invFile = cropData.Path_File + "\\Inventory_TS.txt";
                     cpData.writeInventory(invFile);
@@ -197,7 +191,7 @@ namespace ZendaRio
                             // ValveState 4 is checked before counting restarts, and only in that
                             // state is OpenValve called; in any other state the valve is left as
                             // it is.
-                            if (mySerialCom.ValveState == 4)
+                            if (mySerialCom.ValveState == EvlopeValve.CLOSED)
                             {
                                 mySerialCom.OpenValve();
                             }
@@ -228,8 +222,7 @@ namespace ZendaRio
                             iCurrentNo = 1;
                             setCounter("0");
 
-                            Color ck1 = Color.Green;
-                            setSampleState("Counting...", ck1);
+                            setSampleState("Counting...", Color.Green);
 
                             iFile_Save = false;
 
@@ -278,20 +271,17 @@ namespace ZendaRio
                         for (int n = 0; n < subBatchNo; n++)
                         {
                             subItemFirst = lstvList.FindItemWithText((iRow).ToString());
-                            Color ck = Color.BlueViolet;
-                            setlstvColor(ck);
+                            setlstvColor(Color.BlueViolet);
 
                         }
 
                         getNextItem(iRow);
 
                         iCurrentNo = 1;
-                        Color ck2 = Color.Red;
-                        setlstvColor(ck2);
+                        setlstvColor(Color.Red);
 
 
-                        Color ck1 = Color.Green;
-                        setSampleState("Counting...", ck1);
+                        setSampleState("Counting...", Color.Green);
 
                         iFile_Save = false;
                         // Both counts are cleared so the first reading of the new batch is seen as
@@ -300,7 +290,7 @@ namespace ZendaRio
                         oldCount = 0;
 
 
-                        if (mySerialCom.ValveState == 4)
+                        if (mySerialCom.ValveState == EvlopeValve.CLOSED)
                         {
                             mySerialCom.OpenValve();
                         }
@@ -744,8 +734,7 @@ namespace ZendaRio
             
             mySerialCom.SetSpeed(cpData.feedSpeed_h);
 
-            Color ck1 = Color.Green;
-            setSampleState("Counting...", ck1);
+            setSampleState("Counting...", Color.Green);
 
             iFile_Save = false;
 
@@ -863,10 +852,9 @@ namespace ZendaRio
             mySerialCom.SetCloseDelay(cpData.iDelaytime);
             lblCountMode.Text = "Remote Mode";
 
-            int i, packi;
-            bool isFBlow, isConnected;
-            int diffCount;
-            DateTime t1, t2;
+            int i, highSpeed;
+            bool isStill, isConnected;
+            DateTime lastReadTime, stillSince;
 
             setSampleState("Waiting...", origColor);
             newCount = 0;
@@ -973,9 +961,9 @@ namespace ZendaRio
                     // valve and counter.
                     if (Serialport_com1.eCommand == "Dump")
                     {
-                        t2 = default(DateTime);
-                        t1 = default(DateTime);
-                        isFBlow = false;
+                        stillSince = default(DateTime);
+                        lastReadTime = default(DateTime);
+                        isStill = false;
 
                         Serialport_com1.eCommand = "";
                         setFeedSpeed("200");
@@ -987,27 +975,26 @@ namespace ZendaRio
                             // A count of -1 is taken as a failed read and ignored.
                             if (newCount != -1)
                             {
-                                t1 = DateTime.Now;
+                                lastReadTime = DateTime.Now;
                                 if (newCount != oldCount)
                                 {
                                     oldCount = newCount;
-                                    string str = newCount.ToString();
-                                    Serialport_com1.sendData("Data", str, 1);
-                                    isFBlow = false;
+                                    Serialport_com1.sendData("Data", newCount.ToString(), 1);
+                                    isStill = false;
 
                                 }
                                 else
                                 {
-                                    // t2 marks when the count first stopped changing, and t1 is
-                                    // refreshed on every good read.
-                                    if (false == isFBlow)
-                                        t2 = DateTime.Now;
-                                    isFBlow = true;
+                                    // stillSince marks when the count first stopped changing, and
+                                    // lastReadTime is refreshed on every good read.
+                                    if (false == isStill)
+                                        stillSince = DateTime.Now;
+                                    isStill = true;
 
-                                    // Whole seconds between t2 and t1, e.g. t2 10:00:58 and t1
-                                    // 10:01:02 gives 4, also across midnight.
-                                    diffCount = (int)(t1 - t2).TotalSeconds;
-                                    if (diffCount > 3)
+                                    // Whole seconds between stillSince and lastReadTime, e.g.
+                                    // stillSince 10:00:58 and lastReadTime 10:01:02 gives 4, also
+                                    // across midnight.
+                                    if ((int)(lastReadTime - stillSince).TotalSeconds > 3)
                                         break;
                                 }
                             }
@@ -1069,7 +1056,7 @@ namespace ZendaRio
                         iTotal = 1;
 
                         sSourceId = "T001";
-                        bool flag = subItem.Checked;
+                        bool isChecked = subItem.Checked;
                         subItem.SubItems.Add(sSourceId);
                         subItem.SubItems.Add(cpData.Cropname);
                         subItem.SubItems.Add("");
@@ -1100,7 +1087,7 @@ namespace ZendaRio
                             subItem = lstvList.Items.Add((iTotal + 1).ToString());
                             iTotal = 1;
                             iCurrentNo = 1;
-                            bool flag = subItem.Checked;
+                            bool isChecked = subItem.Checked;
                             cpData.SourceID = "B00" + iTotal;
                             subItem.SubItems.Add(cpData.SourceID);
                             cpData.PacketNo = Serialport_com1.packetNo[0].ToString();
@@ -1150,14 +1137,14 @@ namespace ZendaRio
                         // The low speed comes from the high speed: a third of it, with 8 as the
                         // value below 20. For example, 60 gives 20 and 15 gives 8. A speed that is
                         // not numeric throws.
-                        packi = Int32.Parse(cpData.feedSpeed_h);
-                        if (packi < 20)
+                        highSpeed = Int32.Parse(cpData.feedSpeed_h);
+                        if (highSpeed < 20)
                         {
                             cpData.feedSpeed_l = "8";
                         }
                         else
                         {
-                            cpData.feedSpeed_l = (packi / 3).ToString();
+                            cpData.feedSpeed_l = (highSpeed / 3).ToString();
                         }
 
                         cpData.Sensi = Serialport_com1.sensitivityStr;
@@ -1167,7 +1154,7 @@ namespace ZendaRio
                         setFeedSpeed(cpData.feedSpeed_h);
                         oldfCountMode = fCountMode;
 
-                        if (mySerialCom.ValveState == 4)
+                        if (mySerialCom.ValveState == EvlopeValve.CLOSED)
                         {
                             mySerialCom.OpenValve();
                         }

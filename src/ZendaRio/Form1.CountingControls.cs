@@ -129,8 +129,7 @@ namespace ZendaRio
 				subItem.SubItems.Add("");
 				subItem.SubItems.Add("");
 				setCounter("0");
-				Color iBacCol = Color.Red;
-				subItem.BackColor = iBacCol;
+				subItem.BackColor = Color.Red;
 				setDone(false);
 				iDone =false;
 				btStart.Visible=true;
@@ -556,8 +555,7 @@ namespace ZendaRio
 						cpData.cropParam[i] = cmList.cropPara[i];
 					}
 					cpData.m_iSize = cmList.iSize;
-					string fileName = cropData.Path_File + "\\SeedPara_TS.txt";
-					cpData.writeCropFile(fileName ,0);
+					cpData.writeCropFile(cropData.Path_File + "\\SeedPara_TS.txt" ,0);
 				}
 				else
 				{
@@ -566,8 +564,7 @@ namespace ZendaRio
 				}
 				// Column 3 of the selected crop row holds the close delay; it must parse as an
 				// integer or this throws.
-				int iDelay = int.Parse(cpData.cropParam[cpData.iSelected][3]);
-				cpData.iDelaytime = iDelay;
+				cpData.iDelaytime = int.Parse(cpData.cropParam[cpData.iSelected][3]);
 			}
 		}
 		
@@ -658,8 +655,7 @@ namespace ZendaRio
 							if(fCountMode==CountMode.TotalizedCounting)
 							{
 								subItem.SubItems[4].Text= lblCountNo.Text;
-								Color iBacCol = Color.Green;
-								subItem.BackColor = iBacCol;  //Green=>checked list=>send data to router
+								subItem.BackColor = Color.Green;  //Green=>checked list=>send data to router
 								subItem.Checked=true;
 								cpData.Inventory=lblCountNo.Text;
 								DateTime dt = DateTime.Now;

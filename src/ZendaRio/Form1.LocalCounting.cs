@@ -44,10 +44,10 @@ namespace ZendaRio
                     // fCountMode selects the behaviour. Mode 0 only counts, modes 1 to 3 count and
                     // pack, and mode 4 counts the dump. Mode 4 switches fCountMode back to
                     // oldfCountMode when it finishes.
-                    switch ((char)fCountMode)
+                    switch (fCountMode)
                     {
                         #region 0 Count Only
-                        case '0':
+                        case CountMode.TotalizedCounting:
                             // In mode 0 the display is refreshed only when the value changes. This
                             // avoids a UI call on every 50 ms pass.
                             if ( !iDone )
@@ -60,8 +60,7 @@ namespace ZendaRio
                                     if ( newCount != oldCount )
                                     {
                                         oldCount = newCount;
-                                        String aString = newCount.ToString();
-                                        setCounter(aString);
+                                        setCounter(newCount.ToString());
                                     }
                                 }
                             }
@@ -70,7 +69,7 @@ namespace ZendaRio
 
                         #region 1 Count and Packing
 
-                        case '1':
+                        case CountMode.SingleBatchCounting:
                             if (!iDone)
                             {
                                 // The packing loop stays inside one outer pass until the last
@@ -84,7 +83,7 @@ namespace ZendaRio
                                     {
                                         // Leaves the loop once the last packet is under way and
                                         // the hardware reports Chamber 0 with ValveState 2.
-                                        if (mySerialCom.Chamber == 0 && mySerialCom.ValveState == 2 && lastPkg)
+                                        if (mySerialCom.Chamber == (int)ChamberState.Empty && mySerialCom.ValveState == EvlopeValve.OPENED && lastPkg)
                                         {
                                             break;
                                         }
@@ -108,7 +107,7 @@ namespace ZendaRio
                                                 // Chamber is set to 1 and ValveState to 4 locally,
                                                 // without a serial command. Later branches rely on
                                                 // this pair to tell that a packet is being filled.
-                                                mySerialCom.Chamber = 1;
+                                                mySerialCom.Chamber = (int)ChamberState.Full;
                                                 aString = lblPacketNo.Text;        // Separate Packet
                                                 // The packet number is read back from the label
                                                 // rather than from iPacket, so the label is the
@@ -155,7 +154,7 @@ namespace ZendaRio
                                                         break;
                                                 }
                                                 iPacket = iPacket + 1;
-                                                mySerialCom.ValveState = 4;
+                                                mySerialCom.ValveState = EvlopeValve.CLOSED;
                                                 // While packets remain, the next packet number is
                                                 // shown and the high feed speed is restored. After
                                                 // the last one the feed is stopped and lastPkg is
@@ -184,7 +183,7 @@ namespace ZendaRio
                                                 // 90 per packet the pause comes at a count of 31.
                                                 // The Chamber test appears twice in this condition.
                                                 // Removing one copy does not change the result.
-                                                if ((tbFeedSpeed.Text != "0") && (mySerialCom.Chamber == 1) && (newCount > (itNoperPacket / 3)) && (mySerialCom.Chamber == 1) && (mySerialCom.ValveState == 4))
+                                                if ((tbFeedSpeed.Text != "0") && (mySerialCom.Chamber == (int)ChamberState.Full) && (newCount > (itNoperPacket / 3)) && (mySerialCom.Chamber == (int)ChamberState.Full) && (mySerialCom.ValveState == EvlopeValve.CLOSED))
                                                 {
                                                     runspd = tbFeedSpeed.Text;
                                                     setFeedSpeed("0");
@@ -197,7 +196,7 @@ namespace ZendaRio
                                                 // 45.
                                                 if (mySerialCom.GetEnvelopeSensorState() == 1)
                                                 {
-                                                    if ((newCount >= (itNoperPacket / 2)) && (mySerialCom.Chamber == 0) && (mySerialCom.ValveState == 4) && (tbFeedSpeed.Text != "0"))
+                                                    if ((newCount >= (itNoperPacket / 2)) && (mySerialCom.Chamber == (int)ChamberState.Empty) && (mySerialCom.ValveState == EvlopeValve.CLOSED) && (tbFeedSpeed.Text != "0"))
                                                     {
                                                         runspd = tbFeedSpeed.Text;
                                                         setFeedSpeed("0");
@@ -256,13 +255,13 @@ namespace ZendaRio
                                         // speed restore, the Chamber reset and the prompt close.
                                         if (!b_substituteFlag)
                                         {
-                                            if (tbFeedSpeed.Text == "0" && !lastPkg && mySerialCom.ValveState == 2)
+                                            if (tbFeedSpeed.Text == "0" && !lastPkg && mySerialCom.ValveState == EvlopeValve.OPENED)
                                             {
                                                 // The speed goes straight to the device here, so the
                                                 // text box may still show "0".
                                                 mySerialCom.SetSpeed( runspd);
                                             }
-                                            mySerialCom.Chamber = 0;
+                                            mySerialCom.Chamber = (int)ChamberState.Empty;
                                             // sprd is copied into a local first, so the null test
                                             // and the Invoke use the same form even if another
                                             // thread clears the field in between.
@@ -326,7 +325,7 @@ namespace ZendaRio
                                                 setPacketNo("1");
                                                 setBatchNo("1");
                                                 setCounter("0"); newCount = 0; oldCount = 0;
-                                                mySerialCom.Chamber = 0;
+                                                mySerialCom.Chamber = (int)ChamberState.Empty;
 
                                                 cpData.feedSpeed_h = input.txtInput1;
                                                 // The low speed is a third of the high speed, with 8
@@ -334,11 +333,11 @@ namespace ZendaRio
                                                 // example, high 30 gives low 10, and high 20 gives
                                                 // low 8. int.Parse throws on a value that is not a
                                                 // number.
-                                                int x = int.Parse(cpData.feedSpeed_h);
-                                                if (x <= 20)
+                                                int highSpeed = int.Parse(cpData.feedSpeed_h);
+                                                if (highSpeed <= 20)
                                                     cpData.feedSpeed_l = "8";
                                                 else
-                                                    cpData.feedSpeed_l = (x / 3).ToString();
+                                                    cpData.feedSpeed_l = (highSpeed / 3).ToString();
 
                                                 // A packet size of 0 makes every fraction and margin
                                                 // threshold zero or negative.
@@ -359,7 +358,7 @@ namespace ZendaRio
                                             input.Dispose();
                                         }
                                     }
-                                    else if (mySerialCom.Chamber == 0 && mySerialCom.ValveState == 4 && !lastPkg)
+                                    else if (mySerialCom.Chamber == (int)ChamberState.Empty && mySerialCom.ValveState == EvlopeValve.CLOSED && !lastPkg)
                                     {
                                         // Only one warning form may exist at a time. While it is
                                         // open, no new fill starts and no further warning is
@@ -407,7 +406,7 @@ namespace ZendaRio
                                             }
                                         }
                                     }
-                                    else if (mySerialCom.Chamber == 0 && mySerialCom.ValveState == 2 && !lastPkg)
+                                    else if (mySerialCom.Chamber == (int)ChamberState.Empty && mySerialCom.ValveState == EvlopeValve.OPENED && !lastPkg)
                                     {
                                         if (tbFeedSpeed.Text == "0")
                                             setFeedSpeed(runspd);
@@ -415,7 +414,7 @@ namespace ZendaRio
                                     
                                     // After the last packet the valve is opened on every pass
                                     // until the hardware reports state 2, which ends the loop.
-                                    if (mySerialCom.Chamber == 0 && mySerialCom.ValveState == 4 && lastPkg)
+                                    if (mySerialCom.Chamber == (int)ChamberState.Empty && mySerialCom.ValveState == EvlopeValve.CLOSED && lastPkg)
                                     {
                                         mySerialCom.OpenValve();
                                         System.Threading.Thread.Sleep(50);
@@ -446,7 +445,7 @@ namespace ZendaRio
                         // Mode 2 works like mode 1 but walks through the batch list. When the
                         // packets of a batch are used up, it moves on to the next row, or marks
                         // the last packet.
-                        case '2':                             /*for Id scan*/
+                        case CountMode.MultiBatchCounting:                             /*for Id scan*/
                             if (!iDone)
                             {
                                 while (true)
@@ -454,7 +453,7 @@ namespace ZendaRio
                                     newCount = newCount = mySerialCom.GetCount();
                                     if (newCount != -1)
                                     {
-                                        if (mySerialCom.Chamber == 0 && mySerialCom.ValveState == 2 && lastPkg)
+                                        if (mySerialCom.Chamber == (int)ChamberState.Empty && mySerialCom.ValveState == EvlopeValve.OPENED && lastPkg)
                                         {
                                             break;
                                         }
@@ -466,9 +465,9 @@ namespace ZendaRio
                                             {
                                                 oldCount = newCount;
                                                 bcountFlag = false;
-                                                mySerialCom.Chamber = 1;
+                                                mySerialCom.Chamber = (int)ChamberState.Full;
                                                 aString = lblPacketNo.Text;
-                                                mySerialCom.ValveState = 4;
+                                                mySerialCom.ValveState = EvlopeValve.CLOSED;
                                                 // Here iPacket is the label value plus one, while
                                                 // mode 1 adds the one only after the prompt. The
                                                 // test below compares the next packet number with
@@ -568,7 +567,7 @@ namespace ZendaRio
                                                 // This pause rule matches mode 1: a third of a
                                                 // packet counted into chamber 1 with the valve in
                                                 // state 4.
-                                                if ((tbFeedSpeed.Text != "0") && (mySerialCom.Chamber == 1) && (newCount > (itNoperPacket / 3)) && (mySerialCom.ValveState == 4))
+                                                if ((tbFeedSpeed.Text != "0") && (mySerialCom.Chamber == (int)ChamberState.Full) && (newCount > (itNoperPacket / 3)) && (mySerialCom.ValveState == EvlopeValve.CLOSED))
                                                 {
 
                                                     runspd = tbFeedSpeed.Text;
@@ -578,7 +577,7 @@ namespace ZendaRio
 
                                                 if (mySerialCom.GetEnvelopeSensorState() == 1)
                                                 {
-                                                    if ((newCount >= (itNoperPacket / 2)) && (mySerialCom.Chamber == 0) && (mySerialCom.ValveState == 4) && (tbFeedSpeed.Text != "0"))
+                                                    if ((newCount >= (itNoperPacket / 2)) && (mySerialCom.Chamber == (int)ChamberState.Empty) && (mySerialCom.ValveState == EvlopeValve.CLOSED) && (tbFeedSpeed.Text != "0"))
                                                     {
 
                                                         runspd = tbFeedSpeed.Text;
@@ -628,7 +627,7 @@ namespace ZendaRio
                                                 // seeds are fed beyond the final packet.
                                                 if (!iDone && lastPkg)
                                                 {
-                                                    if ((newCount > (itNoperPacket / 3)) && (mySerialCom.ValveState == 4) && (mySerialCom.Chamber == 1))
+                                                    if ((newCount > (itNoperPacket / 3)) && (mySerialCom.ValveState == EvlopeValve.CLOSED) && (mySerialCom.Chamber == (int)ChamberState.Full))
                                                     {
                                                         setFeedSpeed("0");
                                                     }
@@ -641,11 +640,11 @@ namespace ZendaRio
                                             bcountFlag = false;
                                             if (!b_substituteFlag)
                                             {
-                                                if (tbFeedSpeed.Text == "0" && !lastPkg && mySerialCom.ValveState == 2)
+                                                if (tbFeedSpeed.Text == "0" && !lastPkg && mySerialCom.ValveState == EvlopeValve.OPENED)
                                                 {
                                                     this.setFeedSpeed(runspd);
                                                 }
-                                                mySerialCom.Chamber = 0;
+                                                mySerialCom.Chamber = (int)ChamberState.Empty;
                                                 sampleready srp = sprd;
                                                 if (srp != null)
                                                 {
@@ -664,7 +663,7 @@ namespace ZendaRio
                                                         // judged is the previous batch's row. subItemFirst
                                                         // is saved in subItem and restored afterwards, so
                                                         // the current row selection does not change.
-                                                        if (mySerialCom.ValveState == 4)
+                                                        if (mySerialCom.ValveState == EvlopeValve.CLOSED)
                                                         {
                                                             subItem = subItemFirst;
                                                             getPreviousItem(iCurbatch[Math.Max(iCurrentNo - 1, 0)]);
@@ -742,14 +741,14 @@ namespace ZendaRio
                                                     setPacketNo("1");
                                                     setBatchNo("1");
                                                     setCounter("0"); newCount = 0; oldCount = 0;
-                                                    mySerialCom.Chamber = 0;
+                                                    mySerialCom.Chamber = (int)ChamberState.Empty;
 
                                                     cpData.feedSpeed_h = input.txtInput1;
-                                                    int y = int.Parse(cpData.feedSpeed_h);
-                                                    if (y <= 20)
+                                                    int highSpeed = int.Parse(cpData.feedSpeed_h);
+                                                    if (highSpeed <= 20)
                                                         cpData.feedSpeed_l = "8";
                                                     else
-                                                        cpData.feedSpeed_l = (y / 3).ToString();
+                                                        cpData.feedSpeed_l = (highSpeed / 3).ToString();
 
                                                     itNoperPacket = int.Parse(input.txtInput2);
                                                     runspd = cpData.feedSpeed_h;
@@ -766,7 +765,7 @@ namespace ZendaRio
                                                 input.Dispose();
                                             }
                                         }
-                                        else if (mySerialCom.Chamber == 0 && mySerialCom.ValveState == 4 && !lastPkg)
+                                        else if (mySerialCom.Chamber == (int)ChamberState.Empty && mySerialCom.ValveState == EvlopeValve.CLOSED && !lastPkg)
                                         {
                                             if ( messFrame == null)
                                             {
@@ -802,7 +801,7 @@ namespace ZendaRio
                                                 }
                                             }
                                         }
-                                        else if (mySerialCom.Chamber == 0 && mySerialCom.ValveState == 2 && !lastPkg)
+                                        else if (mySerialCom.Chamber == (int)ChamberState.Empty && mySerialCom.ValveState == EvlopeValve.OPENED && !lastPkg)
                                         {
                                             if (tbFeedSpeed.Text == "0")
                                             {
@@ -836,7 +835,7 @@ namespace ZendaRio
                                         // loop here and then breaks. The shared sequence after the
                                         // loop therefore runs a second time: the valve is opened
                                         // again.
-                                        if (mySerialCom.Chamber == 0 && mySerialCom.ValveState == 4 && lastPkg)
+                                        if (mySerialCom.Chamber == (int)ChamberState.Empty && mySerialCom.ValveState == EvlopeValve.CLOSED && lastPkg)
                                         {
                                             System.Threading.Thread.Sleep(150);
                                             mySerialCom.OpenValve();
@@ -873,7 +872,7 @@ namespace ZendaRio
                         #region 3 continue successful single batch && new packet
                         // Mode 3 runs the envelope and valve checks before it handles the count
                         // change. It steps through sub-batches with iBatch up to subBatchNo.
-                        case '3':        /* continue successful single batch && new packet  sucessful or unsucessful*/
+                        case CountMode.PreArranged:        /* continue successful single batch && new packet  sucessful or unsucessful*/
                             if (!iDone)
                             {
                                 while (true)
@@ -918,14 +917,14 @@ namespace ZendaRio
                                                     setPacketNo("1");
                                                     setBatchNo("1");
                                                     setCounter("0"); newCount = 0; oldCount = 0;
-                                                    mySerialCom.Chamber = 0;
+                                                    mySerialCom.Chamber = (int)ChamberState.Empty;
 
                                                     cpData.feedSpeed_h = input.txtInput1;
-                                                    int x = int.Parse(cpData.feedSpeed_h);
-                                                    if (x <= 20)
+                                                    int highSpeed = int.Parse(cpData.feedSpeed_h);
+                                                    if (highSpeed <= 20)
                                                         cpData.feedSpeed_l = "8";
                                                     else
-                                                        cpData.feedSpeed_l = (x / 3).ToString();
+                                                        cpData.feedSpeed_l = (highSpeed / 3).ToString();
 
                                                     itNoperPacket = int.Parse(input.txtInput2);
                                                     runspd = cpData.feedSpeed_h;
@@ -947,7 +946,7 @@ namespace ZendaRio
                                             {
                                                 if (!b_substituteFlag)
                                                 {
-                                                    if (tbFeedSpeed.Text == "0" && !lastPkg && mySerialCom.ValveState == 2)
+                                                    if (tbFeedSpeed.Text == "0" && !lastPkg && mySerialCom.ValveState == EvlopeValve.OPENED)
                                                     {
                                                         // In this mode the speed is restored from
                                                         // feedSpeed_h, not from runspd, so a low speed
@@ -956,7 +955,7 @@ namespace ZendaRio
                                                         setFeedSpeed(cpData.feedSpeed_h);
                                                         runspd = cpData.feedSpeed_h;
                                                     }
-                                                    mySerialCom.Chamber = 0;
+                                                    mySerialCom.Chamber = (int)ChamberState.Empty;
                                                     sampleready srp = sprd;
                                                     if (srp != null)
                                                     {
@@ -972,7 +971,7 @@ namespace ZendaRio
                                         }
                                         else
                                         {
-                                            if (mySerialCom.Chamber == 0 && mySerialCom.ValveState == 4 && !lastPkg)
+                                            if (mySerialCom.Chamber == (int)ChamberState.Empty && mySerialCom.ValveState == EvlopeValve.CLOSED && !lastPkg)
                                             {
                                                 if (messFrame == null)
                                                 {
@@ -1014,7 +1013,7 @@ namespace ZendaRio
                                                     }
                                                 }
                                             }
-                                            else if (mySerialCom.Chamber == 0 && mySerialCom.ValveState == 2 && !lastPkg)
+                                            else if (mySerialCom.Chamber == (int)ChamberState.Empty && mySerialCom.ValveState == EvlopeValve.OPENED && !lastPkg)
                                             {
                                                 if (tbFeedSpeed.Text == "0")
                                                     setFeedSpeed(cpData.feedSpeed_h);
@@ -1040,7 +1039,7 @@ namespace ZendaRio
                                             // set, any pass with Chamber 0 finishes the run and
                                             // resets lastPkg, bEnvelopFlag and iCodeinput_Flag for
                                             // the next run.
-                                            if (mySerialCom.Chamber == 0 && lastPkg)
+                                            if (mySerialCom.Chamber == (int)ChamberState.Empty && lastPkg)
                                             {
                                                 System.Threading.Thread.Sleep(50);
                                                 mySerialCom.OpenValve();
@@ -1061,9 +1060,9 @@ namespace ZendaRio
                                             {
                                                 oldCount = newCount;
                                                 bcountFlag = false;
-                                                mySerialCom.Chamber = 1;
+                                                mySerialCom.Chamber = (int)ChamberState.Full;
                                                 aString = lblPacketNo.Text;        // Separate Packet
-                                                mySerialCom.ValveState = 4;
+                                                mySerialCom.ValveState = EvlopeValve.CLOSED;
                                                 iPacket = int.Parse(aString) + 1;
                                                 setDone(false);
                                                 // Within the batch, each new packet re-arms the
@@ -1178,7 +1177,7 @@ namespace ZendaRio
                                                 {
                                                     if (!lastPkg)
                                                     {
-                                                        if (newCount > (itNoperPacket / 3) && mySerialCom.ValveState == 4 && mySerialCom.Chamber == 1)
+                                                        if (newCount > (itNoperPacket / 3) && mySerialCom.ValveState == EvlopeValve.CLOSED && mySerialCom.Chamber == (int)ChamberState.Full)
                                                         {
                                                             runspd = tbFeedSpeed.Text;
                                                             setFeedSpeed("0");
@@ -1187,7 +1186,7 @@ namespace ZendaRio
 
                                                         if (mySerialCom.GetEnvelopeSensorState() == 1)
                                                         {
-                                                            if ((newCount >= (itNoperPacket / 2)) && (mySerialCom.Chamber == 0) && (mySerialCom.ValveState == 4) && (tbFeedSpeed.Text != "0"))
+                                                            if ((newCount >= (itNoperPacket / 2)) && (mySerialCom.Chamber == (int)ChamberState.Empty) && (mySerialCom.ValveState == EvlopeValve.CLOSED) && (tbFeedSpeed.Text != "0"))
                                                             {
                                                                 runspd = tbFeedSpeed.Text;
                                                                 setFeedSpeed("0");
@@ -1217,8 +1216,8 @@ namespace ZendaRio
                                                                     // "7". The change is stored in cpData, so it stays
                                                                     // in force for later packets. A value that does not
                                                                     // parse counts as 0 and is kept.
-                                                                    Int32.TryParse(cpData.feedSpeed_l, out int num);
-                                                                    if (num > 10) cpData.feedSpeed_l = "7";
+                                                                    Int32.TryParse(cpData.feedSpeed_l, out int lowSpeed);
+                                                                    if (lowSpeed > 10) cpData.feedSpeed_l = "7";
                                                                     this.setFeedSpeed(cpData.feedSpeed_l);                                                                  
                                                                     bcountFlag = true;
                                                                 }
@@ -1240,7 +1239,7 @@ namespace ZendaRio
                                                         if (lastPkg)
                                                         {
 
-                                                            if ((newCount > (itNoperPacket / 3)) && (mySerialCom.ValveState == 4) && (mySerialCom.Chamber == 1))
+                                                            if ((newCount > (itNoperPacket / 3)) && (mySerialCom.ValveState == EvlopeValve.CLOSED) && (mySerialCom.Chamber == (int)ChamberState.Full))
                                                             {
 
                                                                 setFeedSpeed("0");
@@ -1273,23 +1272,21 @@ namespace ZendaRio
                         // Mode 4 counts the seeds left in the hopper while the valve stays open.
                         // The dump ends after the count has stayed unchanged for more than 3
                         // seconds.
-                        case '4':
+                        case CountMode.DumpMode:
                             // The valve is opened first if it is still in state 4, so the
                             // remainder can flow out and be counted.
-                            if (mySerialCom.ValveState == 4)
+                            if (mySerialCom.ValveState == EvlopeValve.CLOSED)
                             {
                                 mySerialCom.OpenValve();
                             }
                             newCount = newCount = mySerialCom.GetCount();
                             if (newCount != -1)
                             {
-                                DateTime nn = DateTime.Now;
+                                DateTime now = DateTime.Now;
                                 if (newCount != oldCount)
                                 {
                                     oldCount = newCount;
-                                    int aInt = newCount;
-                                    string aString = aInt.ToString();
-                                    setCounter(aString);
+                                    setCounter(newCount.ToString());
                                     // Any new seed counted resets the still-count timer.
                                     drop = false;
                                 }
@@ -1305,10 +1302,10 @@ namespace ZendaRio
                                     // 11:00:02: first (1 × 60 − 59) = 1, then (0 + 1) × 60 − 58 =
                                     // 2, and adding the second 2 gives 4, which is above 3. The
                                     // days between the dates keep it right across midnight.
-                                    newCount = (((nn.Date - dumptime.Date).Days * 24 + nn.Hour - dumptime.Hour) * 60 - dumptime.Minute);
-                                    newCount = ((nn.Minute + newCount) * 60 - dumptime.Second);
+                                    newCount = (((now.Date - dumptime.Date).Days * 24 + now.Hour - dumptime.Hour) * 60 - dumptime.Minute);
+                                    newCount = ((now.Minute + newCount) * 60 - dumptime.Second);
 
-                                    if ((nn.Second + (newCount)) > 3)
+                                    if ((now.Second + (newCount)) > 3)
                                     {
                                         drop = false;
                                         // Closing the valve, waiting 500 ms and opening it again
@@ -1353,15 +1350,15 @@ namespace ZendaRio
                                                 // counters before enabling Next.
                                                 if (iCountBatch == iBatchNo)
                                                 {
-                                                    switch ((char)fCountMode)
+                                                    switch (fCountMode)
                                                     {
-                                                        case '0':
+                                                        case CountMode.TotalizedCounting:
                                                             setStart(true);
                                                             break;
 
-                                                        case '1':
-                                                        case '2':
-                                                        case '3':
+                                                        case CountMode.SingleBatchCounting:
+                                                        case CountMode.MultiBatchCounting:
+                                                        case CountMode.PreArranged:
                                                             iBatchNo = 0;
                                                             iCountBatch = 0;
                                                             setNext(true);
@@ -1370,11 +1367,11 @@ namespace ZendaRio
                                                 }
                                                 else
                                                 {
-                                                    switch ((char)fCountMode)
+                                                    switch (fCountMode)
                                                     {
-                                                        case '1':
-                                                        case '2':
-                                                        case '3':
+                                                        case CountMode.SingleBatchCounting:
+                                                        case CountMode.MultiBatchCounting:
+                                                        case CountMode.PreArranged:
                                                             setNext(true);
                                                             break;
                                                         default:
@@ -1384,13 +1381,13 @@ namespace ZendaRio
                                                 break;
 
                                             case '1':
-                                                switch ((char)fCountMode)
+                                                switch (fCountMode)
                                                 {
-                                                    case '0':
+                                                    case CountMode.TotalizedCounting:
                                                         FocuseID();
                                                         break;
-                                                    case '1':
-                                                    case '2':
+                                                    case CountMode.SingleBatchCounting:
+                                                    case CountMode.MultiBatchCounting:
                                                         iBatchNo = 0;
                                                         subBatchNo = 0;
                                                         iPacket = 0;
@@ -1398,7 +1395,7 @@ namespace ZendaRio
                                                         setIDLabel("Source Code:");
                                                         FocuseID();
                                                         break;
-                                                    case '3':
+                                                    case CountMode.PreArranged:
                                                         // In fCountMode 3, finishing all batches hides the
                                                         // ID input and shows Next. Otherwise the packet and
                                                         // row counters are cleared and a new source code is
@@ -1428,13 +1425,13 @@ namespace ZendaRio
                                                 break;
 
                                             case '2':
-                                                switch ((char)fCountMode)
+                                                switch (fCountMode)
                                                 {
-                                                    case '0':
+                                                    case CountMode.TotalizedCounting:
                                                         FocuseID();
                                                         break;
-                                                    case '1':
-                                                    case '2':
+                                                    case CountMode.SingleBatchCounting:
+                                                    case CountMode.MultiBatchCounting:
                                                         iBatchNo = 0;
                                                         subBatchNo = 0;
                                                         iPacket = 0;
@@ -1442,7 +1439,7 @@ namespace ZendaRio
                                                         setIDLabel("Source Code:");
                                                         FocuseID();
                                                         break;
-                                                    case '3':
+                                                    case CountMode.PreArranged:
                                                         if (iCountBatch == iBatchNo)
                                                         {
                                                             iBatchNo = 0;

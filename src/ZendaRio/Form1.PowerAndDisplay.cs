@@ -91,7 +91,6 @@ namespace ZendaRio
         /// </summary>
         protected void powerHandler(Object data)
         {
-            bool bStates;
             int memPower=0;
             int iMemsec=0;
 
@@ -155,29 +154,28 @@ namespace ZendaRio
                     fDlg.InitialDirectory = "c:\\Touch Screen Seed Counter\\Counter Data";
 	                if(fDlg.ShowDialog() == DialogResult.OK)
 	                {
-	                    string author = fDlg.FileName;
+	                    string fileName = fDlg.FileName;
 	                    
 	                    // The file type comes from the text after the last dot. Only "txt" goes to
 	                    // text output; every other extension, or a name with no dot, goes to
 	                    // Excel.
-	                    int i=author.LastIndexOf('.');
-	                    if(author.Substring(i+1)=="txt")
+	                    if(fileName.Substring(fileName.LastIndexOf('.')+1)=="txt")
 	                    {
-	                        saveTextF(author);
+	                        saveTextF(fileName);
 	                    }
 	                    else
 	                    {
-	                        saveExcelF(author);
+	                        saveExcelF(fileName);
 	                    }
 	                }
 				}			
 	        }
 
             //save fiile as Inventory count 
-            string iFile = cropData.Path_File +"\\Inventory_TS.txt";
+            string inventoryFile = cropData.Path_File +"\\Inventory_TS.txt";
             // The inventory is written on every exit from the power loop, whether it ended from
             // power loss or from closeinitObject.
-            cpData.writeInventory(iFile);
+            cpData.writeInventory(inventoryFile);
 
             //Power off or exit to desktop
             if(!ExittoDesk)
@@ -205,24 +203,22 @@ namespace ZendaRio
         {
             if(this.lblCountNo.InvokeRequired)
             {
-                SetTextDelegate d = new SetTextDelegate(setCounter);
-                Invoke(d, new object[] { text } );
+                Invoke(new SetTextDelegate(setCounter), new object[] { text } );
             }
             else
                 this.lblCountNo.Text = text;		
         }
 
-        protected void sendMessage(string str1, string str2, int val)
+        protected void sendMessage(string cmd, string data, int val)
         {
-            Serialport_com1.sendData(str1, str2, val);        
+            Serialport_com1.sendData(cmd, data, val);        
         }
 
         protected void setFeedSpeed(string text)
         {
             if(this.tbFeedSpeed.InvokeRequired)
             {
-                SetFeedDelegate d = new SetFeedDelegate(setFeedSpeed);
-                Invoke(d, new object[] { text } );
+                Invoke(new SetFeedDelegate(setFeedSpeed), new object[] { text } );
             }
             else
             {
@@ -236,8 +232,7 @@ namespace ZendaRio
         {
             if(this.tbFeedSpeed.InvokeRequired)
             {
-                SetFeedenableDelegate d = new SetFeedenableDelegate(setFeedSpeedenable);
-                Invoke(d, new object[] { f} );
+                Invoke(new SetFeedenableDelegate(setFeedSpeedenable), new object[] { f} );
             }
             else
             {
@@ -276,23 +271,20 @@ namespace ZendaRio
         /// </summary>
         protected bool isfeedRun()
         {
-            bool bStates;
             int  iStates;
 
             if(mySerialCom.GetSpeed() != 0)
                 iStates=1;
             else
                 iStates = 0;
-            bStates = (iStates!= 0);
-            return bStates;
+            return (iStates!= 0);
         }
 
         protected void setPacketNo(string text)
         {
             if(this.lblPacketNo.InvokeRequired)
             {
-                SetPacketDelegate d = new SetPacketDelegate(setPacketNo);
-                Invoke(d, new object[] { text } );
+                Invoke(new SetPacketDelegate(setPacketNo), new object[] { text } );
             }
             else
                 this.lblPacketNo.Text = text;		
@@ -302,8 +294,7 @@ namespace ZendaRio
         {
             if(this.lblBatchNo.InvokeRequired)
             {
-                SetBatchDelegate d = new SetBatchDelegate(setBatchNo);
-                Invoke(d, new object[] { text } );
+                Invoke(new SetBatchDelegate(setBatchNo), new object[] { text } );
             }
             else
             this.lblBatchNo.Text = text;		
@@ -318,8 +309,7 @@ namespace ZendaRio
         {
             if(this.btNext.InvokeRequired)
             {
-                setNextDelegate d = new setNextDelegate(setNext);
-                Invoke(d, new object[] { f } );
+                Invoke(new setNextDelegate(setNext), new object[] { f } );
             }
             else
                 this.btNext.Enabled = f;		
@@ -329,8 +319,7 @@ namespace ZendaRio
         {
             if(this.btStart.InvokeRequired)
             {
-                setStartDelegate d = new setStartDelegate(setStart);
-                Invoke(d, new object[] { f } );
+                Invoke(new setStartDelegate(setStart), new object[] { f } );
             }
             else
                 this.btStart.Enabled = f;
@@ -340,8 +329,7 @@ namespace ZendaRio
         {
             if(this.btExit.InvokeRequired)
             {
-                setExitDelegate d = new setExitDelegate(setExit);
-                Invoke(d, new object[] { f } );
+                Invoke(new setExitDelegate(setExit), new object[] { f } );
             }
             else
             {
@@ -357,8 +345,7 @@ namespace ZendaRio
         {
             if(this.btMore.InvokeRequired)
             {
-                setMoreDelegate d = new setMoreDelegate(setMore);
-                Invoke(d, new object[] { f } );
+                Invoke(new setMoreDelegate(setMore), new object[] { f } );
             }
             else
                 this.btMore.Enabled = f;
@@ -369,8 +356,7 @@ namespace ZendaRio
         {
             if(this.btDone.InvokeRequired)
             {
-                setDoneDelegate d = new setDoneDelegate(setDone);
-                Invoke(d, new object[] { f } );
+                Invoke(new setDoneDelegate(setDone), new object[] { f } );
             }
             else
             {
@@ -387,8 +373,7 @@ namespace ZendaRio
         {
             if(this.btDump.InvokeRequired)
             {
-                setDumpDelegate d = new setDumpDelegate(setDump);
-                Invoke(d, new object[] { f } );
+                Invoke(new setDumpDelegate(setDump), new object[] { f } );
             }
             else
                 this.btDump.Enabled = f;
@@ -398,8 +383,7 @@ namespace ZendaRio
             if(this.lblSampleState.InvokeRequired) 
        	    {         	
 
-                SetSampleStateDelegate d = new SetSampleStateDelegate(setSampleState);
-                Invoke(d, new object[] { text,cl } );
+                Invoke(new SetSampleStateDelegate(setSampleState), new object[] { text,cl } );
             } else
             {
                 this.lblSampleState.BackColor = cl;
@@ -417,8 +401,7 @@ namespace ZendaRio
             if(this.lstvList.InvokeRequired) 
        	    {            
 
-                SetRemainderDelegate d = new SetRemainderDelegate(setRemainder);
-                Invoke(d, new object[] { str } );
+                Invoke(new SetRemainderDelegate(setRemainder), new object[] { str } );
             } else
             {
                 
@@ -456,8 +439,7 @@ namespace ZendaRio
         {
             if(this.lstvList.InvokeRequired) 
        	    {
-                SetlstvPackNoDelegate d = new SetlstvPackNoDelegate(setlstvPackNo);
-                Invoke(d, new object[] { str } );
+                Invoke(new SetlstvPackNoDelegate(setlstvPackNo), new object[] { str } );
             } else
             {
                 // RemoteSingleBatch and RemoteMultiBatch rows keep the packet number in column 2; other modes
@@ -480,8 +462,7 @@ namespace ZendaRio
             if(this.lstvList.InvokeRequired) 
        	    {
 
-                setlstvStateDelegate d = new setlstvStateDelegate(setlstvState);
-                Invoke(d, new object[] { iF } );
+                Invoke(new setlstvStateDelegate(setlstvState), new object[] { iF } );
             } else
             {
                 this.subItemFirst.Checked = iF;
@@ -492,8 +473,7 @@ namespace ZendaRio
         {
             if(this.lstvList.InvokeRequired) 
        	    {
-        	    setlstvColorDelegate d = new setlstvColorDelegate(setlstvColor);
-                Invoke(d, new object[] { clr } );
+                Invoke(new setlstvColorDelegate(setlstvColor), new object[] { clr } );
             } else
             {
                 this.subItemFirst.BackColor = clr;
@@ -509,15 +489,12 @@ namespace ZendaRio
             if(this.lstvList.InvokeRequired) 
        	    {            
 
-                getnextRowDelegate d = new getnextRowDelegate(getNextItem);
-                Invoke(d, new object[] { index } );
+                Invoke(new getnextRowDelegate(getNextItem), new object[] { index } );
             } else
             {
-                string str;	
-                int index1 = index;
                 // FindItemWithText matches by prefix, so the first row starting with the index
                 // text is returned.
-                this.subItemFirst = this.lstvList.FindItemWithText(index1.ToString());
+                this.subItemFirst = this.lstvList.FindItemWithText(index.ToString());
                 if(subItemFirst != null)
                 {
                     switch (fCountMode)
@@ -528,18 +505,14 @@ namespace ZendaRio
                             break;
                         case CountMode.RemoteSingleBatch://Batch":
                         case CountMode.RemoteMultiBatch://Seed Treatment":
-                            str = this.subItemFirst.SubItems[2].Text;
-                            itPacketNo = Int32.Parse(str);
-                            str = this.subItemFirst.SubItems[3].Text;
-                            cpData.NoperPacket = str;
+                            itPacketNo = Int32.Parse(this.subItemFirst.SubItems[2].Text);
+                            cpData.NoperPacket = this.subItemFirst.SubItems[3].Text;
                             itNoperPacket = Int32.Parse(cpData.NoperPacket);
                             adjustSpeed();		// adjust speed
                             break;
                         default:                            
-                            str = subItemFirst.SubItems[3].Text;
-                            itPacketNo = Int32.Parse(str);
-                            str = this.subItemFirst.SubItems[4].Text;
-                            cpData.NoperPacket = str;
+                            itPacketNo = Int32.Parse(subItemFirst.SubItems[3].Text);
+                            cpData.NoperPacket = this.subItemFirst.SubItems[4].Text;
                             itNoperPacket = Int32.Parse(cpData.NoperPacket);
                             adjustSpeed();		// adjust speed							
                             break;
@@ -561,12 +534,10 @@ namespace ZendaRio
             if(this.lstvList.InvokeRequired) 
         	{            
 
-               getpreviousRowDelegate d = new getpreviousRowDelegate(getPreviousItem);
-                Invoke(d, new object[] { index } );
+                Invoke(new getpreviousRowDelegate(getPreviousItem), new object[] { index } );
             }else
             {
-            	int index1 = index;
-                this.subItemFirst = this.lstvList.FindItemWithText(index1.ToString());
+                this.subItemFirst = this.lstvList.FindItemWithText(index.ToString());
             }        
         }
 
@@ -575,12 +546,10 @@ namespace ZendaRio
             if(this.lstvList.InvokeRequired) 
        	    {
 
-                getcurrentRowDelegate d = new getcurrentRowDelegate(getcurrentItem);
-                Invoke(d, new object[] { index } );
+                Invoke(new getcurrentRowDelegate(getcurrentItem), new object[] { index } );
             } else
             {
-                int index1=index;
-                this.subItemFirst = this.lstvList.FindItemWithText(index1.ToString());
+                this.subItemFirst = this.lstvList.FindItemWithText(index.ToString());
             }
         }
 
@@ -588,8 +557,7 @@ namespace ZendaRio
         {
             if(this.lstvList.InvokeRequired) 
        	    {
-                setRemarkDelegate d = new setRemarkDelegate(setRemark);
-                Invoke(d, new object[] { str } );
+                Invoke(new setRemarkDelegate(setRemark), new object[] { str } );
             } else
             {
                // RemoteSingleBatch and RemoteMultiBatch rows keep remarks in column 5; other modes keep them in
@@ -612,8 +580,7 @@ namespace ZendaRio
             if(this.lstvList.InvokeRequired) 
        	    {
             	
-                setPacketIDDelegate d = new setPacketIDDelegate(setPacketID);
-                Invoke(d, new object[] { str } );
+                Invoke(new setPacketIDDelegate(setPacketID), new object[] { str } );
             } else
             {
                 this.subItemFirst.SubItems[2].Text = str;
@@ -625,8 +592,7 @@ namespace ZendaRio
             if(this.lblID.InvokeRequired) 
        	    {
 
-                setIDLabelDelegate d = new setIDLabelDelegate(setIDLabel);
-                Invoke(d, new object[] { str } );
+                Invoke(new setIDLabelDelegate(setIDLabel), new object[] { str } );
             } else
             {
                 lblID.Text = str;
@@ -642,8 +608,7 @@ namespace ZendaRio
         {
             if(this.lstvList.InvokeRequired) 
 			{            	
-            	setlstvNewrowDelegate d = new setlstvNewrowDelegate(setlstvNewrow);
-                Invoke(d, new object[] { str } );
+                Invoke(new setlstvNewrowDelegate(setlstvNewrow), new object[] { str } );
             } else
             {
                 switch (fCountMode)
@@ -666,7 +631,7 @@ namespace ZendaRio
                         break;
                     case CountMode.RemoteSingleBatch://Batch":
 
-                        int i;
+                        int rowNumber;
 
                         subItem = this.lstvList.Items.Add((iTotal + 1).ToString());
                         iTotal = iTotal + 1;
@@ -676,13 +641,11 @@ namespace ZendaRio
                         cpData.SourceID = "B00"+ iTotal;					
                         subItem.SubItems.Add(cpData.SourceID);     //1             		
 
-                        // Batch takes only the first packet count and amount received on COM1.
-                        int _pnNo = Serialport_com1.packetNo[0];
-                        cpData.PacketNo = _pnNo.ToString();
+                        // Batch takes only the first packet count and amount received on COM3.
+                        cpData.PacketNo = Serialport_com1.packetNo[0].ToString();
 						subItem.SubItems.Add(cpData.PacketNo);		//2
 
-                        int _iAmount = Serialport_com1.Amount[0];
-                        cpData.NoperPacket = _iAmount.ToString();
+                        cpData.NoperPacket = Serialport_com1.Amount[0].ToString();
                         subItem.SubItems.Add(cpData.NoperPacket);		//3
                         subItem.SubItems.Add("");		//4
                         subItem.SubItems.Add("");		//5
@@ -709,17 +672,15 @@ namespace ZendaRio
 
                             do
                             {
-                                i = iTotal + 1;                              
-                                this.iTotal = i;
-                                this.subItem = this.lstvList.Items.Add((i).ToString());
+                                rowNumber = iTotal + 1;                              
+                                this.iTotal = rowNumber;
+                                this.subItem = this.lstvList.Items.Add((rowNumber).ToString());
                                 cpData.SourceID = "B0"+ iTotal;					
                                 this.subItem.SubItems.Add(cpData.SourceID);     //1             		
 
-                                int pnNo = Serialport_com1.packetNo[iCount];
-                                subItem.SubItems.Add(pnNo.ToString());		//2
+                                subItem.SubItems.Add(Serialport_com1.packetNo[iCount].ToString());		//2
 
-                                int amount = Serialport_com1.Amount[iCount];
-                                subItem.SubItems.Add(amount.ToString());		//3
+                                subItem.SubItems.Add(Serialport_com1.Amount[iCount].ToString());		//3
                                 subItem.SubItems.Add("");		//4
                                 subItem.SubItems.Add("");		//5
                                 iCurbatch[iCount] = iTotal;
@@ -727,10 +688,8 @@ namespace ZendaRio
 
                             } while(iCount < Serialport_com1.batchNo);
                         }
-                        int PnNo = Serialport_com1.packetNo[0];
-                        cpData.PacketNo = PnNo.ToString();
-                        int iAmount = Serialport_com1.Amount[0];
-                        cpData.NoperPacket = iAmount.ToString();
+                        cpData.PacketNo = Serialport_com1.packetNo[0].ToString();
+                        cpData.NoperPacket = Serialport_com1.Amount[0].ToString();
                         iBatchNo = cpData.iBacNo;
                         // Selects the first of the last iBatchNo rows. With iTotal 10 and iBatchNo
                         // 3, that is row 8.
@@ -742,8 +701,7 @@ namespace ZendaRio
                         setCounter("0");
                         break;
                     default:
-                        i = iTotal + 1;                              
-                        this.subItem = this.lstvList.Items.Add((i).ToString());
+                        this.subItem = this.lstvList.Items.Add((iTotal + 1).ToString());
                         cpData.SourceID = "B0"+ (iTotal+1);					
                         subItem.SubItems.Add(cpData.SourceID);     //1             		
 
@@ -789,8 +747,7 @@ namespace ZendaRio
 			if((string)name == "Verify Packet Code !")
             {               	
                 currentSize = this.sprd.Size;
-     			Size newPostion = new Size(currentSize.Width , currentSize.Height+30); // After Open Dlg, the dlg size chanaged
-     			this.sprd.Size = newPostion;
+     			this.sprd.Size = new Size(currentSize.Width , currentSize.Height+30); // After Open Dlg, the dlg size chanaged
             }                       
             this.sprd.setDia((string)name,(sbyte)fCountMode);
                                 
@@ -810,12 +767,10 @@ namespace ZendaRio
         /// </summary>
         protected void messgF(object name)
         {
-        	int num;
         	string[] stg = new string[3];
         	stg = (string[])name;
-        	num = stg.Length;
         	
-			switch(num)
+			switch(stg.Length)
 			{
 				case 1:	messFrame = new Messageframe(stg[0]);
 						break;
@@ -855,8 +810,7 @@ namespace ZendaRio
         {
             if(this.tbIDinput.InvokeRequired)
             {
-                SetIDinputDelegate d = new SetIDinputDelegate(FocuseID);
-                Invoke(d);
+                Invoke(new SetIDinputDelegate(FocuseID));
             }
             else
             {
@@ -893,8 +847,7 @@ namespace ZendaRio
 
                 for(iBatNo = 0; iBatNo < iBatchNo; iBatNo++)
                 {
-                   int sumIndex = this.iTotal+(iBatNo - this.iBatchNo) + 1;
-                   this.subItemFirst = this.lstvList.FindItemWithText(sumIndex.ToString());
+                   this.subItemFirst = this.lstvList.FindItemWithText((this.iTotal+(iBatNo - this.iBatchNo) + 1).ToString());
                    if (this.subItemFirst != null)
                    {				
                         if (this.subItemFirst.SubItems[1].Text == str && this.subItemFirst.Checked != true)
@@ -978,8 +931,7 @@ namespace ZendaRio
                             sw.WriteLine("// \t\tLansalia Inc                                           //");
                             sw.WriteLine("//\tStore counting data                                         //");
                             sw.WriteLine("//----------------------------------------------------------------//");
-                            DateTime timer =DateTime.Now;
-                            sw.WriteLine("//The file modified at {0} by Authrized Person             //",timer);
+                            sw.WriteLine("//The file modified at {0} by Authrized Person             //",DateTime.Now);
                             sw.WriteLine("//----------------------------------------------------------------//");
                             sw.WriteLine("// First column is SourceID,                                      //");
                             sw.WriteLine("// Incomplte means batch count not finish                         //");
@@ -993,8 +945,7 @@ namespace ZendaRio
                         for(int iCount = 0; iCount < iTotal; iCount++)
                         {
                             // Row text is 1-based, while this loop counts from 0.
-                            int SumIndex = iCount +1; // for listview item index
-                            subItem = this.lstvList.FindItemWithText(SumIndex.ToString());
+                            subItem = this.lstvList.FindItemWithText((iCount +1).ToString()); // for listview item index
                             if(subItem != null)
                             {
                             if(subItem.Checked == true)

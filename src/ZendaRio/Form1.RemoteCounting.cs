@@ -61,16 +61,16 @@ namespace ZendaRio
 				
 				System.Threading.Thread.Sleep(100);
 
-				int ret = mySerialCom.SetSpeed("50");
+				int echoedSpeed = mySerialCom.SetSpeed("50");
 
 				// The card echoes the speed it applied, and a value within one of 50 counts as a
 				// motor that responds.
-				if ( ret < 49 || ret > 51)
+				if ( echoedSpeed < 49 || echoedSpeed > 51)
 					throw new Exception("Stepper Motor State Unknow !");
 
-				ret = mySerialCom.SetSpeed("0");
+				echoedSpeed = mySerialCom.SetSpeed("0");
 
-				if (ret != 0) 
+				if (echoedSpeed != 0) 
 					throw new Exception("Turntable not stop!");	
 				mySerialCom.SetCount(0);
 				newCount = 0;
@@ -81,8 +81,7 @@ namespace ZendaRio
 			}
 			catch(Exception ee)
 			{
-				Messageframe msf = new Messageframe("Warning !",ee.Message," Please Exit Program !");
-				msf.ShowDialog();	      
+				new Messageframe("Warning !",ee.Message," Please Exit Program !").ShowDialog();	      
 				return false;
 			}
 			
@@ -110,8 +109,7 @@ namespace ZendaRio
 			}
 			catch (Exception ee)
 			{
-				Messageframe msf = new Messageframe("Warning !",ee.Message," Please Exit Program !");
-				msf.ShowDialog();	  
+				new Messageframe("Warning !",ee.Message," Please Exit Program !").ShowDialog();	  
 				return false;
 			}
 			
@@ -134,7 +132,7 @@ namespace ZendaRio
 				bool b_Amend50p = false;
 				bool AmendMore = false;
 				string tSpeed = "0";
-				DateTime time2 = new DateTime();
+				DateTime stallStart = new DateTime();
 				
 				int ret;
 
@@ -225,8 +223,7 @@ namespace ZendaRio
 											// is a third of the fast speed, with a floor of 8
 											// below 20. Example: fast 45 gives slow 15; fast 12
 											// gives slow 8.
-											int itmp = iSpeed /3;
-											cpData.feedSpeed_l = itmp.ToString();
+											cpData.feedSpeed_l = (iSpeed /3).ToString();
 										}
 										cpData.Sensi = Serialport_com1.sensitivityStr;
 										
@@ -281,7 +278,7 @@ namespace ZendaRio
 									break;
 								else
 								{
-									DateTime time1 = System.DateTime.Now;
+									DateTime now = System.DateTime.Now;
 							  	if (ret != oldCount)
 									{
 										oldCount = ret;
@@ -293,25 +290,25 @@ namespace ZendaRio
 									}
 									else
 									{
-										// time2 marks the first poll on which the count stopped
+										// stallStart marks the first poll on which the count stopped
 										// changing; AmendMore keeps it fixed until the count moves
 										// again or the dump finishes.
 										if (!AmendMore)
-											time2 = System.DateTime.Now;
+											stallStart = System.DateTime.Now;
 											
 										//compare time
 										AmendMore = true;
 										
 										// Elapsed seconds since the count last changed, built from
 										// hour, minute and second fields; a stall longer than 3
-										// seconds ends the dump. Example: time2 10:15:58, time1
+										// seconds ends the dump. Example: stallStart 10:15:58, now
 										// 10:16:02 gives (0*60-15)=-15, then (16-15)*60-58=2, then
 										// 2+2=4, which is over 3. The days between the dates keep
 										// it right across midnight.
-										ret = ((time1.Date - time2.Date).Days*24 + time1.Hour - time2.Hour)*60 - time2.Minute;
-										ret = (time1.Minute + ret)*60 - time2.Second;
+										ret = ((now.Date - stallStart.Date).Days*24 + now.Hour - stallStart.Hour)*60 - stallStart.Minute;
+										ret = (now.Minute + ret)*60 - stallStart.Second;
 
-										if (time1.Second + ret > 3)
+										if (now.Second + ret > 3)
 										{
 											AmendMore = false;
 											mySerialCom.CloseValve();						//close chute
@@ -649,12 +646,12 @@ namespace ZendaRio
 												{
 													setFeedSpeed("0");
 													
-													string[] temFram = new string[3];
-													temFram[0] = "Warning";
-													temFram[1] = "Speed or feeding size of gates need for adjusting";
-													temFram[2] ="Empty seed in bottom chamber";
+													string[] warningText = new string[3];
+													warningText[0] = "Warning";
+													warningText[1] = "Speed or feeding size of gates need for adjusting";
+													warningText[2] ="Empty seed in bottom chamber";
 													warningThread = new Thread(new ParameterizedThreadStart(messgF));
-													warningThread.Start(temFram);
+													warningThread.Start(warningText);
 													break;
 												}
 											else
@@ -827,14 +824,14 @@ namespace ZendaRio
 															
 															mySerialCom.Chamber = (int)ChamberState.Full;
 															
-															string stempData = lblPacketNo.Text;
+															string packetText = lblPacketNo.Text;
 
 															mySerialCom.ValveState = (int)(ValveState.OPEN);														
 															
 															// The next packet number comes from the packet label
 															// plus one, so the label has to hold a number or
 															// int.Parse throws.
-															iPacket = int.Parse(stempData) + 1;
+															iPacket = int.Parse(packetText) + 1;
 
 														sendMessage ("Full","0",iPacket);
 														
@@ -848,9 +845,9 @@ namespace ZendaRio
 														if (iPacket <= itPacketNo)
 														{
 															
-															stempData = iPacket.ToString();
-															setPacketNo(stempData);
-															setlstvPackNo(cpData.PacketNo +"| "+stempData);
+															packetText = iPacket.ToString();
+															setPacketNo(packetText);
+															setlstvPackNo(cpData.PacketNo +"| "+packetText);
 															
 															setFeedSpeed(cpData.feedSpeed_h);
 														}
@@ -1025,7 +1022,7 @@ namespace ZendaRio
 							setCounter("0");
 							newCount = 0;
 							oldCount = 0;
-							mySerialCom.Chamber = 0;
+							mySerialCom.Chamber = (int)ChamberState.Empty;
 							cpData.feedSpeed_h = frm.txtInput1;
 							// Same derivation of the slow speed as at Start, except that 20 itself
 							// maps to 8 here, while at Start 20 gives 6.
@@ -1034,8 +1031,7 @@ namespace ZendaRio
 								cpData.feedSpeed_l = "8";
 							else
 							{
-								int itmp = iSpeed /3;
-								cpData.feedSpeed_l = itmp.ToString();
+								cpData.feedSpeed_l = (iSpeed /3).ToString();
 							}
 
 							itNoperPacket = int.Parse(frm.txtInput2);
@@ -1062,12 +1058,12 @@ namespace ZendaRio
 												{
 													if (newCount > itNoperPacket + 5)
 													{
-															string[] temFram = new string[3];
-															temFram[0] = "Warning";
-															temFram[1] = "Speed or feeding size of gates need for adjusting";
-															temFram[2] ="Empty seed in bottom chamber";
+															string[] warningText = new string[3];
+															warningText[0] = "Warning";
+															warningText[1] = "Speed or feeding size of gates need for adjusting";
+															warningText[2] ="Empty seed in bottom chamber";
 															warningThread = new Thread(new ParameterizedThreadStart(messgF));
-															warningThread.Start(temFram);
+															warningThread.Start(warningText);
 															break;
 													}
 													else

@@ -19,8 +19,8 @@ namespace ZendaRio
 					// code; otherwise it is taken as a packet code for the count in progress.
 					if (this.iDone == done)
 					{
-						int n = 0;
-						int num = 0;
+						int minSpeed = 0;
+						int maxSpeed = 0;
 
 						// The counter is zeroed before any mode handling; a failure is reported
 						// but does not stop the scan from being processed.
@@ -41,15 +41,13 @@ namespace ZendaRio
 								// The first byte of SourceBarcode selects how many descriptive
 								// columns are filled; every branch adds five sub-items so later
 								// code can index SubItems[4] the same way.
-								switch ((int)this.cpData.SourceBarcode[0])
+								switch (this.cpData.SourceBarcode[0])
 								{
 									case 1:
 										{
 											this.subItem.SubItems.Add(this.cpData.SourceID);
 
-											string[] array = this.cpData.cropParam[this.cpData.iSelected];
-
-											this.subItem.SubItems.Add(array[0]);
+											this.subItem.SubItems.Add(this.cpData.cropParam[this.cpData.iSelected][0]);
 											this.subItem.SubItems.Add("");
 											this.subItem.SubItems.Add("");
 											this.subItem.SubItems.Add("");
@@ -81,15 +79,15 @@ namespace ZendaRio
 								this.lblBarcodeTotal.Text = "";
 								this.tbIDinput.Enabled = false;
 								this.iDone = false;
-								int n2 = this.mySerialCom.SetSpeed(this.cpData.feedSpeed_h);
+								int echoedSpeed = this.mySerialCom.SetSpeed(this.cpData.feedSpeed_h);
 								// int.Parse throws on a non-numeric feedSpeed_h; the outer catch
 								// then reports it and refocuses the ID box.
-								n = (int.Parse(this.cpData.feedSpeed_h) - 1);
-								num = (int.Parse(this.cpData.feedSpeed_h) + 1);
+								minSpeed = (int.Parse(this.cpData.feedSpeed_h) - 1);
+								maxSpeed = (int.Parse(this.cpData.feedSpeed_h) + 1);
 								// Accept the start only if the speed echoed by SetSpeed is within
 								// one of the requested value; with feedSpeed_h "40" any echo from
 								// 39 to 41 counts as started.
-								if (n2 <= num && n2 >= n)
+								if (echoedSpeed <= maxSpeed && echoedSpeed >= minSpeed)
 								{
 									this.subItem.BackColor = Color.Red;
 									// iTotal is only advanced once the feeder has confirmed the
@@ -178,11 +176,11 @@ namespace ZendaRio
 									{
 										throw new Exception("BarCode format does not match !");
 									}
-									int num5 = this.getsubBatchNo(this.tbIDinput.Text);
-									this.subBatchNo = num5;
+									int matchedRows = this.getsubBatchNo(this.tbIDinput.Text);
+									this.subBatchNo = matchedRows;
 									// getsubBatchNo returns 0 when the source code maps to no
 									// batch, which is treated the same as a format mismatch.
-									if (num5 == 0)
+									if (matchedRows == 0)
 									{
 										throw new Exception("BarCode format does not match !");
 									}
@@ -208,10 +206,10 @@ namespace ZendaRio
 												this.mySerialCom.SetCount(0);
 												this.setCounter("0");
 												this.setFeedSpeed(this.cpData.feedSpeed_h);
-												int n3 = this.mySerialCom.SetSpeed(this.cpData.feedSpeed_h);
-												n = (int.Parse(this.cpData.feedSpeed_h) - 1);
-												num = (int.Parse(this.cpData.feedSpeed_h) + 1);
-												if (n3 > num || n3 < n)
+												int sourceEchoedSpeed = this.mySerialCom.SetSpeed(this.cpData.feedSpeed_h);
+												minSpeed = (int.Parse(this.cpData.feedSpeed_h) - 1);
+												maxSpeed = (int.Parse(this.cpData.feedSpeed_h) + 1);
+												if (sourceEchoedSpeed > maxSpeed || sourceEchoedSpeed < minSpeed)
 												{
 													new Messageframe("Start failed! Try again !").ShowDialog();
 												}
@@ -249,12 +247,12 @@ namespace ZendaRio
 								// seeds per packet; int.Parse throws if either cell is not a whole
 								// number.
 								this.itPacketNo = int.Parse(this.subItemFirst.SubItems[3].Text);
-								int num6 = int.Parse(this.subItemFirst.SubItems[4].Text);
-								this.itNoperPacket = num6;
+								int seedsPerPacket = int.Parse(this.subItemFirst.SubItems[4].Text);
+								this.itNoperPacket = seedsPerPacket;
 								// The per-packet target is sent to the machine so the valve closes
 								// at that count and the counter restarts from zero for the next
 								// packet.
-								if (!this.mySerialCom.CloseValveAtCountAndZeroCounter(num6))
+								if (!this.mySerialCom.CloseValveAtCountAndZeroCounter(seedsPerPacket))
 								{
 									new Messageframe("Send Close valve at Zero failed !").ShowDialog();
 								}
@@ -271,10 +269,10 @@ namespace ZendaRio
 								// operator's feedSpeed_h for the rest of the session.
 								this.cpData.feedSpeed_h = "50";
 								this.setFeedSpeed(this.cpData.feedSpeed_h);
-								int num7 = this.mySerialCom.SetSpeed(this.cpData.feedSpeed_h);
-								n = (int.Parse(this.cpData.feedSpeed_h) - 1);
-								num = (int.Parse(this.cpData.feedSpeed_h) + 1);
-								if (num7 <= num && num7 >= n)
+								int packetEchoedSpeed = this.mySerialCom.SetSpeed(this.cpData.feedSpeed_h);
+								minSpeed = (int.Parse(this.cpData.feedSpeed_h) - 1);
+								maxSpeed = (int.Parse(this.cpData.feedSpeed_h) + 1);
+								if (packetEchoedSpeed <= maxSpeed && packetEchoedSpeed >= minSpeed)
 								{
 									this.iFile_Save = false;
 									break;
@@ -305,15 +303,14 @@ namespace ZendaRio
 									// ValveState 4 is the state in which the message asks the
 									// operator to discharge the sample; other states only confirm
 									// the barcode.
-									if (this.mySerialCom.ValveState == 4)
+									if (this.mySerialCom.ValveState == EvlopeValve.CLOSED)
 									{
 										if (this.sprd != null)
 										{
-											object[] args = new object[]
+											this.sprd.Invoke(this.sprd.setInf, new object[]
 											{
 												"Barcode Ok,Discharge Sample !"
-											};
-											this.sprd.Invoke(this.sprd.setInf, args);
+											});
 										}
 										else
 										{
@@ -329,7 +326,7 @@ namespace ZendaRio
 								}
 								else
 								{
-									if (this.mySerialCom.ValveState == 4)
+									if (this.mySerialCom.ValveState == EvlopeValve.CLOSED)
 									{
 										this.setSampleState("Barcode Ok,Samply Ready", Color.Red);
 									}
@@ -358,7 +355,7 @@ namespace ZendaRio
 									this.setPacketID(this.cpData.PacketID);
 									this.setRemark("");
 								}
-								else if (this.mySerialCom.ValveState == 4 && this.iCurrentNo <= this.iBatchNo)
+								else if (this.mySerialCom.ValveState == EvlopeValve.CLOSED && this.iCurrentNo <= this.iBatchNo)
 								{
 									this.subItem = this.subItemFirst;
 									// iCurrentNo is 1-based while iCurbatch is indexed from 0,
@@ -401,9 +398,9 @@ namespace ZendaRio
 									this.setBatchNo(this.iBatch.ToString());
 									this.lblPacketNo.Text = "1";
 									this.itPacketNo = int.Parse(this.subItemFirst.SubItems[3].Text);
-									int num8 = int.Parse(this.subItemFirst.SubItems[4].Text);
-									this.itNoperPacket = num8;
-									if (!this.mySerialCom.CloseValveAtCountAndZeroCounter(num8))
+									int seedsPerPacket = int.Parse(this.subItemFirst.SubItems[4].Text);
+									this.itNoperPacket = seedsPerPacket;
+									if (!this.mySerialCom.CloseValveAtCountAndZeroCounter(seedsPerPacket))
 									{
 										new Messageframe("Send Close valve at Zero failed !").ShowDialog();
 									}
@@ -418,10 +415,10 @@ namespace ZendaRio
 									}
 									// Speed "50" is sent and the start is accepted when the echo
 									// is within one of 50.
-									int n4 = this.mySerialCom.SetSpeed("50");
-									int n = 50 - 1;
-									int num = 50 + 1;
-									if (n4 <= num && n4 >= n)
+									int echoedSpeed = this.mySerialCom.SetSpeed("50");
+									int minSpeed = 50 - 1;
+									int maxSpeed = 50 + 1;
+									if (echoedSpeed <= maxSpeed && echoedSpeed >= minSpeed)
 									{
 										this.iFile_Save = false;
 										break;
@@ -559,32 +556,29 @@ namespace ZendaRio
 							this.lstvList.EnsureVisible((1 - this.iBatchNo) + this.iTotal);
 							if (this.cpData.cMode == '0')
 							{
-								if (this.mySerialCom.ValveState == 4)
+								if (this.mySerialCom.ValveState == EvlopeValve.CLOSED)
 								{
 									this.mySerialCom.OpenValve();
 								}
 								this.lblBatchNo.Text = "1";
 								this.lblPacketNo.Text = "1";
 								this.setCounter("0");
-								int n = (1 - this.iBatchNo) + this.iTotal;
-								this.subItem = this.lstvList.FindItemWithText(n.ToString());
+								this.subItem = this.lstvList.FindItemWithText(((1 - this.iBatchNo) + this.iTotal).ToString());
 								this.subBatchNo = this.getsubBatchNo(this.subItem.SubItems[1].Text);
-								int num = 0;
+								int row = 0;
 								// Every row from 1 up to subBatchNo is marked BlueViolet;
 								// FindItemWithText matches by prefix, so label "1" can also hit
 								// "10" if no exact earlier match exists.
-								while (num < this.subBatchNo)
+								while (row < this.subBatchNo)
 								{
-									int n2 = num + 1;
-									int k = n2;
-									this.subItemFirst = this.lstvList.FindItemWithText(k.ToString());
+									int rowLabel = row + 1;
+									this.subItemFirst = this.lstvList.FindItemWithText(rowLabel.ToString());
 									this.subItemFirst.BackColor = Color.BlueViolet;
-									num = n2;
+									row = rowLabel;
 								}
 								this.getNextItem(1);
 								this.setSampleState("Counting...", Color.Green);
-								Color bColor = Color.Red;
-								this.setlstvColor(bColor);
+								this.setlstvColor(Color.Red);
 								this.iCurrentNo = 1;
 								this.iDone = false;
 								this.mySerialCom.SetSpeed(this.cpData.feedSpeed_h);
@@ -603,7 +597,7 @@ namespace ZendaRio
 								}
 								this.setNextVH(false);
 								this.setlblIDVH(true);
-								if (this.mySerialCom.ValveState == 4)
+								if (this.mySerialCom.ValveState == EvlopeValve.CLOSED)
 								{
 									this.mySerialCom.OpenValve();
 								}
@@ -660,10 +654,9 @@ namespace ZendaRio
 					// SaveAs further down.
 					workbook = application.Workbooks.Open(fileName, Type.Missing, true, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
 					worksheet = (Microsoft.Office.Interop.Excel.Worksheet)application.ActiveSheet;
-					string name = worksheet.Name;
 					// Only sheets named "esc2" are accepted; any other active sheet raises the
 					// open-file error.
-					if (name == "esc2")
+					if (worksheet.Name == "esc2")
 					{
 						Microsoft.Office.Interop.Excel.Range usedRange = worksheet.UsedRange;
 						int columns = usedRange.Columns.Count;
@@ -672,15 +665,15 @@ namespace ZendaRio
 						openSampledfile.setEditFlag(workbook.ReadOnly);
 						// Row 1 holds headers, so data is read from row 2 and the dialog rows are
 						// numbered from 1.
-						int num = 2;
-						while (num <= rows)
+						int row = 2;
+						while (row <= rows)
 						{
-							openSampledfile.itemListRow(num - 1);
-							int num2 = 1;
-							while (num2 <= columns)
+							openSampledfile.itemListRow(row - 1);
+							int col = 1;
+							while (col <= columns)
 							{
 								string text = null;
-								Microsoft.Office.Interop.Excel.Range cell = (Microsoft.Office.Interop.Excel.Range)worksheet.Cells[num, num2];
+								Microsoft.Office.Interop.Excel.Range cell = (Microsoft.Office.Interop.Excel.Range)worksheet.Cells[row, col];
 								if (cell.Value2 == null)
 								{
 									text = "";
@@ -690,25 +683,25 @@ namespace ZendaRio
 									text = cell.Value2.ToString();
 								}
 								openSampledfile.itemListCol(text);
-								num2++;
+								col++;
 							}
-							num++;
+							row++;
 						}
 						if (openSampledfile.ShowDialog() == System.Windows.Forms.DialogResult.OK)
 						{
-							int i = openSampledfile.iSum;
+							int editedRows = openSampledfile.iSum;
 							// With no rows left, every row from row 2 on is blanked so the file
 							// keeps its header but no records.
-							if (i == 0)
+							if (editedRows == 0)
 							{
-								int num3 = 1;
-								while (num3 <= columns)
+								int col = 1;
+								while (col <= columns)
 								{
 									for (int r = 2; r <= rows; r++)
 									{
-										worksheet.Cells[r, num3] = "";
+										worksheet.Cells[r, col] = "";
 									}
-									num3++;
+									col++;
 								}
 							}
 							else
@@ -716,30 +709,30 @@ namespace ZendaRio
 								if (openSampledfile.bModified)
 								{
 									int j = 1;
-									while (j <= i)
+									while (j <= editedRows)
 									{
-										int num6 = 1;
-										while (num6 <= columns)
+										int col = 1;
+										while (col <= columns)
 										{
-											string list = openSampledfile.getList(j, num6);
-											worksheet.Cells[j + 1, num6] = list;
-											num6++;
+											string cellText = openSampledfile.getList(j, col);
+											worksheet.Cells[j + 1, col] = cellText;
+											col++;
 										}
 										j++;
 									}
 								}
 								// Rows beyond the edited count are blanked because deleted records
 								// would otherwise remain in the sheet after saving.
-								if (rows - i > 0)
+								if (rows - editedRows > 0)
 								{
-									int k = i + 1;
+									int k = editedRows + 1;
 									while (k <= rows)
 									{
-										int num9 = 1;
-										while (num9 <= columns)
+										int col = 1;
+										while (col <= columns)
 										{
-											worksheet.Cells[k + 1, num9] = "";
-											num9++;
+											worksheet.Cells[k + 1, col] = "";
+											col++;
 										}
 										k++;
 									}
@@ -846,13 +839,12 @@ namespace ZendaRio
 						// end it directly.
 						if (this.cpData.cMode == '1')
 						{
-							Messageframe messageframe = new Messageframe("Substitute ?", "Use another seed to finish this batch count");
-							if (System.Windows.Forms.DialogResult.Yes == messageframe.ShowDialog())
+							if (System.Windows.Forms.DialogResult.Yes == new Messageframe("Substitute ?", "Use another seed to finish this batch count").ShowDialog())
 							{
 								this.b_substituteFlag = true;
-								Messageframe messageframe2 = new Messageframe("Lift Discharge Bar", "to clear bottom chamber", "before going to next step");
-								this.messFrame = messageframe2;
-								messageframe2.ShowDialog();
+								Messageframe liftBarFrame = new Messageframe("Lift Discharge Bar", "to clear bottom chamber", "before going to next step");
+								this.messFrame = liftBarFrame;
+								liftBarFrame.ShowDialog();
 								if (this.messFrame != null)
 								{
 									this.messFrame.Dispose();
@@ -874,11 +866,10 @@ namespace ZendaRio
 									// with the substitute ID and whether it matched.
 									if (0 < this.subBatchNo - this.iCurrentNo)
 									{
-										int num = 0;
+										int i = 0;
 										do
 										{
-											int n = this.iCurbatch[this.iCurrentNo + num];
-											this.subItemFirst = this.lstvList.FindItemWithText(n.ToString());
+											this.subItemFirst = this.lstvList.FindItemWithText(this.iCurbatch[this.iCurrentNo + i].ToString());
 											string text;
 											if (substituteD.bFlag)
 											{
@@ -892,9 +883,9 @@ namespace ZendaRio
 											{
 												this.subItemFirst.SubItems[7].Text = text;
 											}
-											num++;
+											i++;
 										}
-										while (num < this.subBatchNo - this.iCurrentNo);
+										while (i < this.subBatchNo - this.iCurrentNo);
 									}
 									this.mySerialCom.SetCount(0);
 									this.setCounter("0");

@@ -153,51 +153,44 @@ namespace ZendaRio
                 // Without a working counter card, the counter-state button stays disabled, so that
                 // screen cannot be opened from here.
                 ID_bnCOUNTERSTATE.Enabled = false;
-                Messageframe messageframeOpen = new Messageframe("Warning !",
-                    "Initinal Countercard Failed !", " Please Exit Program !");
-                messageframeOpen.ShowDialog();
+                new Messageframe("Warning !",
+                    "Initinal Countercard Failed !", " Please Exit Program !").ShowDialog();
             }
             //Read corp parameter information from Seedpara_TS
             if (!cpData.readCropFile("SeedPara_TS.txt"))
             {
-                Messageframe messageframeOpen = new Messageframe("Warning !",
-                    "Failed to Load Crop Parameter file !", " Please Exit Program !");
-                messageframeOpen.ShowDialog();
+                new Messageframe("Warning !",
+                    "Failed to Load Crop Parameter file !", " Please Exit Program !").ShowDialog();
             }
             //Read Barcode information
             if (!cpData.readBarcodeFile())
             {
-                Messageframe messageframeOpen = new Messageframe("Warning !",
-                    "Failed to Load Barcode format file !", " Please Exit Program !");
-                messageframeOpen.ShowDialog();
+                new Messageframe("Warning !",
+                    "Failed to Load Barcode format file !", " Please Exit Program !").ShowDialog();
             }
             //Read Countmode information
             if (!cpData.readCountmode())
             {
-                Messageframe messageframeOpen = new Messageframe("Warning !",
-                    "Failed to Load Counting Mode file !", " Please Exit Program !");
-                messageframeOpen.ShowDialog();
+                new Messageframe("Warning !",
+                    "Failed to Load Counting Mode file !", " Please Exit Program !").ShowDialog();
             }
             //Read operator's authorization information
             if (!cpData.readAuthorized())
             {
-                Messageframe messageframeOpen = new Messageframe("Warning !",
-                    "Failed to read authorized file !", " Please Exit Program !");
-                messageframeOpen.ShowDialog();
+                new Messageframe("Warning !",
+                    "Failed to read authorized file !", " Please Exit Program !").ShowDialog();
             }
             // read inventory for check Enventory file
             if (!cpData.readInventory())
             {
-                Messageframe messageframeOpen = new Messageframe("Warning !",
-                    "Failed to Load Inventory File !", " Please Exit Program !");
-                messageframeOpen.ShowDialog();
+                new Messageframe("Warning !",
+                    "Failed to Load Inventory File !", " Please Exit Program !").ShowDialog();
             }
             //Initial STups
             if (!initial_stups())
             {
-                Messageframe messageframeOpen = new Messageframe("Warning !",
-                    "Initial STups Failed !", " Please Exit Program !");
-                messageframeOpen.ShowDialog();
+                new Messageframe("Warning !",
+                    "Initial STups Failed !", " Please Exit Program !").ShowDialog();
             }
             //Make shared status not scanned pressed.
             myFormResetEvent = new AutoResetEvent(true);
@@ -242,19 +235,19 @@ namespace ZendaRio
             }
 
             if (digitkeyBoard != null)
-                ((IDisposable)digitkeyBoard).Dispose();
+                digitkeyBoard.Dispose();
 
             if (keyboardDial != null)
-                ((IDisposable)keyboardDial).Dispose();
+                keyboardDial.Dispose();
 
             if (cpData != null)
-                ((IDisposable )cpData).Dispose();
+                cpData.Dispose();
 
             if (totalizeDialog1 != null)
-                ((IDisposable)totalizeDialog1).Dispose();
+                totalizeDialog1.Dispose();
 
             if (myFormResetEvent != null)
-                ((IDisposable)myFormResetEvent).Dispose();
+                myFormResetEvent.Dispose();
             iCurbatch = null;
             
         }
@@ -309,8 +302,8 @@ namespace ZendaRio
                     Controls.Add(btStart);
                     Controls.Add(btDecrease);
                     Controls.Add(btIncrease);
-                    // cMode is compared as a character. '0' selects the layout without the ID text
-                    // box; any other value adds ID entry.
+                    // cMode is compared as a character. '0' adds the go-next button; any other value
+                    // adds nothing here.
                     if (cpData.cMode == '0')
                     {
                         Controls.Add(btGoNext);
