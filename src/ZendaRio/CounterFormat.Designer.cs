@@ -34,24 +34,23 @@ namespace ZendaRio
 			}
 			set
 			{
-				int num = value;
-				lblnValveclose.Text = num.ToString();
+				lblnValveclose.Text = value.ToString();
 			}
 		}
 
 		public CounterFormat(cropData sp)
 		{
-			bool flag = false;
+			bool built = false;
 			try
 			{
 				this.InitializeComponent();
 				this.delayStatus = false;
 				this.spData = sp;
-				flag = true;
+				built = true;
 			}
 			finally
 			{
-				if (!flag)
+				if (!built)
 				{
 					base.Dispose(true);
 				}
@@ -60,10 +59,9 @@ namespace ZendaRio
 
 		private void DisposeComponents()
 		{
-			global::System.ComponentModel.Container container = this.components;
-			if (container != null)
+			if (this.components != null)
 			{
-				container.Dispose();
+				this.components.Dispose();
 			}
 		}
 
@@ -87,19 +85,6 @@ namespace ZendaRio
 
 		private void InitializeComponent()
 		{
-			global::System.Windows.Forms.Padding padding = default(global::System.Windows.Forms.Padding);
-			global::System.Drawing.Size size = default(global::System.Drawing.Size);
-			global::System.Drawing.SizeF sizeF = default(global::System.Drawing.SizeF);
-			global::System.Drawing.Size size2 = default(global::System.Drawing.Size);
-			global::System.Drawing.Point point = default(global::System.Drawing.Point);
-			global::System.Drawing.Color backColor = default(global::System.Drawing.Color);
-			global::System.Drawing.Size size3 = default(global::System.Drawing.Size);
-			global::System.Drawing.Point point2 = default(global::System.Drawing.Point);
-			global::System.Drawing.Size size4 = default(global::System.Drawing.Size);
-			global::System.Drawing.Point point3 = default(global::System.Drawing.Point);
-			global::System.Drawing.Size size5 = default(global::System.Drawing.Size);
-			global::System.Drawing.Point point4 = default(global::System.Drawing.Point);
-			global::System.Drawing.Size size6 = default(global::System.Drawing.Size);
 			global::System.ComponentModel.ComponentResourceManager componentResourceManager = new global::System.ComponentModel.ComponentResourceManager(typeof(global::ZendaRio.CounterFormat));
 			this.btnOk = new global::System.Windows.Forms.Button();
 			this.btnCancel = new global::System.Windows.Forms.Button();
@@ -108,59 +93,46 @@ namespace ZendaRio
 			this.lblnValveclose = new global::System.Windows.Forms.Label();
 			this.SuspendLayout();
 			this.btnOk.DialogResult = global::System.Windows.Forms.DialogResult.OK;
-			point4 = new global::System.Drawing.Point(64, 136);
-			this.btnOk.Location = point4;
+			this.btnOk.Location = new global::System.Drawing.Point(64, 136);
 			this.btnOk.Name = "btnOk";
-			size6 = new global::System.Drawing.Size(75, 40);
-			this.btnOk.Size = size6;
+			this.btnOk.Size = new global::System.Drawing.Size(75, 40);
 			this.btnOk.TabIndex = 3;
 			this.btnOk.Text = "OK";
 			this.btnOk.UseVisualStyleBackColor = true;
 			this.btnOk.Click += new global::System.EventHandler(btnOk_Click);
 			this.btnCancel.DialogResult = global::System.Windows.Forms.DialogResult.Cancel;
-			point3 = new global::System.Drawing.Point(269, 136);
-			this.btnCancel.Location = point3;
+			this.btnCancel.Location = new global::System.Drawing.Point(269, 136);
 			this.btnCancel.Name = "btnCancel";
-			size5 = new global::System.Drawing.Size(116, 40);
-			this.btnCancel.Size = size5;
+			this.btnCancel.Size = new global::System.Drawing.Size(116, 40);
 			this.btnCancel.TabIndex = 3;
 			this.btnCancel.Text = "Cancel";
 			this.btnCancel.UseVisualStyleBackColor = true;
 			this.lblValveclose.AutoSize = true;
-			point2 = new global::System.Drawing.Point(14, 54);
-			this.lblValveclose.Location = point2;
+			this.lblValveclose.Location = new global::System.Drawing.Point(14, 54);
 			this.lblValveclose.Name = "lblValveclose";
-			size4 = new global::System.Drawing.Size(220, 31);
-			this.lblValveclose.Size = size4;
+			this.lblValveclose.Size = new global::System.Drawing.Size(220, 31);
 			this.lblValveclose.TabIndex = 7;
 			this.lblValveclose.Text = "Valve delay time:";
 			this.label1.AutoSize = true;
-			point = new global::System.Drawing.Point(388, 57);
-			this.label1.Location = point;
+			this.label1.Location = new global::System.Drawing.Point(388, 57);
 			this.label1.Name = "label1";
-			size3 = new global::System.Drawing.Size(50, 31);
-			this.label1.Size = size3;
+			this.label1.Size = new global::System.Drawing.Size(50, 31);
 			this.label1.TabIndex = 9;
 			this.label1.Text = "ms";
-			backColor = global::System.Drawing.SystemColors.Control;
-			this.lblnValveclose.BackColor = backColor;
+			this.lblnValveclose.BackColor = global::System.Drawing.SystemColors.Control;
 			this.lblnValveclose.BorderStyle = global::System.Windows.Forms.BorderStyle.FixedSingle;
-			point2 = new global::System.Drawing.Point(278, 58);
-			this.lblnValveclose.Location = point2;
+			this.lblnValveclose.Location = new global::System.Drawing.Point(278, 58);
 			this.lblnValveclose.Name = "lblnValveclose";
-			size2 = new global::System.Drawing.Size(80, 30);
-			this.lblnValveclose.Size = size2;
+			this.lblnValveclose.Size = new global::System.Drawing.Size(80, 30);
 			this.lblnValveclose.TabIndex = 10;
 			this.lblnValveclose.Text = "label2";
 			this.lblnValveclose.Click += new global::System.EventHandler(lblnValveclose_Click);
 			this.AcceptButton = this.btnOk;
-			sizeF = new global::System.Drawing.SizeF(96f, 96f);
-			this.AutoScaleDimensions = sizeF;
+			this.AutoScaleDimensions = new global::System.Drawing.SizeF(96f, 96f);
 			this.AutoScaleMode = global::System.Windows.Forms.AutoScaleMode.Dpi;
 			this.BackgroundImage = (global::System.Drawing.Image)componentResourceManager.GetObject("$this.BackgroundImage");
 			this.CancelButton = this.btnCancel;
-			size = new global::System.Drawing.Size(467, 198);
-			this.ClientSize = size;
+			this.ClientSize = new global::System.Drawing.Size(467, 198);
 			this.ControlBox = false;
 			this.Controls.Add(this.lblnValveclose);
 			this.Controls.Add(this.label1);
@@ -169,8 +141,7 @@ namespace ZendaRio
 			this.Controls.Add(this.btnOk);
 			this.Font = new global::System.Drawing.Font("Microsoft Sans Serif", 20.25f, global::System.Drawing.FontStyle.Regular, global::System.Drawing.GraphicsUnit.Point, 0);
 			this.FormBorderStyle = global::System.Windows.Forms.FormBorderStyle.FixedDialog;
-			padding = new global::System.Windows.Forms.Padding(8, 7, 8, 7);
-			this.Margin = padding;
+			this.Margin = new global::System.Windows.Forms.Padding(8, 7, 8, 7);
 			this.MaximizeBox = false;
 			this.MinimizeBox = false;
 			this.Name = "CounterFormat";
@@ -191,7 +162,7 @@ namespace ZendaRio
 		private void lblnValveclose_Click(object sender, EventArgs e)
 		{
 			DigitkeyBoard1 digitkeyBoard = null;
-			DigitkeyBoard1 digitkeyBoard2 = null;
+			DigitkeyBoard1 keyboardAfterCode = null;
 			digitkeyBoard = null;
 			try
 			{
@@ -207,20 +178,19 @@ namespace ZendaRio
 					authoDialog.Dispose();
 					if (this.spData.isAutho())
 					{
-						digitkeyBoard2 = new DigitkeyBoard1();
-						digitkeyBoard2.iupLimit = 1000;
-						digitkeyBoard2.ilowLimit = 10;
-						digitkeyBoard2.labelENTRY.Text = this.lblValveclose.Text;
-						int num = valveClose;
-						digitkeyBoard2.textBoxNum = num.ToString();
-						if (digitkeyBoard2.ShowDialog(this) == DialogResult.OK)
+						keyboardAfterCode = new DigitkeyBoard1();
+						keyboardAfterCode.iupLimit = 1000;
+						keyboardAfterCode.ilowLimit = 10;
+						keyboardAfterCode.labelENTRY.Text = this.lblValveclose.Text;
+						keyboardAfterCode.textBoxNum = valveClose.ToString();
+						if (keyboardAfterCode.ShowDialog(this) == DialogResult.OK)
 						{
-							if (int.Parse(digitkeyBoard2.textBoxNum) < 10)
+							if (int.Parse(keyboardAfterCode.textBoxNum) < 10)
 							{
 								throw new Exception("Invalid number, Minimum number is 10 ms !");
 							}
 							this.delayStatus = true;
-							valveClose = int.Parse(digitkeyBoard2.textBoxNum);
+							valveClose = int.Parse(keyboardAfterCode.textBoxNum);
 						}
 						else
 						{
@@ -229,8 +199,7 @@ namespace ZendaRio
 					}
 					else
 					{
-						Exception ex = new Exception("Wrong Authorized Code");
-						throw ex;
+						throw new Exception("Wrong Authorized Code");
 					}
 				}
 				else
@@ -239,8 +208,7 @@ namespace ZendaRio
 					digitkeyBoard.iupLimit = 1000;
 					digitkeyBoard.ilowLimit = 10;
 					digitkeyBoard.labelENTRY.Text = this.lblValveclose.Text;
-					int num2 = valveClose;
-					digitkeyBoard.textBoxNum = num2.ToString();
+					digitkeyBoard.textBoxNum = valveClose.ToString();
 					if (digitkeyBoard.ShowDialog(this) == DialogResult.OK)
 					{
 						if (int.Parse(digitkeyBoard.textBoxNum) < 10)
@@ -256,17 +224,16 @@ namespace ZendaRio
 					}
 				}
 			}
-			catch (Exception ex2)
+			catch (Exception ex)
 			{
-				Exception ex3 = ex2;
-				new Messageframe(ex3.Message).ShowDialog();
+				new Messageframe(ex.Message).ShowDialog();
 			}
 			finally
 			{
 				if (digitkeyBoard != null)
 					digitkeyBoard.Dispose();
-				if (digitkeyBoard2 != null)
-					digitkeyBoard2.Dispose();
+				if (keyboardAfterCode != null)
+					keyboardAfterCode.Dispose();
 			}
 		}
 	}

@@ -360,12 +360,12 @@ namespace ZendaRio
 		private void cmbSeedName_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
 			// SelectedIndex matches the cropPara row because combo items are added in row order.
-			int temp = cmbSeedName.SelectedIndex;
-			if (temp < 0) return;
+			int selectedIndex = cmbSeedName.SelectedIndex;
+			if (selectedIndex < 0) return;
 
-			m_iCurrent =  temp;
+			m_iCurrent =  selectedIndex;
 
-			lblnFeedSpeedh.Text = cropPara[temp][2];
+			lblnFeedSpeedh.Text = cropPara[selectedIndex][2];
 			lblnValvedTime.Text = cropPara[m_iCurrent][3];
 			lblnFeedHori.Text   = cropPara[m_iCurrent][4];
 			lblnFeedVer.Text    = cropPara[m_iCurrent][5];
@@ -418,8 +418,7 @@ namespace ZendaRio
 				MessageBox.Show("Last item can not be removed !","Alert");
 			else
 			{
-				DialogResult dResult = MessageBox.Show("Are you sure you want to Remove ?","Caution", MessageBoxButtons.YesNo);
-				if(dResult == DialogResult.Yes)
+				if(MessageBox.Show("Are you sure you want to Remove ?","Caution", MessageBoxButtons.YesNo) == DialogResult.Yes)
 				{
 					string tempName = cmbSeedName.Text;
 

@@ -342,8 +342,7 @@ namespace ZendaRio
             // typed after deleting still replaces the whole entry.
             if (lblnEntry.Text.Length > 0)
             {
-                String snew = lblnEntry.Text.Substring(0, lblnEntry.Text.Length - 1);
-                this.lblnEntry.Text = snew;
+                this.lblnEntry.Text = lblnEntry.Text.Substring(0, lblnEntry.Text.Length - 1);
             }
             this.lblnEntry.Focus();
         }

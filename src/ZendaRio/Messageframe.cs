@@ -29,9 +29,9 @@ namespace ZendaRio
 
         public Messageframe(string strMsg1, string strMsg2, string strMsg3)
         {
-            // flag stays false if anything throws before the end of the try, so the half-built
+            // built stays false if anything throws before the end of the try, so the half-built
             // form is disposed before the exception propagates.
-            bool flag = false;
+            bool built = false;
             try
             {
                 this.InitializeComponent();
@@ -42,10 +42,10 @@ namespace ZendaRio
                 string substring;                
                 // Text longer than 35 characters is split: the first 35 stay on label2 and the
                 // rest goes to label3 ahead of strMsg3, e.g. 50 characters leave 15 for label3.
-                if (strMsg2.Length > 0x23)
+                if (strMsg2.Length > 35)
                 {
-                    string visibleString = strMsg2.Substring(0, 0x23);
-                    substring = strMsg2.Substring(0x23);
+                    string visibleString = strMsg2.Substring(0, 35);
+                    substring = strMsg2.Substring(35);
                     this.label2.Text = visibleString;
                     this.label3.Text = substring + ". " + strMsg3;
                 }
@@ -58,13 +58,12 @@ namespace ZendaRio
                 this.btNo.Enabled = false;
                 this.btNo.Visible = false;
                 this.btYes.Text = "Exit";
-                Point location = new Point(220, 190);
-                this.btYes.Location = location;
-                flag = true;
+                this.btYes.Location = new Point(220, 190);
+                built = true;
             }
             finally
             {
-                if (!flag)
+                if (!built)
                 {
                     base.Dispose(true);
                 }
@@ -73,7 +72,7 @@ namespace ZendaRio
 
         public Messageframe(string strMsg1, string strMsg2)
         {
-            bool flag = false;
+            bool built = false;
             try
             {
                 this.InitializeComponent();
@@ -83,21 +82,19 @@ namespace ZendaRio
                 int length = this.label1.Text.Length;
                 // Centering assumes about 8 px per character plus 8, then shifts 32 left, e.g. 20
                 // characters on a 750-wide form gives (750 - 168) / 2 - 32 = 259.
-                int num2 = (base.Size.Width - ((length * 8) + 8)) / 2;
-                Point point = new Point(num2 - 0x20, 70);
-                this.label1.Location = point;
-                int num3 = this.label2.Text.Length;
-                int num4 = (base.Size.Width - ((num3 * 8) + 8)) / 2;
-                Point point2 = new Point(num4 - 0x20, 130);
-                this.label2.Location = point2;
+                int left1 = (base.Size.Width - ((length * 8) + 8)) / 2;
+                this.label1.Location = new Point(left1 - 32, 70);
+                int length2 = this.label2.Text.Length;
+                int left2 = (base.Size.Width - ((length2 * 8) + 8)) / 2;
+                this.label2.Location = new Point(left2 - 32, 130);
                 // Two-line form is the only one that keeps both Yes and No.
                 this.btNo.Enabled = true;
                 this.btNo.Visible = true;
-                flag = true;
+                built = true;
             }
             finally
             {
-                if (!flag)
+                if (!built)
                 {
                     base.Dispose(true);
                 }
@@ -106,7 +103,7 @@ namespace ZendaRio
 
         public Messageframe(string strMsg1)
         {
-            bool flag = false;
+            bool built = false;
             try
             {
                 this.InitializeComponent();
@@ -115,38 +112,34 @@ namespace ZendaRio
                 string visibleString1, visibleString2;
                 // Same 35-character split as the three-line form, but centering here assumes 20 px
                 // per character with no left shift, e.g. 10 characters on 750 gives 275.
-                if (strMsg1.Length > 0x23)
+                if (strMsg1.Length > 35)
                 {
-                    visibleString1 = strMsg1.Substring(0, 0x23);
-                    visibleString2 = strMsg1.Substring(0x23);
+                    visibleString1 = strMsg1.Substring(0, 35);
+                    visibleString2 = strMsg1.Substring(35);
                     this.label1.Text = visibleString1;
-                    int length2 = this.label1.Text.Length;
-                    int num4 = (base.Size.Width - (length2 * 20)) / 2;
-                    Point point3 = new Point(num4, 70);
-                    this.label1.Location = point3;
+                    int length1 = this.label1.Text.Length;
+                    int left1 = (base.Size.Width - (length1 * 20)) / 2;
+                    this.label1.Location = new Point(left1, 70);
                     this.label2.Text = visibleString2;
-                    int num5 = this.label2.Text.Length;
-                    int num6 = (base.Size.Width - (num5 * 20)) / 2;
-                    Point point4 = new Point(num6, 110);
-                    this.label2.Location = point4;
+                    int length2 = this.label2.Text.Length;
+                    int left2 = (base.Size.Width - (length2 * 20)) / 2;
+                    this.label2.Location = new Point(left2, 110);
                 }
                 else
                 {
-                    int num = this.label1.Text.Length;
-                    int num2 = (base.Size.Width - (num * 20)) / 2;
-                    Point point = new Point(num2, 70);
-                    this.label1.Location = point;
+                    int length = this.label1.Text.Length;
+                    int left = (base.Size.Width - (length * 20)) / 2;
+                    this.label1.Location = new Point(left, 70);
                 }
                 this.btNo.Enabled = false;
                 this.btNo.Visible = false;
                 this.btYes.Text = "Exit";
-                Point location = new Point(150, 170);
-                this.btYes.Location = location;
-                flag = true;
+                this.btYes.Location = new Point(150, 170);
+                built = true;
             }
             finally
             {
-                if (!flag)
+                if (!built)
                 {
                     base.Dispose(true);
                 }
@@ -160,26 +153,22 @@ namespace ZendaRio
         public void lbLocation()
         {
             int length = this.label1.Text.Length;
-            int num2 = (base.Size.Width - ((length * 8) + 8)) / 2;
-            Point point = new Point(num2 - 0x20, 0x20);
-            this.label1.Location = point;
-            int num3 = this.label2.Text.Length;
-            int num4 = (base.Size.Width - (num3 * 8)) / 2;
-            Point point2 = new Point(num4 - 0x20, 90);
-            this.label2.Location = point2;
-            int num5 = this.label3.Text.Length;
-            int num6 = (base.Size.Width - (num5 * 8)) / 2;
-            Point point3 = new Point(num6 - 0x20, 140);
-            this.label3.Location = point3;
+            int left1 = (base.Size.Width - ((length * 8) + 8)) / 2;
+            this.label1.Location = new Point(left1 - 32, 32);
+            int length2 = this.label2.Text.Length;
+            int left2 = (base.Size.Width - (length2 * 8)) / 2;
+            this.label2.Location = new Point(left2 - 32, 90);
+            int length3 = this.label3.Text.Length;
+            int left3 = (base.Size.Width - (length3 * 8)) / 2;
+            this.label3.Location = new Point(left3 - 32, 140);
         }
 
         private void disposeComponents()
         {
             // components is never created in InitializeComponent, so it can be null here.
-            Container container = this.components;
-            if (container != null)
+            if (this.components != null)
             {
-                container.Dispose();
+                this.components.Dispose();
             }
         }
 
@@ -300,9 +289,9 @@ namespace ZendaRio
         /// false path only releases base resources.
         /// </summary>
         [HandleProcessCorruptedStateExceptions]
-        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 try
                 {

@@ -63,12 +63,10 @@ namespace ZendaRio
                 this.lblPacketCode.Visible = true;
                 // Moves the label and text box down 30 pixels so they sit below the prompt. Each
                 // call in verify mode moves them 30 pixels further.
-                Point t = this.lblPacketCode.Location;
-                Point t1 = new Point(t.X, t.Y + 30);
-                this.lblPacketCode.Location = t1;
-                Point t0 = this.tbPacket.Location;
-                Point t2 = new Point(t0.X, t0.Y + 30);
-                this.tbPacket.Location = t2;
+                Point labelLocation = this.lblPacketCode.Location;
+                this.lblPacketCode.Location = new Point(labelLocation.X, labelLocation.Y + 30);
+                Point boxLocation = this.tbPacket.Location;
+                this.tbPacket.Location = new Point(boxLocation.X, boxLocation.Y + 30);
                 this.tbPacket.Visible = true;
                 this.lblOPTION.Text = name;
                
@@ -165,9 +163,9 @@ namespace ZendaRio
         /// <summary>
         /// strLabel is set before InitializeComponent because the designer copies it into label1.
         /// </summary>
-        public Remote(string str)
+        public Remote(string labelText)
         {
-            this.strLabel = str;
+            this.strLabel = labelText;
             this.InitializeComponent();
             this.Fclose = new Remote.closeFormDelegate(this.closeD);
 

@@ -480,8 +480,7 @@ namespace ZendaRio {
 				catch (Exception ex){
 					if(digitKeyBoard != null)
 						digitKeyBoard.Dispose();
-					Messageframe mFrame = new Messageframe(ex.Message);
-					mFrame.ShowDialog();
+					new Messageframe(ex.Message).ShowDialog();
 				}
 		}
 
@@ -558,8 +557,7 @@ namespace ZendaRio {
 				catch (Exception ex){
 					if(digitKeyBoard != null)
 						digitKeyBoard.Dispose();
-					Messageframe mFrame = new Messageframe(ex.Message);
-					mFrame.ShowDialog();
+					new Messageframe(ex.Message).ShowDialog();
 				}
 		}
 
@@ -631,8 +629,7 @@ namespace ZendaRio {
 				catch (Exception ex){
 					if(digitKeyBoard != null)
 						digitKeyBoard.Dispose();
-					Messageframe mFrame = new Messageframe(ex.Message);
-					mFrame.ShowDialog();
+					new Messageframe(ex.Message).ShowDialog();
 				}
 		}
 
@@ -818,8 +815,7 @@ namespace ZendaRio {
 				catch (Exception ex){
 					if(digitKeyBoard != null)
 						digitKeyBoard.Dispose();
-					Messageframe mFrame = new Messageframe(ex.Message);
-					mFrame.ShowDialog();
+					new Messageframe(ex.Message).ShowDialog();
 				}
 		}
 
@@ -885,8 +881,7 @@ namespace ZendaRio {
 				catch (Exception ex){
 					if(digitKeyBoard != null)
 						digitKeyBoard.Dispose();
-					Messageframe mFrame = new Messageframe(ex.Message);
-					mFrame.ShowDialog();
+					new Messageframe(ex.Message).ShowDialog();
 				}
 		}
 	}

@@ -26,17 +26,17 @@ namespace ZendaRio
 
         public authoDialog()
         {
-            bool flag = false;
+            bool built = false;
             try
             {
                 this.InitializeComponent();
                 // Prompt shown on the keypad; callers may replace it before the dialog opens.
                 this.sLabel = "Authorized Code :";
-                flag = true;
+                built = true;
             }
             finally
             {
-                if (!flag)
+                if (!built)
                 {
                     base.Dispose(true);
                 }
@@ -45,10 +45,9 @@ namespace ZendaRio
 
         private void disposeComponents()
         {
-            Container container = this.components;
-            if (container != null)
+            if (this.components != null)
             {
-                container.Dispose();
+                this.components.Dispose();
             }
         }
 
@@ -63,39 +62,39 @@ namespace ZendaRio
             this.lblnauthoBox = new Label();
             base.SuspendLayout();
             this.label1.AutoSize = true;
-            this.label1.Location = new Point(0x37, 60);
+            this.label1.Location = new Point(55, 60);
             this.label1.Name = "label1";
-            this.label1.Size = new Size(0xb2, 0x19);
+            this.label1.Size = new Size(178, 25);
             this.label1.TabIndex = 0;
             this.label1.Text = "Authorized Code:";
             this.btauthoOK.DialogResult = DialogResult.OK;
             this.btauthoOK.Enabled = false;
-            this.btauthoOK.Location = new Point(0x55, 0x84);
+            this.btauthoOK.Location = new Point(85, 132);
             this.btauthoOK.Name = "btauthoOK";
-            this.btauthoOK.Size = new Size(0x4b, 0x23);
+            this.btauthoOK.Size = new Size(75, 35);
             this.btauthoOK.TabIndex = 2;
             this.btauthoOK.Text = "Ok";
             this.btauthoOK.UseVisualStyleBackColor = true;
             this.btauthoOK.Click += new EventHandler(this.btauthoOK_Click);
             this.btauthoCancel.DialogResult = DialogResult.Cancel;
-            this.btauthoCancel.Location = new Point(0x11d, 0x84);
+            this.btauthoCancel.Location = new Point(285, 132);
             this.btauthoCancel.Name = "btauthoCancel";
-            this.btauthoCancel.Size = new Size(0x5f, 0x23);
+            this.btauthoCancel.Size = new Size(95, 35);
             this.btauthoCancel.TabIndex = 3;
             this.btauthoCancel.Text = "Cancel";
             this.btauthoCancel.UseVisualStyleBackColor = true;
             this.lblWarning2.Location = new Point(0, 0);
             this.lblWarning2.Name = "lblWarning2";
-            this.lblWarning2.Size = new Size(100, 0x17);
+            this.lblWarning2.Size = new Size(100, 23);
             this.lblWarning2.TabIndex = 0;
             this.lblWarning2.Visible = false;
             this.lblWarning1.Location = new Point(0, 0);
             this.lblWarning1.Name = "lblWarning1";
-            this.lblWarning1.Size = new Size(100, 0x17);
+            this.lblWarning1.Size = new Size(100, 23);
             this.lblWarning1.TabIndex = 1;
             this.lblWarning1.Visible = false;
             this.lblnauthoBox.BackColor = SystemColors.Highlight;
-            this.lblnauthoBox.Location = new Point(0x10d, 0x37);
+            this.lblnauthoBox.Location = new Point(269, 55);
             this.lblnauthoBox.Name = "lblnauthoBox";
             this.lblnauthoBox.Size = new Size(160, 30);
             this.lblnauthoBox.TabIndex = 4;
@@ -105,7 +104,7 @@ namespace ZendaRio
             base.AutoScaleMode = AutoScaleMode.Dpi;
             base.BackgroundImage = (Image)resources.GetObject("$this.BackgroundImage");
             base.CancelButton = this.btauthoCancel;
-            base.ClientSize = new Size(0x1d8, 0xc4);
+            base.ClientSize = new Size(472, 196);
             base.ControlBox = false;
             base.Controls.Add(this.lblnauthoBox);
             base.Controls.Add(this.lblWarning2);
@@ -148,16 +147,16 @@ namespace ZendaRio
                 else
                 {
                     this.btauthoOK.Enabled = true;
-                    int num = 0;
+                    int count = 0;
                     // Shows one asterisk per character in place of an earlier mask; the actual
                     // code is kept only in authoCode.
                     this.lblnauthoBox.Text = "";
                     do
                     {
                         this.lblnauthoBox.Text = this.lblnauthoBox.Text + "*";
-                        num++;
+                        count++;
                     }
-                    while (num < this.authoCode.Length);
+                    while (count < this.authoCode.Length);
                 }
             }
             else
@@ -174,9 +173,9 @@ namespace ZendaRio
         {
         }
         [HandleProcessCorruptedStateExceptions]
-        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 try
                 {

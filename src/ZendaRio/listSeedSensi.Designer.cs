@@ -50,18 +50,18 @@ namespace ZendaRio
 
 		public listSeedSensi(cropData sp)
 		{
-			bool flag = false;
+			bool built = false;
 			try
 			{
 				this.InitializeComponent();
 				this.crpData = sp;
 				this.setPara();
 				this.iFlag = false;
-				flag = true;
+				built = true;
 			}
 			finally
 			{
-				if (!flag)
+				if (!built)
 				{
 					base.Dispose(true);
 				}
@@ -70,10 +70,9 @@ namespace ZendaRio
 
 		private void DisposeComponents()
 		{
-			global::System.ComponentModel.Container container = this.components;
-			if (container != null)
+			if (this.components != null)
 			{
-				container.Dispose();
+				this.components.Dispose();
 			}
 		}
 
@@ -97,42 +96,29 @@ namespace ZendaRio
 
 		private void setPara()
 		{
-			int num = 0;
+			int row = 0;
 			if (0 < this.crpData.m_iSize)
 			{
 				do
 				{
-					int num2 = num;
-					ListViewItem item = this.listView1.Items.Add(num2.ToString());
+					ListViewItem item = this.listView1.Items.Add(row.ToString());
 					this.subItem = item;
-					item.SubItems.Add(this.crpData.cropParam[num][0]);
-					this.subItem.SubItems.Add(this.crpData.cropParam[num][1]);
-					num++;
+					item.SubItems.Add(this.crpData.cropParam[row][0]);
+					this.subItem.SubItems.Add(this.crpData.cropParam[row][1]);
+					row++;
 				}
-				while (num < this.crpData.m_iSize);
+				while (row < this.crpData.m_iSize);
 			}
 			this.subItem = this.listView1.FindItemWithText("0");
 			this.iSelected = 0;
-			Color color = System.Drawing.Color.BlueViolet;
 			if (this.subItem != null)
-				this.subItem.BackColor = color;
+				this.subItem.BackColor = System.Drawing.Color.BlueViolet;
 			this.iSize = this.crpData.m_iSize;
 		}
 
 		private void InitializeComponent()
 		{
-			global::System.Windows.Forms.Padding padding = default(global::System.Windows.Forms.Padding);
-			global::System.Drawing.Size size = default(global::System.Drawing.Size);
-			global::System.Drawing.SizeF sizeF = default(global::System.Drawing.SizeF);
-			global::System.Drawing.Size size2 = default(global::System.Drawing.Size);
-			global::System.Drawing.Point point = default(global::System.Drawing.Point);
-			global::System.Drawing.Color backColor = default(global::System.Drawing.Color);
-			global::System.Windows.Forms.ColumnHeader[] array = new global::System.Windows.Forms.ColumnHeader[3];
-			global::System.Drawing.Size size3 = default(global::System.Drawing.Size);
-			global::System.Drawing.Point point2 = default(global::System.Drawing.Point);
-			global::System.Drawing.Size size4 = default(global::System.Drawing.Size);
-			global::System.Drawing.Point point3 = default(global::System.Drawing.Point);
-			global::System.Drawing.Size size5 = default(global::System.Drawing.Size);
+			global::System.Windows.Forms.ColumnHeader[] columnHeaders = new global::System.Windows.Forms.ColumnHeader[3];
 			this.btSelect = new global::System.Windows.Forms.Button();
 			this.btExit = new global::System.Windows.Forms.Button();
 			this.label1 = new global::System.Windows.Forms.Label();
@@ -142,45 +128,36 @@ namespace ZendaRio
 			this.columnHeader3 = new global::System.Windows.Forms.ColumnHeader();
 			this.SuspendLayout();
 			this.btSelect.DialogResult = global::System.Windows.Forms.DialogResult.OK;
-			point = new global::System.Drawing.Point(84, 446);
-			this.btSelect.Location = point;
+			this.btSelect.Location = new global::System.Drawing.Point(84, 446);
 			this.btSelect.Name = "btSelect";
-			size5 = new global::System.Drawing.Size(110, 46);
-			this.btSelect.Size = size5;
+			this.btSelect.Size = new global::System.Drawing.Size(110, 46);
 			this.btSelect.TabIndex = 1;
 			this.btSelect.Text = "Select";
 			this.btSelect.UseVisualStyleBackColor = true;
 			this.btSelect.Click += new global::System.EventHandler(btSelect_Click);
 			this.btExit.DialogResult = global::System.Windows.Forms.DialogResult.Cancel;
-			point3 = new global::System.Drawing.Point(319, 446);
-			this.btExit.Location = point3;
+			this.btExit.Location = new global::System.Drawing.Point(319, 446);
 			this.btExit.Name = "btExit";
-			size4 = new global::System.Drawing.Size(98, 44);
-			this.btExit.Size = size4;
+			this.btExit.Size = new global::System.Drawing.Size(98, 44);
 			this.btExit.TabIndex = 2;
 			this.btExit.Text = "Exit";
 			this.btExit.UseVisualStyleBackColor = true;
 			this.label1.AutoSize = true;
-			point2 = new global::System.Drawing.Point(100, 26);
-			this.label1.Location = point2;
+			this.label1.Location = new global::System.Drawing.Point(100, 26);
 			this.label1.Name = "label1";
-			size3 = new global::System.Drawing.Size(277, 33);
-			this.label1.Size = size3;
+			this.label1.Size = new global::System.Drawing.Size(277, 33);
 			this.label1.TabIndex = 3;
 			this.label1.Text = "Seed Sensitivity List";
-			backColor = System.Drawing.Color.DarkSalmon;
-			this.listView1.BackColor = backColor;
-			array[0] = this.columnHeader1;
-			array[1] = this.columnHeader2;
-			array[2] = this.columnHeader3;
-			this.listView1.Columns.AddRange(array);
+			this.listView1.BackColor = System.Drawing.Color.DarkSalmon;
+			columnHeaders[0] = this.columnHeader1;
+			columnHeaders[1] = this.columnHeader2;
+			columnHeaders[2] = this.columnHeader3;
+			this.listView1.Columns.AddRange(columnHeaders);
 			this.listView1.Font = new global::System.Drawing.Font("Microsoft Sans Serif", 20.25f, global::System.Drawing.FontStyle.Regular, global::System.Drawing.GraphicsUnit.Point, 0);
 			this.listView1.FullRowSelect = true;
-			point2 = new global::System.Drawing.Point(47, 76);
-			this.listView1.Location = point2;
+			this.listView1.Location = new global::System.Drawing.Point(47, 76);
 			this.listView1.Name = "listView1";
-			size2 = new global::System.Drawing.Size(419, 352);
-			this.listView1.Size = size2;
+			this.listView1.Size = new global::System.Drawing.Size(419, 352);
 			this.listView1.TabIndex = 4;
 			this.listView1.UseCompatibleStateImageBehavior = false;
 			this.listView1.View = global::System.Windows.Forms.View.Details;
@@ -191,20 +168,17 @@ namespace ZendaRio
 			this.columnHeader3.Text = "Sensitivity";
 			this.columnHeader3.Width = 180;
 			this.AcceptButton = this.btSelect;
-			sizeF = new global::System.Drawing.SizeF(17f, 33f);
-			this.AutoScaleDimensions = sizeF;
+			this.AutoScaleDimensions = new global::System.Drawing.SizeF(17f, 33f);
 			this.AutoScaleMode = global::System.Windows.Forms.AutoScaleMode.Font;
 			this.CancelButton = this.btExit;
-			size = new global::System.Drawing.Size(512, 512);
-			this.ClientSize = size;
+			this.ClientSize = new global::System.Drawing.Size(512, 512);
 			this.ControlBox = false;
 			this.Controls.Add(this.listView1);
 			this.Controls.Add(this.label1);
 			this.Controls.Add(this.btExit);
 			this.Controls.Add(this.btSelect);
 			this.Font = new global::System.Drawing.Font("Microsoft Sans Serif", 21.75f, global::System.Drawing.FontStyle.Regular, global::System.Drawing.GraphicsUnit.Point, 0);
-			padding = new global::System.Windows.Forms.Padding(9, 8, 9, 8);
-			this.Margin = padding;
+			this.Margin = new global::System.Windows.Forms.Padding(9, 8, 9, 8);
 			this.Name = "listSeedSensi";
 			this.Text = "listSeedSensi";
 			this.ResumeLayout(false);
@@ -226,8 +200,7 @@ namespace ZendaRio
 			{
 				return;
 			}
-			Color backColor = this.listView1.BackColor;
-			this.subItem.BackColor = backColor;
+			this.subItem.BackColor = this.listView1.BackColor;
 			this.iSelected = e.ItemIndex;
 			this.iFlag = true;
 		}
