@@ -74,8 +74,8 @@ namespace ZendaRio
         /// </summary>
         public DialogResult showForNumbers()
         {
-            int num;
-            while (ShowDialog() == DialogResult.OK && !(int.TryParse(txtInput1, out num) && int.TryParse(txtInput2, out num)))
+            int parsed;
+            while (ShowDialog() == DialogResult.OK && !(int.TryParse(txtInput1, out parsed) && int.TryParse(txtInput2, out parsed)))
             {
                 DialogResult = DialogResult.None;
             }

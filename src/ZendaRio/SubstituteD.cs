@@ -188,7 +188,6 @@ namespace ZendaRio
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
             int i=1;
-            Messageframe frame;
             if (tbSubID.Handle == msg.HWnd)
             {
                 if (keyData == System.Windows.Forms.Keys.Return)
@@ -243,8 +242,7 @@ namespace ZendaRio
                     // No row matches, so only the row highlighted before gets its colour back. An
                     // unlisted code that the user confirms closes the dialog with bFlag false.
                     if (iLastno != 0) subItemold.BackColor = orgiColor;
-                    frame = new Messageframe("Substitute ID is not in the list or not match", "Are you sure to use this ID ?");
-                    if (DialogResult.Yes == frame.ShowDialog())
+                    if (DialogResult.Yes == new Messageframe("Substitute ID is not in the list or not match", "Are you sure to use this ID ?").ShowDialog())
                     {
                         bFlag = false;
                         this.Close();
@@ -276,8 +274,7 @@ namespace ZendaRio
             if (iLastno !=0)
                 subItemold.BackColor = orgiColor;            
             orgiColor = subItem.BackColor;
-            Color newColor = System.Drawing.Color.Red;
-            subItem.BackColor = newColor;
+            subItem.BackColor = System.Drawing.Color.Red;
             subItem.EnsureVisible();
             iLastno = index;
             subItemold = subItem;

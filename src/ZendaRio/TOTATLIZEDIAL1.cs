@@ -55,13 +55,13 @@ namespace ZendaRio
             lblnSen.Text = SenValue;
         }
 
-        // The low speed is a third of the high speed, at least 8, as the counting code sets it.
+        // The low speed is 8 up to a high speed of 20, else a third of it, as the counting code sets it.
         private string lowSpeed(string high)
         {
-            int x = int.Parse(high);
-            if (x <= 20)
+            int highSpeed = int.Parse(high);
+            if (highSpeed <= 20)
                 return "8";
-            return (x / 3).ToString();
+            return (highSpeed / 3).ToString();
         }
 
         private void InitializeComponent()

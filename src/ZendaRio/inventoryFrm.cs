@@ -62,7 +62,6 @@ namespace ZendaRio
         /////////////////////////////////////////////////////////////////////////
         protected void removeInstitute(int index)
         {
-            string str;
             if (index < 0) index = iSize;
             // FindItemWithText looks only at the No text of each row, for the exact number.
             subinItem = lstvList.FindItemWithText(index.ToString(), false, 0, false);
@@ -78,8 +77,7 @@ namespace ZendaRio
                     {
                         index++;
                         subinItem = lstvList.FindItemWithText(index.ToString(), false, 0, false);
-                        str = (index - 1).ToString();
-                        subinItem.SubItems[0].Text = str;
+                        subinItem.SubItems[0].Text = (index - 1).ToString();
                     } while (index < iSize - 1);
                 iSize--;
                 // The highlighted row may be the one just removed or may have been renumbered, so
@@ -112,8 +110,7 @@ namespace ZendaRio
                                 // earlier row. This only works because every row starts with the
                                 // same back colour.
                                 oldColor = subinItem.BackColor;
-                                Color newColor = System.Drawing.Color.Red;
-                                subinItem.BackColor = newColor;
+                                subinItem.BackColor = System.Drawing.Color.Red;
                                 iFlag = i;
                                 if (lastitem != null) lastitem.BackColor = oldColor;
                                 btDelete.Enabled = true;
@@ -145,10 +142,10 @@ namespace ZendaRio
         {
             int i;
 
-            Keyboard ks = new Keyboard();
+            Keyboard keyboard = new Keyboard();
             ListViewItem lastitem = null;
-            ks.lblEntry.Text = lblSOURCEID.Text;
-            if (ks.ShowDialog(this) == DialogResult.OK)
+            keyboard.lblEntry.Text = lblSOURCEID.Text;
+            if (keyboard.ShowDialog(this) == DialogResult.OK)
             {
                 for (i = 0; i < iSize; i++)
                 {
@@ -156,11 +153,10 @@ namespace ZendaRio
                     subinItem = lstvList.FindItemWithText(i.ToString(), false, 0, false);
                     if (subinItem != null)
                     {
-                        if ((subinItem.SubItems[1].Text == ks.textBoxNum) && (iFlag != i))
+                        if ((subinItem.SubItems[1].Text == keyboard.textBoxNum) && (iFlag != i))
                         {
                             oldColor = subinItem.BackColor;
-                            Color newColor = System.Drawing.Color.Red;
-                            subinItem.BackColor = newColor;
+                            subinItem.BackColor = System.Drawing.Color.Red;
                             iFlag = i;
                             iSelected = i;
                             if (lastitem != null) lastitem.BackColor = oldColor;
@@ -170,28 +166,23 @@ namespace ZendaRio
 
                     }
                 } //End for 
-                if (iFlag == -1 || lstvList.Items[iFlag].SubItems[1].Text != ks.textBoxNum)
+                if (iFlag == -1 || lstvList.Items[iFlag].SubItems[1].Text != keyboard.textBoxNum)
                 {
-                    new Messageframe("Source ID: " + ks.textBoxNum, " not in the list of inventory !", "Try Again ").ShowDialog();
+                    new Messageframe("Source ID: " + keyboard.textBoxNum, " not in the list of inventory !", "Try Again ").ShowDialog();
                 }
             }
-            ks.Dispose();
+            keyboard.Dispose();
         }
         /////////////////////////////////////////////////////////////////////////////////
         private void Initlist()
         {
             int i = 0;
-            remainderD data;
-            DateTime time;
             foreach(KeyValuePair<string, remainderD> pair in myInveP.myInventory )
             {
                 subinItem = lstvList.Items.Add(i.ToString());
-                subinItem.SubItems.Add((string)pair.Key);
-                data = pair.Value;
-                subinItem.SubItems.Add(data.getRemainder());
-                data = pair.Value;
-                time = data.getDt();
-                subinItem.SubItems.Add(time.ToString());
+                subinItem.SubItems.Add(pair.Key);
+                subinItem.SubItems.Add(pair.Value.getRemainder());
+                subinItem.SubItems.Add(pair.Value.getDt().ToString());
                 i++;
             }
         }

@@ -39,11 +39,11 @@ namespace ZendaRio
             }
         }
 
-        public void setEditFlag(bool bFlag)
+        public void setEditFlag(bool editable)
         {
-            this.bEdit = bFlag;
-            this.lblEdit.Visible = bFlag;
-            this.btDelete.Visible = bFlag;
+            this.bEdit = editable;
+            this.lblEdit.Visible = editable;
+            this.btDelete.Visible = editable;
         }
 
         public void itemListRow(int row)

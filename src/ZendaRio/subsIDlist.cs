@@ -66,17 +66,16 @@ namespace ZendaRio
                             // Rows are numbered from 1 in column 0. The "No" text is later used as
                             // a lookup key by FindItemWithText, so it must stay equal to the
                             // 1-based row position.
-                            int k = i; int ii = k-1;
-                            int dot = spData.substiID[ii].IndexOf(c);
+                            int entryIndex = i-1;
+                            int dot = spData.substiID[entryIndex].IndexOf(c);
                             // Entries whose delimiter is missing (-1) or at index 0 are skipped;
                             // the rows after them take the next number, and substiIDNo is set to
                             // the rows listed once the loop ends.
-                            if ((dot > 0) && (dot < spData.substiID[ii].Length) )
+                            if ((dot > 0) && (dot < spData.substiID[entryIndex].Length) )
                             {
-                                int kk = listVSub.Items.Count + 1;
-                                subItem = listVSub.Items.Add(kk.ToString());
-                                subItem.SubItems.Add(spData.substiID[ii].Substring(0, dot));
-                                subItem.SubItems.Add(spData.substiID[ii].Substring(dot + 1));
+                                subItem = listVSub.Items.Add((listVSub.Items.Count + 1).ToString());
+                                subItem.SubItems.Add(spData.substiID[entryIndex].Substring(0, dot));
+                                subItem.SubItems.Add(spData.substiID[entryIndex].Substring(dot + 1));
                             }
                         }
                         spData.substiIDNo = listVSub.Items.Count;
@@ -85,8 +84,7 @@ namespace ZendaRio
             }
             catch (Exception exp) 
             {
-                Messageframe msgFrame = new Messageframe(exp.Message);
-                msgFrame.ShowDialog();
+                new Messageframe(exp.Message).ShowDialog();
                 return; 
             }
         }
@@ -94,30 +92,30 @@ namespace ZendaRio
         //---get barcode/substituteID and judge if wrong barcode ?
         private bool checkBarcode()
         {
-            int t, s;
-            s = 0;
+            int position, delimiters;
+            delimiters = 0;
             // Counts the delimiter characters in the entered code. With a delimiter of ',' and
-            // text "A,B,C", s is 2, which gives 3 fields.
-            t = tbSubID.Text.IndexOf(spData.Delimited[spData.cDelimited]);
-            if (t != (-1))
+            // text "A,B,C", delimiters is 2, which gives 3 fields.
+            position = tbSubID.Text.IndexOf(spData.Delimited[spData.cDelimited]);
+            if (position != (-1))
             {
                 do
                 {
-                    s++;
-                    t = tbSubID.Text.IndexOf(spData.Delimited[spData.cDelimited], t + 1);
+                    delimiters++;
+                    position = tbSubID.Text.IndexOf(spData.Delimited[spData.cDelimited], position + 1);
                 }
-                while (t != (-1));
+                while (position != (-1));
             }
 
             // SourceBarcode[0] holds the expected field count and SourceBarcode[1] the 1-based
             // field to use as subID. getBarcode runs only when the field count matches.
-            if ((s + 1) != spData.SourceBarcode[0])
+            if ((delimiters + 1) != spData.SourceBarcode[0])
             {
                 return false;
             }
             else
             {
-                getBarcode(s);
+                getBarcode(delimiters);
                 return true;
             }
         }
@@ -203,23 +201,21 @@ namespace ZendaRio
             }
             // The colour is saved before the row is painted red, so the next call can restore it.
             orgiColor = subItem.BackColor;
-            Color color1 = System.Drawing.Color.Red;
-            subItem.BackColor = color1;
+            subItem.BackColor = System.Drawing.Color.Red;
             subItem.EnsureVisible();
             iSelected = index;
             iLastno = index;
             subItemold = subItem;
         }
 
-        private void addInstitute(string SourceID, string InstituteID)
+        private void addInstitute(string SourceID, string SubstituteID)
         {
             // The count goes up first, so the new row's number is the new count. For example, with
             // 4 rows the new row is numbered 5.
             spData.substiIDNo += 1;
-            int ii = spData.substiIDNo;
-            subItem = listVSub.Items.Add(ii.ToString());
+            subItem = listVSub.Items.Add(spData.substiIDNo.ToString());
             subItem.SubItems.Add(SourceID);
-            subItem.SubItems.Add(InstituteID);
+            subItem.SubItems.Add(SubstituteID);
 
             setSelBackcolor(spData.substiIDNo); //设置为选中的颜色
             iSelected = spData.substiIDNo;
@@ -234,10 +230,8 @@ namespace ZendaRio
             if (index == 0)
                 index = spData.substiIDNo;
 
-            int iRow;
-            int i = index;
             // FindItemWithText looks only at the No text of each row, for the exact number.
-            subItem = listVSub.FindItemWithText(i.ToString(), false, 0, false);
+            subItem = listVSub.FindItemWithText(index.ToString(), false, 0, false);
             subItem.Remove();
             if (index < spData.substiIDNo)
             {
@@ -246,10 +240,8 @@ namespace ZendaRio
                 do
                 {  //as the list tab is ascending ordered !--if deleted some row,the following (not deleted) row's index need be modified ..same as source ID!
                     index++;
-                    iRow = index;
-                    subItem = listVSub.FindItemWithText(iRow.ToString(), false, 0, false);
-                    int iii = index - 1;
-                    subItem.SubItems[0].Text = iii.ToString();
+                    subItem = listVSub.FindItemWithText(index.ToString(), false, 0, false);
+                    subItem.SubItems[0].Text = (index - 1).ToString();
                 }
                 while (index < spData.substiIDNo);
             }
@@ -456,13 +448,11 @@ namespace ZendaRio
                     {
                         if (spData.substiIDNo == 0)
                         {
-                            Messageframe msgFrame = new Messageframe("No item in the list !");
-                            msgFrame.ShowDialog(); tbSubID.Text = ""; return (true);
+                            new Messageframe("No item in the list !").ShowDialog(); tbSubID.Text = ""; return (true);
                         }
                         do
                         {
-                            int ii = i;
-                            subItem = listVSub.FindItemWithText(ii.ToString(), false, 0, false);
+                            subItem = listVSub.FindItemWithText(i.ToString(), false, 0, false);
                             if (subItem != null)
                             {
                                 // The match is on column 2, the Substitute ID, not the Source ID.
@@ -481,15 +471,13 @@ namespace ZendaRio
                         }
                         if (i > spData.substiIDNo)
                         {
-                            Messageframe msgFrame = new Messageframe("No Item in the list !");
-                            msgFrame.ShowDialog();
+                            new Messageframe("No Item in the list !").ShowDialog();
                             inputFocuse();
                         }
                     }
                     else
                     {
-                        Messageframe msgFrame = new Messageframe("Wrong Code Format !");
-                        msgFrame.ShowDialog();
+                        new Messageframe("Wrong Code Format !").ShowDialog();
                         inputFocuse();
                     }
 
@@ -603,17 +591,15 @@ namespace ZendaRio
             // one entry per row.
             subIDList = new string[spData.substiIDNo];
             string delimiter = new string(spData.Delimited[spData.cDelimited], 1);
-            ListViewItem status1;
-            string source;
+            ListViewItem row;
             int i = 0;
             if (0 < spData.substiIDNo)
             {
                 do
                 {
-                    status1 = listVSub.Items[i];
-                    subItem = status1;
-                    source = subItem.SubItems[1].Text + delimiter + status1.SubItems[2].Text;
-                    subIDList[i] = source;
+                    row = listVSub.Items[i];
+                    subItem = row;
+                    subIDList[i] = subItem.SubItems[1].Text + delimiter + row.SubItems[2].Text;
                     i++;
                 }
                 while (i < spData.substiIDNo);
@@ -623,7 +609,7 @@ namespace ZendaRio
         private void lblnSubID_Click_1(object sender, EventArgs e)
         {
             int i = 0;
-            ListViewItem status1;
+            ListViewItem row;
             Keyboard numPad = new Keyboard();
             numPad.lblEntry.Text = lblSubID.Text;
             if (numPad.ShowDialog() == DialogResult.OK)
@@ -633,16 +619,15 @@ namespace ZendaRio
                 {
                     if (spData.substiIDNo == 0)
                     {
-                        Messageframe msgFrame = new Messageframe("Item not in the list !");
-                        msgFrame.ShowDialog(); tbSubID.Text = ""; return;
+                        new Messageframe("Item not in the list !").ShowDialog(); tbSubID.Text = ""; return;
                     }
                     do
                     {
-                        status1 = listVSub.Items[i];
-                        subItem = status1;
-                        if (status1 != null)
+                        row = listVSub.Items[i];
+                        subItem = row;
+                        if (row != null)
                         {
-                            if (status1.SubItems[2].Text == subID)
+                            if (row.SubItems[2].Text == subID)
                             { break; }
                         }
                         i++;
@@ -657,15 +642,13 @@ namespace ZendaRio
                     // or delete, a miss shows no message.
                     if (iSelected == -1)
                     {
-                        Messageframe msgFrame = new Messageframe(tbSubID.Text + " not in list !",
-                            "Ensure input Substitute code rather than Source code ", "Try Again !");
-                        msgFrame.ShowDialog();
+                        new Messageframe(tbSubID.Text + " not in list !",
+                            "Ensure input Substitute code rather than Source code ", "Try Again !").ShowDialog();
                     }
                 }
                 else
                 {
-                    Messageframe msgFrame = new Messageframe("Wrong Code Format !");
-                    msgFrame.ShowDialog();
+                    new Messageframe("Wrong Code Format !").ShowDialog();
                     return;
                 }
             }
