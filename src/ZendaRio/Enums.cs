@@ -24,12 +24,6 @@ namespace ZendaRio
         Full = 1
     }
 
-    public enum ValveState
-    {
-        CLOSE = 2,
-        OPEN = 4
-    }
-
     public class EvlopeValve
     {
         public const int OPENED = 2;

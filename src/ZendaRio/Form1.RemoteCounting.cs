@@ -154,7 +154,7 @@ namespace ZendaRio
 									
 								iDone = true;
 						
-								if (mySerialCom.ValveState == (int)ValveState.OPEN)
+								if (mySerialCom.ValveState == EvlopeValve.CLOSED)
 									mySerialCom.OpenValve();
 										
 
@@ -252,7 +252,7 @@ namespace ZendaRio
 							if (!lbConnect)
 							{
 								iDone = false;
-								if (mySerialCom.ValveState == (int)ValveState.OPEN)
+								if (mySerialCom.ValveState == EvlopeValve.CLOSED)
 									mySerialCom.OpenValve();
 									
 								setCounter("0");
@@ -267,7 +267,7 @@ namespace ZendaRio
 						{
 
 							case CountMode.DumpMode:					//Dump Mode
-								if (mySerialCom.ValveState == (int)ValveState.OPEN)
+								if (mySerialCom.ValveState == EvlopeValve.CLOSED)
 									mySerialCom.OpenValve();
 
 								
@@ -451,7 +451,7 @@ namespace ZendaRio
 												setFeedSpeed("0");
 												iDone = true;
 										
-												if (mySerialCom.ValveState == (int)ValveState.OPEN)
+												if (mySerialCom.ValveState == EvlopeValve.CLOSED)
 													mySerialCom.OpenValve();
 													
 
@@ -477,7 +477,7 @@ namespace ZendaRio
 											// The final packet has been taken and the chamber has
 											// drained with the valve closed, so the batch is over
 											// and the machine dumps.
-											if (mySerialCom.Chamber == (int)ChamberState.Empty && mySerialCom.ValveState == (int)ValveState.CLOSE && b_Amend == true)
+											if (mySerialCom.Chamber == (int)ChamberState.Empty && mySerialCom.ValveState == EvlopeValve.OPENED && b_Amend == true)
 											{
 												System.Threading.Thread.Sleep(100);
 												setlstvState(true);
@@ -519,7 +519,7 @@ namespace ZendaRio
 													System.Threading.Thread.Sleep(50);
 													iPacket = iPacket + 1;
 													
-													mySerialCom.ValveState = (int)(ValveState.OPEN);
+													mySerialCom.ValveState = EvlopeValve.CLOSED;
 													
 													if (iPacket <= itPacketNo)
 													{
@@ -542,7 +542,7 @@ namespace ZendaRio
 													oldCount = ret;
 													if (tbFeedSpeed.Text != "0")
 														if (mySerialCom.Chamber == (int)ChamberState.Full && newCount > itNoperPacket/3
-                                                            && mySerialCom.Chamber == (int)ChamberState.Full && mySerialCom.ValveState == (int)ValveState.OPEN)
+                                                            && mySerialCom.Chamber == (int)ChamberState.Full && mySerialCom.ValveState == EvlopeValve.CLOSED)
 														{
 															tSpeed = tbFeedSpeed.Text;
 															setFeedSpeed("0");
@@ -552,7 +552,7 @@ namespace ZendaRio
 													if (mySerialCom.GetEnvelopeSensorState() == 1)
 													{	
 														if (newCount>= itNoperPacket/2 && mySerialCom.Chamber == (int)ChamberState.Empty 
-                                        && mySerialCom.ValveState == (int)ValveState.OPEN && tbFeedSpeed.Text != "0")
+                                        && mySerialCom.ValveState == EvlopeValve.CLOSED && tbFeedSpeed.Text != "0")
 														{
 															setFeedSpeed("0");
 															sendMessage("Empty","0",1);
@@ -600,7 +600,7 @@ namespace ZendaRio
 												b_Amend50p = false;
 												if (tbFeedSpeed.Text == "0")
 													if (!b_Amend )
-														if (mySerialCom.ValveState == (int)ValveState.CLOSE)
+														if (mySerialCom.ValveState == EvlopeValve.OPENED)
 															mySerialCom.SetSpeed(tSpeed);
 
 												mySerialCom.Chamber = (int)ChamberState.Empty;
@@ -642,7 +642,7 @@ namespace ZendaRio
 											}
 											else
 											if (mySerialCom.Chamber == (int)ChamberState.Full 
-                                        && mySerialCom.ValveState == (int)ValveState.OPEN && messFrame == null && b_Amend == false && newCount >itNoperPacket+5)
+                                        && mySerialCom.ValveState == EvlopeValve.CLOSED && messFrame == null && b_Amend == false && newCount >itNoperPacket+5)
 												{
 													setFeedSpeed("0");
 													
@@ -655,7 +655,7 @@ namespace ZendaRio
 													break;
 												}
 											else
-												if ((mySerialCom.Chamber == (int)ChamberState.Empty && mySerialCom.ValveState == (int)ValveState.OPEN)
+												if ((mySerialCom.Chamber == (int)ChamberState.Empty && mySerialCom.ValveState == EvlopeValve.CLOSED)
 														&& messFrame == null && (!b_Amend) )
 												{
 													// Gives the chamber time to settle before the valve
@@ -681,7 +681,7 @@ namespace ZendaRio
 														
 												}
 												else
-													if (mySerialCom.Chamber == (int)ChamberState.Empty && (mySerialCom.ValveState == (int)ValveState.CLOSE)
+													if (mySerialCom.Chamber == (int)ChamberState.Empty && (mySerialCom.ValveState == EvlopeValve.OPENED)
 														&& b_Amend == false)
 													{
 														if (tbFeedSpeed.Text == "0")
@@ -689,7 +689,7 @@ namespace ZendaRio
 
 													}
 													else
-														if (mySerialCom.Chamber == (int)ChamberState.Empty  && mySerialCom.ValveState == (int)ValveState.OPEN
+														if (mySerialCom.Chamber == (int)ChamberState.Empty  && mySerialCom.ValveState == EvlopeValve.CLOSED
 															&& b_Amend == true)
 														{
 															if (mySerialCom.GetEnvelopeSensorState() != 1)
@@ -753,7 +753,7 @@ namespace ZendaRio
 												setFeedSpeed("0");
 												iDone = true;
 							
-												if (mySerialCom.ValveState == (int)ValveState.OPEN)
+												if (mySerialCom.ValveState == EvlopeValve.CLOSED)
 													mySerialCom.OpenValve();
 													
 
@@ -785,7 +785,7 @@ namespace ZendaRio
 										newCount = ret;
 										if (ret != -1 )
 										{
-											if (mySerialCom.Chamber == (int)ChamberState.Empty && mySerialCom.ValveState == (int)ValveState.CLOSE && b_Amend == true)
+											if (mySerialCom.Chamber == (int)ChamberState.Empty && mySerialCom.ValveState == EvlopeValve.OPENED && b_Amend == true)
 											{
 												System.Threading.Thread.Sleep(100);
 												mySerialCom.OpenValve();
@@ -826,7 +826,7 @@ namespace ZendaRio
 															
 															string packetText = lblPacketNo.Text;
 
-															mySerialCom.ValveState = (int)(ValveState.OPEN);														
+															mySerialCom.ValveState = EvlopeValve.CLOSED;														
 															
 															// The next packet number comes from the packet label
 															// plus one, so the label has to hold a number or
@@ -902,7 +902,7 @@ namespace ZendaRio
 													oldCount = ret;
 													if (tbFeedSpeed.Text != "0")
 														if (mySerialCom.Chamber == (int)ChamberState.Full && newCount >
-															itNoperPacket / 3 && mySerialCom.ValveState == (int)ValveState.OPEN)
+															itNoperPacket / 3 && mySerialCom.ValveState == EvlopeValve.CLOSED)
 														{
 															tSpeed = tbFeedSpeed.Text;
 															setFeedSpeed("0");
@@ -912,7 +912,7 @@ namespace ZendaRio
 
 													if (mySerialCom.GetEnvelopeSensorState() == 1)
 													{																			
-														if (newCount >= itNoperPacket/2 && mySerialCom.Chamber == (int)ChamberState.Empty && mySerialCom.ValveState == (int)ValveState.OPEN && tbFeedSpeed.Text != "0")
+														if (newCount >= itNoperPacket/2 && mySerialCom.Chamber == (int)ChamberState.Empty && mySerialCom.ValveState == EvlopeValve.CLOSED && tbFeedSpeed.Text != "0")
 														{
 															tSpeed = tbFeedSpeed.Text;
 															setFeedSpeed("0");
@@ -959,7 +959,7 @@ namespace ZendaRio
 
 
 													if (!iDone && b_Amend == true && 
-														newCount > itNoperPacket /3 && mySerialCom.ValveState == (int)ValveState.OPEN
+														newCount > itNoperPacket /3 && mySerialCom.ValveState == EvlopeValve.CLOSED
 														&& mySerialCom.Chamber == (int)ChamberState.Full)
 														setFeedSpeed("0");
 												}
@@ -968,7 +968,7 @@ namespace ZendaRio
       										{
 												b_Amend50p = false;
 												if (tbFeedSpeed.Text == "0")
-													if (b_Amend == false && mySerialCom.ValveState == (int)ValveState.CLOSE)
+													if (b_Amend == false && mySerialCom.ValveState == EvlopeValve.OPENED)
 														setFeedSpeed(tSpeed);
 
 												mySerialCom.Chamber = (int)ChamberState.Empty;
@@ -1053,7 +1053,7 @@ namespace ZendaRio
 											}
 										else
 											if (mySerialCom.Chamber == (int)ChamberState.Empty &&
-											 mySerialCom.ValveState == (int)ValveState.OPEN && b_Amend == false
+											 mySerialCom.ValveState == EvlopeValve.CLOSED && b_Amend == false
 											 && messFrame == null)
 												{
 													if (newCount > itNoperPacket + 5)
@@ -1087,7 +1087,7 @@ namespace ZendaRio
 												}
 												else
 												if (mySerialCom.Chamber == (int)ChamberState.Empty
-                                        && mySerialCom.ValveState == (int)ValveState.CLOSE && b_Amend == false)
+                                        && mySerialCom.ValveState == EvlopeValve.OPENED && b_Amend == false)
 												{
 													if (tbFeedSpeed.Text == "0")
 													{
@@ -1097,7 +1097,7 @@ namespace ZendaRio
 
 												}
 												else
-													if (mySerialCom.Chamber == (int)ChamberState.Empty && mySerialCom.ValveState == (int)ValveState.OPEN
+													if (mySerialCom.Chamber == (int)ChamberState.Empty && mySerialCom.ValveState == EvlopeValve.CLOSED
 													&& b_Amend == true)
 													{
 														System.Threading.Thread.Sleep(150);
@@ -1167,7 +1167,7 @@ namespace ZendaRio
 									iDone = true;
 									setFeedSpeed("0");
 							
-									if (mySerialCom.ValveState == (int)ValveState.OPEN)
+									if (mySerialCom.ValveState == EvlopeValve.CLOSED)
 									  mySerialCom.OpenValve();
 										
 
