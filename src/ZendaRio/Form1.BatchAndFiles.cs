@@ -106,7 +106,7 @@ namespace ZendaRio
 								}
 								if (cpData.SourceBarcode[0] > 0)
 								{
-									FocuseID();
+									FocusID();
 								}
 								rowsLeft = iBatchNo;
 							}
@@ -234,11 +234,11 @@ namespace ZendaRio
 			{
 				case CountMode.RemoteTotalize:
 				case CountMode.Idle:
-					Serialport_com1.eCommand = "";
+					Serialport_com3.eCommand = "";
 					break;
 				case CountMode.RemoteMultiBatch:
 				case CountMode.RemoteSingleBatch:
-					Serialport_com1.eCommand = "";
+					Serialport_com3.eCommand = "";
 					// In RemoteTotalize and Idle the sub-batch is not added to iCountBatch. In
 					// RemoteMultiBatch and RemoteSingleBatch it is.
 					iCountBatch += subBatchNo;
@@ -752,11 +752,11 @@ namespace ZendaRio
 					ShowFirstItems();
 					enablemenuItem();
 					_sendContinue = false;
-					if (Serialport_com1 != null)
+					if (Serialport_com3 != null)
 					{
-						Serialport_com1.Dispose();
+						Serialport_com3.Dispose();
 					}
-					Serialport_com1 = null;
+					Serialport_com3 = null;
 					fCountMode = CountMode.Idle;
 					iTotal = 0;
 				}
@@ -894,7 +894,7 @@ namespace ZendaRio
 								setIDLabel("Source Code:");
 							}
 							setlblIDVH(true);
-							FocuseID();
+							FocusID();
 						}
 						break;
 				}
@@ -917,11 +917,11 @@ namespace ZendaRio
 							iCodeinput_Flag = 0;
 						}
 						setIDLabel("Source Code:");
-						FocuseID();
+						FocusID();
 						break;
 					case '1':
 						setIDLabel("Source Code:");
-						FocuseID();
+						FocusID();
 						break;
 				}
 				subBatchNo = 0;

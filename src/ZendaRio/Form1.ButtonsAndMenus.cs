@@ -329,7 +329,7 @@ namespace ZendaRio
                         setlblIDVH(true);
 
                         lstvList.EnsureVisible(1 - iBatchNo + iTotal);
-                        FocuseID();
+                        FocusID();
                     }
                     else
                     {
@@ -876,7 +876,7 @@ namespace ZendaRio
             // valve is cycled with a 350 ms gap before jobs are accepted.
             while (true)
             {
-                if (Serialport_com1.Ping())
+                if (Serialport_com3.Ping())
                     isConnected = true;
                 Thread.Sleep(50);
 
@@ -928,44 +928,44 @@ namespace ZendaRio
                     Thread.Sleep(100);
                     // eCommand is written by the reader thread and polled here every 100 ms. Each
                     // handled command is cleared so it is not acted on twice.
-                    if ("Start" == Serialport_com1.eCommand)
+                    if ("Start" == Serialport_com3.eCommand)
                     {
                         remote.Invoke(remote.Fclose);
                         connectThread.Join();     //waiting for connect thread exit
                         lbConnect = true;
 
-                        Serialport_com1.eCommand = "";
-                        Serialport_com1.eCommand = "";
+                        Serialport_com3.eCommand = "";
+                        Serialport_com3.eCommand = "";
                         iDone = true;
 
                         isConnected = true;
                     }
 
-                    if ("Disconnect" == Serialport_com1.eCommand)
+                    if ("Disconnect" == Serialport_com3.eCommand)
                     {
                         remote.Invoke(remote.Fclose);
                         connectThread.Join();     //waiting for connect thread exit
-                        Serialport_com1.eCommand = "";
+                        Serialport_com3.eCommand = "";
                         lbConnect = false;
 
                         _sendContinue = false;
                         remoteThread.Join();
                         remoteThread = null;
 
-                        if (null != Serialport_com1) Serialport_com1.Dispose();
-                        Serialport_com1 = null;
+                        if (null != Serialport_com3) Serialport_com3.Dispose();
+                        Serialport_com3 = null;
                         return;
                     }
                     // Dump runs the feed at "200" and sends each changed count to the host. It
                     // stops once the count has been still for more than 3 s, and then resets the
                     // valve and counter.
-                    if (Serialport_com1.eCommand == "Dump")
+                    if (Serialport_com3.eCommand == "Dump")
                     {
                         stillSince = default(DateTime);
                         lastReadTime = default(DateTime);
                         isStill = false;
 
-                        Serialport_com1.eCommand = "";
+                        Serialport_com3.eCommand = "";
                         setFeedSpeed("200");
                         oldCount = 0;
 
@@ -979,7 +979,7 @@ namespace ZendaRio
                                 if (newCount != oldCount)
                                 {
                                     oldCount = newCount;
-                                    Serialport_com1.sendData("Data", newCount.ToString(), 1);
+                                    Serialport_com3.sendData("Data", newCount.ToString(), 1);
                                     isStill = false;
 
                                 }
@@ -1007,14 +1007,14 @@ namespace ZendaRio
                         setFeedSpeed("0");
                         tbFeedSpeed.Text = "50";
                         // The host is sent Dump with "0" once the dump has ended.
-                        Serialport_com1.sendData("Dump", "0", 1);
+                        Serialport_com3.sendData("Dump", "0", 1);
                         mySerialCom.SetCount(0);
 
                     }
 
-                    if ("Error" == Serialport_com1.eCommand)
+                    if ("Error" == Serialport_com3.eCommand)
                     {
-                        Serialport_com1.eCommand = "";
+                        Serialport_com3.eCommand = "";
                         remote.Invoke(remote.Fclose);
                         connectThread.Join();     //waiting for connect thread exit
 
@@ -1023,8 +1023,8 @@ namespace ZendaRio
                         remoteThread.Join();
                         remoteThread = null;
 
-                        if (null != Serialport_com1) Serialport_com1.Dispose();
-                        Serialport_com1 = null;
+                        if (null != Serialport_com3) Serialport_com3.Dispose();
+                        Serialport_com3 = null;
                         new Messageframe("Warning !", "Received abnormal data", "Check the data format in Excel file !")
                             .ShowDialog();
                         return;
@@ -1040,7 +1040,7 @@ namespace ZendaRio
                     deleteListitem();
                     // A packet number of 0 in the first entry means a totalize job with a single
                     // "T001" row.
-                    if (0 == Serialport_com1.packetNo[0])
+                    if (0 == Serialport_com3.packetNo[0])
                     {
                         fCountMode = CountMode.RemoteTotalize;
 
@@ -1048,7 +1048,7 @@ namespace ZendaRio
 
                         hideFirstItems();
                         disablemenuItem();
-                        cpData.Cropname = Serialport_com1.cropName;
+                        cpData.Cropname = Serialport_com3.cropName;
                         subItem = lstvList.Items.Add((iTotal + 1).ToString());
                         lstvList.EnsureVisible(iTotal);
 
@@ -1069,13 +1069,13 @@ namespace ZendaRio
 
                         setPacketNo("1");
                         setBatchNo("0");
-                        cpData.feedSpeed_h = Serialport_com1.speed;
+                        cpData.feedSpeed_h = Serialport_com3.speed;
                         setFeedSpeed(cpData.feedSpeed_h);
                         setExit(true);
                     }
                     else
                     {
-                        cpData.iBacNo = Serialport_com1.batchNo;
+                        cpData.iBacNo = Serialport_com3.batchNo;
                         iBatchNo = cpData.iBacNo;
                         if (1 == iBatchNo)
                         {
@@ -1090,10 +1090,10 @@ namespace ZendaRio
                             bool isChecked = subItem.Checked;
                             cpData.SourceID = "B00" + iTotal;
                             subItem.SubItems.Add(cpData.SourceID);
-                            cpData.PacketNo = Serialport_com1.packetNo[0].ToString();
+                            cpData.PacketNo = Serialport_com3.packetNo[0].ToString();
                             subItem.SubItems.Add(cpData.PacketNo);
 
-                            cpData.NoperPacket = Serialport_com1.Amount[0].ToString();
+                            cpData.NoperPacket = Serialport_com3.Amount[0].ToString();
                             subItem.SubItems.Add(cpData.NoperPacket);
 
                             subItem.SubItems.Add("");
@@ -1115,25 +1115,25 @@ namespace ZendaRio
                                 cpData.SourceID = "B0" + iTotal;
                                 subItem.SubItems.Add(cpData.SourceID);
                                 
-                                subItem.SubItems.Add(Serialport_com1.packetNo[i].ToString());
-                                subItem.SubItems.Add(Serialport_com1.Amount[i].ToString());
+                                subItem.SubItems.Add(Serialport_com3.packetNo[i].ToString());
+                                subItem.SubItems.Add(Serialport_com3.Amount[i].ToString());
 
                                 subItem.SubItems.Add("");
                                 subItem.SubItems.Add("");
                                 iCurbatch[i] = iTotal;
                             }
-                            cpData.PacketNo = Serialport_com1.packetNo[0].ToString();
-                            cpData.NoperPacket = Serialport_com1.Amount[0].ToString();
+                            cpData.PacketNo = Serialport_com3.packetNo[0].ToString();
+                            cpData.NoperPacket = Serialport_com3.Amount[0].ToString();
 
 
                         }
-                        Serialport_com1.clearData();
+                        Serialport_com3.clearData();
                         setPacketNo("1");
                         iPacket = 1;
                         setBatchNo("1");
                         setCounter("0");
                         setExit(true);
-                        cpData.feedSpeed_h = Serialport_com1.speed;
+                        cpData.feedSpeed_h = Serialport_com3.speed;
                         // The low speed comes from the high speed: a third of it, with 8 as the
                         // value below 20. For example, 60 gives 20 and 15 gives 8. A speed that is
                         // not numeric throws.
@@ -1147,7 +1147,7 @@ namespace ZendaRio
                             cpData.feedSpeed_l = (highSpeed / 3).ToString();
                         }
 
-                        cpData.Sensi = Serialport_com1.sensitivityStr;
+                        cpData.Sensi = Serialport_com3.sensitivityStr;
 
                         getNextItem(1);
                         subItemFirst.BackColor = Color.Red;
@@ -1170,15 +1170,15 @@ namespace ZendaRio
                 _sendContinue = false;
                 remoteThread.Join();
                 remoteThread = null;
-                if (null != Serialport_com1) Serialport_com1.Dispose();
-                Serialport_com1 = null;
+                if (null != Serialport_com3) Serialport_com3.Dispose();
+                Serialport_com3 = null;
                 return;
             }
 
             connectThread.Join();
             connectThread = null;
-            if (null != Serialport_com1) Serialport_com1.Dispose();
-            Serialport_com1 = null;
+            if (null != Serialport_com3) Serialport_com3.Dispose();
+            Serialport_com3 = null;
         }
 
     #endregion

@@ -149,7 +149,7 @@ namespace ZendaRio
 				btStart.Text="Pause";
 				setSampleState("Waiting...",origColor);
 				btStart.Hide();
-				FocuseID();
+				FocusID();
 			}
 		}
 		
@@ -291,7 +291,7 @@ namespace ZendaRio
 				setPacketNo("1");
 				setCounter("0");
 				tbIDinput.Visible = true;
-				FocuseID();
+				FocusID();
 			}
 			else if (cpData.cMode=='0')
 			{
@@ -719,7 +719,7 @@ namespace ZendaRio
 				{
 					setCounter(frmMore.valueZer);
 				}
-				FocuseID();
+				FocusID();
 			}
 			frmMore.Dispose();
 		}

@@ -796,7 +796,7 @@ namespace ZendaRio
                                                     }
 
                                                     if (cpData.cMode == '2')
-                                                        this.FocuseID();
+                                                        this.FocusID();
 
                                                 }
                                             }
@@ -817,7 +817,7 @@ namespace ZendaRio
                                                 {
                                                     this.bIDFlag = false;
                                                     this.bEnvelopFlag = false;
-                                                    this.FocuseID();
+                                                    this.FocusID();
                                                 }
                                             }
                                             else if (this.iCurrentNo >= 1)
@@ -1005,7 +1005,7 @@ namespace ZendaRio
                                                                 {
                                                                     this.bEnvelopFlag = false;
                                                                     this.setSampleState("Waiting...", this.origColor);
-                                                                    this.FocuseID();
+                                                                    this.FocusID();
                                                                     System.Threading.Thread.Sleep(20);
                                                                 }
 
@@ -1023,7 +1023,7 @@ namespace ZendaRio
                                                     {
                                                         this.bIDFlag = false;
                                                         this.bEnvelopFlag = false;
-                                                        this.FocuseID();
+                                                        this.FocusID();
                                                     }
                                                 }
                                                 else if (this.iCurrentNo >= 1)
@@ -1165,7 +1165,7 @@ namespace ZendaRio
                                                             // restarts the feed.
                                                             setIDLabel("Packet Code:");
                                                             iBatch = iBatch + 1;
-                                                            FocuseID();
+                                                            FocusID();
                                                         }
                                                     }
                                                 }
@@ -1384,7 +1384,7 @@ namespace ZendaRio
                                                 switch (fCountMode)
                                                 {
                                                     case CountMode.TotalizedCounting:
-                                                        FocuseID();
+                                                        FocusID();
                                                         break;
                                                     case CountMode.SingleBatchCounting:
                                                     case CountMode.MultiBatchCounting:
@@ -1393,7 +1393,7 @@ namespace ZendaRio
                                                         iPacket = 0;
                                                         setDone(false);
                                                         setIDLabel("Source Code:");
-                                                        FocuseID();
+                                                        FocusID();
                                                         break;
                                                     case CountMode.PreArranged:
                                                         // In fCountMode 3, finishing all batches hides the
@@ -1414,7 +1414,7 @@ namespace ZendaRio
                                                             iPacket = 0;
                                                             iCurrentNo = 0;
                                                             setIDLabel("Source Code:");
-                                                            FocuseID();
+                                                            FocusID();
                                                         }
                                                         iBatch = 1;
                                                         subBatchNo = 0;
@@ -1428,7 +1428,7 @@ namespace ZendaRio
                                                 switch (fCountMode)
                                                 {
                                                     case CountMode.TotalizedCounting:
-                                                        FocuseID();
+                                                        FocusID();
                                                         break;
                                                     case CountMode.SingleBatchCounting:
                                                     case CountMode.MultiBatchCounting:
@@ -1437,7 +1437,7 @@ namespace ZendaRio
                                                         iPacket = 0;
                                                         setDone(false);
                                                         setIDLabel("Source Code:");
-                                                        FocuseID();
+                                                        FocusID();
                                                         break;
                                                     case CountMode.PreArranged:
                                                         if (iCountBatch == iBatchNo)
@@ -1453,7 +1453,7 @@ namespace ZendaRio
                                                             iPacket = 0;
                                                             iCurrentNo = 0;
                                                             setIDLabel("Source Code:");
-                                                            FocuseID();
+                                                            FocusID();
                                                         }
                                                         iBatch = 1;
                                                         subBatchNo = 0;

@@ -211,7 +211,7 @@ namespace ZendaRio
 
         protected void sendMessage(string cmd, string data, int val)
         {
-            Serialport_com1.sendData(cmd, data, val);        
+            Serialport_com3.sendData(cmd, data, val);        
         }
 
         protected void setFeedSpeed(string text)
@@ -624,7 +624,7 @@ namespace ZendaRio
                         subItem.SubItems.Add(cpData.Cropname);
                         subItem.SubItems.Add("");
                         subItem.SubItems.Add("Totalize");
-                        cpData.feedSpeed_h = Serialport_com1.speed;
+                        cpData.feedSpeed_h = Serialport_com3.speed;
                         subItem.BackColor = Color.Red;
                         subItemFirst = subItem;
                         this.lstvList.EnsureVisible(iTotal-1);
@@ -642,10 +642,10 @@ namespace ZendaRio
                         subItem.SubItems.Add(cpData.SourceID);     //1             		
 
                         // Batch takes only the first packet count and amount received on COM3.
-                        cpData.PacketNo = Serialport_com1.packetNo[0].ToString();
+                        cpData.PacketNo = Serialport_com3.packetNo[0].ToString();
 						subItem.SubItems.Add(cpData.PacketNo);		//2
 
-                        cpData.NoperPacket = Serialport_com1.Amount[0].ToString();
+                        cpData.NoperPacket = Serialport_com3.Amount[0].ToString();
                         subItem.SubItems.Add(cpData.NoperPacket);		//3
                         subItem.SubItems.Add("");		//4
                         subItem.SubItems.Add("");		//5
@@ -667,7 +667,7 @@ namespace ZendaRio
                         // RemoteMultiBatch adds one row per received batch and records each row
                         // number in iCurbatch. The received arrays and iCurbatch must hold at
                         // least batchNo entries.
-                        if(0 < Serialport_com1.batchNo)
+                        if(0 < Serialport_com3.batchNo)
                         {
 
                             do
@@ -678,18 +678,18 @@ namespace ZendaRio
                                 cpData.SourceID = "B0"+ iTotal;					
                                 this.subItem.SubItems.Add(cpData.SourceID);     //1             		
 
-                                subItem.SubItems.Add(Serialport_com1.packetNo[iCount].ToString());		//2
+                                subItem.SubItems.Add(Serialport_com3.packetNo[iCount].ToString());		//2
 
-                                subItem.SubItems.Add(Serialport_com1.Amount[iCount].ToString());		//3
+                                subItem.SubItems.Add(Serialport_com3.Amount[iCount].ToString());		//3
                                 subItem.SubItems.Add("");		//4
                                 subItem.SubItems.Add("");		//5
                                 iCurbatch[iCount] = iTotal;
                                 iCount++;
 
-                            } while(iCount < Serialport_com1.batchNo);
+                            } while(iCount < Serialport_com3.batchNo);
                         }
-                        cpData.PacketNo = Serialport_com1.packetNo[0].ToString();
-                        cpData.NoperPacket = Serialport_com1.Amount[0].ToString();
+                        cpData.PacketNo = Serialport_com3.packetNo[0].ToString();
+                        cpData.NoperPacket = Serialport_com3.Amount[0].ToString();
                         iBatchNo = cpData.iBacNo;
                         // Selects the first of the last iBatchNo rows. With iTotal 10 and iBatchNo
                         // 3, that is row 8.
@@ -806,11 +806,11 @@ namespace ZendaRio
             	
         }
 
-        protected void FocuseID()
+        protected void FocusID()
         {
             if(this.tbIDinput.InvokeRequired)
             {
-                Invoke(new SetIDinputDelegate(FocuseID));
+                Invoke(new SetIDinputDelegate(FocusID));
             }
             else
             {

@@ -93,11 +93,11 @@ namespace ZendaRio
 		protected bool initial_RemoteCounter()
 		{
 			try {
-				if (Serialport_com1 == null)
+				if (Serialport_com3 == null)
 				{
-					Serialport_com1 = new RemoteStd();
+					Serialport_com3 = new RemoteStd();
 				}
-				if (!Serialport_com1.InitCom())
+				if (!Serialport_com3.InitCom())
 				{
 					throw new Exception("Open serial port failure!");
 				}
@@ -148,7 +148,7 @@ namespace ZendaRio
 						// again when they stop, reset or finish.
 						if (iDone)
 						{
-							if (Serialport_com1.eCommand == "Disconnect")
+							if (Serialport_com3.eCommand == "Disconnect")
 							{
 								setFeedSpeed("0");
 									
@@ -159,7 +159,7 @@ namespace ZendaRio
 										
 
 								setCounter("0");
-								Serialport_com1.eCommand = "";
+								Serialport_com3.eCommand = "";
 								lblCountNo.Text = "0";
 								if (remote != null)
 								{
@@ -171,7 +171,7 @@ namespace ZendaRio
 								lbConnect = true;
 								break;
 							}
-							if (Serialport_com1.eCommand == "Dump")
+							if (Serialport_com3.eCommand == "Dump")
 							{
 								
 								if (remote != null)
@@ -183,7 +183,7 @@ namespace ZendaRio
 								fCountMode = CountMode.Idle;
 								Dump("Dumping...");
 							}
-							if (Serialport_com1.eCommand == "Start")
+							if (Serialport_com3.eCommand == "Start")
 							{
 								// tSpeed is "0" only when no run has started or after a reset or
 								// dump, so only then does Start read mode and settings fresh;
@@ -193,16 +193,16 @@ namespace ZendaRio
 									// A packet number of 0 from the remote station selects bulk
 									// counting; otherwise batch 1 selects first-batch mode and any
 									// other batch selects batch mode.
-									if (Serialport_com1.packetNo[0] == 0)
+									if (Serialport_com3.packetNo[0] == 0)
 										fCountMode = CountMode.RemoteTotalize;
 									else
 									{
-										if (Serialport_com1.batchNo == 1)
+										if (Serialport_com3.batchNo == 1)
 											fCountMode = CountMode.RemoteSingleBatch;
 										else
 											fCountMode = CountMode.RemoteMultiBatch;
 
-										cpData.iBacNo = Serialport_com1.batchNo;
+										cpData.iBacNo = Serialport_com3.batchNo;
 									}
 									if ((fCountMode == CountMode.RemoteSingleBatch )||(fCountMode ==CountMode.RemoteMultiBatch ))
 									{
@@ -213,7 +213,7 @@ namespace ZendaRio
 
 										iPacket = 1;
 										iCurrentNo = 0;
-										cpData.feedSpeed_h = Serialport_com1.speed;
+										cpData.feedSpeed_h = Serialport_com3.speed;
 										int iSpeed = int.Parse(cpData.feedSpeed_h);
 										if (iSpeed < 20)
 											cpData.feedSpeed_l = "8";
@@ -225,7 +225,7 @@ namespace ZendaRio
 											// gives slow 8.
 											cpData.feedSpeed_l = (iSpeed /3).ToString();
 										}
-										cpData.Sensi = Serialport_com1.sensitivityStr;
+										cpData.Sensi = Serialport_com3.sensitivityStr;
 										
 									}
 									else
@@ -242,7 +242,7 @@ namespace ZendaRio
 
 
 								lbConnect = true;
-								Serialport_com1.eCommand = "";
+								Serialport_com3.eCommand = "";
 								setExit(true);
 								
 								iDone = false;
@@ -285,7 +285,7 @@ namespace ZendaRio
 
 										tData = ret.ToString();
 										setCounter(tData);
-										Serialport_com1.sendData("Data",tData,1);
+										Serialport_com3.sendData("Data",tData,1);
 										AmendMore = false;
 									}
 									else
@@ -343,7 +343,7 @@ namespace ZendaRio
 											setExit(false);
 											tSpeed = "0";
 											fCountMode = oldfCountMode;
-											Serialport_com1.sendData("Dump","0",1);
+											Serialport_com3.sendData("Dump","0",1);
 											connectThread = new System.Threading.Thread(new ParameterizedThreadStart(waitConnect));
 											connectThread.Start("Waiting for Data...");
 											
@@ -387,12 +387,12 @@ namespace ZendaRio
 
 											}
 											
-											tData = Serialport_com1.eCommand;
+											tData = Serialport_com3.eCommand;
 											if (tData == "M")
 											{
-												tSpeed = Serialport_com1.speed;
+												tSpeed = Serialport_com3.speed;
 												setFeedSpeed(tSpeed);
-												Serialport_com1.eCommand = "";
+												Serialport_com3.eCommand = "";
 											}
 
 											if (tData == "Zero")
@@ -400,7 +400,7 @@ namespace ZendaRio
 												mySerialCom.SetCount(0);
 												setCounter("0");
 												sendMessage("Data","0",1);
-												Serialport_com1.eCommand = "";
+												Serialport_com3.eCommand = "";
 											}
 
 											if (tData == "Dump")
@@ -414,7 +414,7 @@ namespace ZendaRio
 												// Start resumes at that speed.
 												tSpeed = tbFeedSpeed.Text;
 												setFeedSpeed("0");
-												Serialport_com1.eCommand = "";
+												Serialport_com3.eCommand = "";
 												
 												connectThread = new Thread(new ParameterizedThreadStart(waitConnect));
 												connectThread.Start("Waiting for Re-Start...");
@@ -424,7 +424,7 @@ namespace ZendaRio
 											if (tData == "Reset")
 											{
 												setFeedSpeed("0");
-												Serialport_com1.eCommand = "";
+												Serialport_com3.eCommand = "";
 												tSpeed = "0";
 												oldfCountMode = fCountMode;
          										setRemainder(lblCountNo.Text);
@@ -484,7 +484,7 @@ namespace ZendaRio
 
 												setlstvColor(Color.Green);
 
-												Serialport_com1.sendData ("BatchF","0",1);
+												Serialport_com3.sendData ("BatchF","0",1);
 												tSpeed = "0";
 												iPacket = 0;
 												Dump("Dumping...");
@@ -698,7 +698,7 @@ namespace ZendaRio
 														}
 										}
 												
-												tData = Serialport_com1.eCommand;
+												tData = Serialport_com3.eCommand;
 											if (tData == "Dump")
 											{
 												Dump("Dumping...");
@@ -710,7 +710,7 @@ namespace ZendaRio
 											{
 												setCounter("0");
 												sendMessage("Data","0",1);
-												Serialport_com1.eCommand = "";
+												Serialport_com3.eCommand = "";
 											}
 											
 											
@@ -721,7 +721,7 @@ namespace ZendaRio
 												// for a new Start; tSpeed "0" forces Start to reload
 												// its settings.
 												setFeedSpeed("0");
-												Serialport_com1.eCommand = "";
+												Serialport_com3.eCommand = "";
 												tSpeed = "0";
 												tData = "0";
 												// A reset at a count of zero takes back the row
@@ -793,7 +793,7 @@ namespace ZendaRio
 
 												setlstvColor(Color.Green);
 
-												Serialport_com1.sendData ("BatchF","0",1);
+												Serialport_com3.sendData ("BatchF","0",1);
 												iDone = true;
 												tSpeed = "0";
 												iPacket = 0;
@@ -1121,12 +1121,12 @@ namespace ZendaRio
 													}
 										}
 									
-								tData = Serialport_com1.eCommand;
+								tData = Serialport_com3.eCommand;
 								if (tData == "Zero")
 								{
 									setCounter("0");
 									sendMessage("Data","0",1);
-									Serialport_com1.eCommand = "";
+									Serialport_com3.eCommand = "";
 								}
 
 								if (tData == "Dump")
@@ -1139,7 +1139,7 @@ namespace ZendaRio
 								if (tData == "Reset")
 								{
 									setFeedSpeed("0");
-									Serialport_com1.eCommand = "";
+									Serialport_com3.eCommand = "";
 									tSpeed = "0";
 									tData = "0";
 									if (lblCountNo.Text == tData)

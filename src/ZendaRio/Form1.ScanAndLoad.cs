@@ -119,7 +119,7 @@ namespace ZendaRio
 									// leaves no phantom entry, and iTotal was not yet incremented,
 									// so numbering stays aligned.
 									this.lstvList.Items.Remove(this.subItem);
-									this.FocuseID();
+									this.FocusID();
 									this.iDone = true;
 								}
 								break;
@@ -161,7 +161,7 @@ namespace ZendaRio
 											this.lstvList.EnsureVisible(this.iTotal - this.iBatchNo);
 											this.setIDLabel("Packet Code:");
 											this.startCount_Batch(this.iBatchNo);
-											this.FocuseID();
+											this.FocusID();
 											break;
 										}
 								}
@@ -218,7 +218,7 @@ namespace ZendaRio
 										default:
 											this.iCodeinput_Flag = 1;
 											this.setIDLabel("Packet Code:");
-											this.FocuseID();
+											this.FocusID();
 											break;
 									}
 									break;
@@ -233,7 +233,7 @@ namespace ZendaRio
 								if (this.FindpID(this.subBatchNo) == 0)
 								{
 									new Messageframe("Barcode not match! Try again !").ShowDialog();
-									this.FocuseID();
+									this.FocusID();
 									break;
 								}
 								this.bIDFlag = true;
@@ -387,7 +387,7 @@ namespace ZendaRio
 									if (this.FindpID(this.subBatchNo) == 0)
 									{
 										new Messageframe("Barcode not match! Try again !").ShowDialog();
-										this.FocuseID();
+										this.FocusID();
 										break;
 									}
 									this.bIDFlag = true;
@@ -435,7 +435,7 @@ namespace ZendaRio
 				// Every format or ID mismatch thrown above ends here; the input box is refocused
 				// so scanning can continue.
 				new Messageframe(ex.Message + " Please Exit Program !").ShowDialog();
-				this.FocuseID();
+				this.FocusID();
 			}
 		}
 		private void btnLoadfile_Click(object sender, System.EventArgs e)
@@ -605,7 +605,7 @@ namespace ZendaRio
 								this.lblPacketNo.Text = "";
 								this.setCounter("0");
 								this.setSampleState("Waiting...", this.origColor);
-								this.FocuseID();
+								this.FocusID();
 							}
 							this.tbFeedSpeed.Text = this.cpData.feedSpeed_h;
 						}
@@ -820,7 +820,7 @@ namespace ZendaRio
 						{
 							this.lblID.Show();
 							this.btStart.Hide();
-							this.FocuseID();
+							this.FocusID();
 						}
 						this.setSampleState("Waiting", this.origColor);
 						this.iCurrentNo = 0;

@@ -82,7 +82,7 @@ namespace ZendaRio
         public  cropData cpData;
         public bool m_bIDstatus,m_bSubstitute,m_bScanner;
         private CounterCard mySerialCom;
-        private RemoteStd Serialport_com1;
+        private RemoteStd Serialport_com3;
         private STups Serialport_com2;
         private bool iDone,_sendContinue,bPowerFlag;
         private int iCodeinput_Flag;

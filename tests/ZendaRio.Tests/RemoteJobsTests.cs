@@ -38,7 +38,7 @@ namespace ZendaRio.Tests
             var remote = new RemoteStd();
             Assert.True(remote.InitCom());
             Assert.True(Wait(() => remote.Ping()));
-            SetField(f, "Serialport_com1", remote);
+            SetField(f, "Serialport_com3", remote);
             f.fCountMode = mode;
             SetField(f, "iDone", false);
             SetField(f, "lbConnect", true);
@@ -69,11 +69,11 @@ namespace ZendaRio.Tests
                 Assert.True(Wait(() => rig.Saw("PC> Full,0,2")));
                 Assert.True(Wait(() => rig.Saw("PC> BatchF,0,1")));
                 Assert.True(Wait(() => rig.Saw("PC> Dump,0,1")));
-                ((RemoteStd)Field(f, "Serialport_com1")).eCommand = "Disconnect";
+                ((RemoteStd)Field(f, "Serialport_com3")).eCommand = "Disconnect";
                 Assert.True(Wait(() => OnStartScreen(f)));
                 lock (rig.Output)
                     Assert.DoesNotContain(rig.Output, l => l.StartsWith("PC> Data,") && l.EndsWith(",0"));
-                Assert.Null(Field(f, "Serialport_com1"));
+                Assert.Null(Field(f, "Serialport_com3"));
                 Assert.Empty(warnings);
             });
         }
@@ -126,7 +126,7 @@ namespace ZendaRio.Tests
                 Assert.True(Wait(() => !routine.IsAlive));
                 Assert.Null(error);
                 Assert.True(OnStartScreen(f));
-                Assert.Null(Field(f, "Serialport_com1"));
+                Assert.Null(Field(f, "Serialport_com3"));
                 Assert.Equal(0, card.GetSpeed());
             });
         }
@@ -174,7 +174,7 @@ namespace ZendaRio.Tests
             {
                 Remote(f);
                 Assert.Contains(warnings, w => w.Contains("Received abnormal data"));
-                Assert.Null(Field(f, "Serialport_com1"));
+                Assert.Null(Field(f, "Serialport_com3"));
                 Assert.True(OnStartScreen(f));
             });
         }
